@@ -1,0 +1,10 @@
+namespace SolsaTra.PrivateInterfaces.Accessibility
+{
+    public interface ICpuWithAccessManagement
+    {
+        string AuthorizedClientPassword { get; set; }
+
+        string SuperUserPassword { get; set; }
+
+    }
+}

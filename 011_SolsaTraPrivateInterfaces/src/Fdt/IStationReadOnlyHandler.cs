@@ -1,0 +1,7 @@
+namespace SolsaTra.PrivateInterfaces.Fdt
+{
+    public interface IStationReadOnlyHandler
+    {
+        void SetReadOnly(bool isReadOnly);
+    }
+}

@@ -1,0 +1,1 @@
+using System;using SolsaTra.V1.Obfuscation;namespace SolsaTra.V1.Module.Atab{[DontObfuscate(Reason="Must not be obfuscated because this class is serialized. In StationStorage we have a SerializationBinder that resolves the type by type name.")]public enum DeviceKindValue{StandardUnit=0,SampleUnit=1,SpecialUnit=2,}}

@@ -1,0 +1,1 @@
+using SolsaTra.V1.RK512;namespace SolsaTra.V1.Module.Online{public interface IBackplaneOnlineOperations{void Connect(IRK512CommunicationProxy commProxy,int headCommunicationAddress);void Disconnect();}}

@@ -1,0 +1,1 @@
+using SolsaTra.V1.Module.ConnectableModule;using System.Drawing;namespace SolsaTra.V1.Module.Faceplate{public interface IConnectableFaceplateDrawable{Rectangle?GetRectangle(ConnectionEndpoint endpoint);}}

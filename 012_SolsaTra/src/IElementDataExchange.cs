@@ -1,0 +1,1 @@
+using SolsaTra.V1.Element;namespace SolsaTra.V1.Module.ConnectableModule{public interface IElementDataExchange{void WriteToModule(ConnectionEndpoint destEndpoint,ISubElement sourceSubElem);void ReadFromModule(ISubElement destSubElem,ConnectionEndpoint sourceEndpoint);}}

@@ -1,0 +1,1 @@
+using System.Collections.Generic;namespace SolsaTra.V1.Module.FastShutOff{public interface IFastShutOffManager{FastShutOffValueList ReadFastShutOffValues(int sbusAddress);void WriteFastShutOffValues(IList<IFastShutOffModuleValues>values);}}

@@ -1,0 +1,1 @@
+using System.Collections.Generic;namespace SolsaTra.V1.Module.FastShutOff{public interface IFastShutOffSupportingModule{FastShutOffValueList ReadFastShutOffValues();void WriteFastShutOffValues(IEnumerable<IFastShutOffModuleValues>values);}}

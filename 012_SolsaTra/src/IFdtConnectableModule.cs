@@ -1,0 +1,1 @@
+using SolsaTra.V1.Element;namespace SolsaTra.V1.Module.ConnectableModule{public interface IFdtConnectableModule:IConnectableModule{FdtChannelInfoList FdtChannels{get;}IBomInfo GetSdlElementBomInfo(IElement connectedSdlElement);}}

@@ -1,0 +1,1 @@
+using SolsaTra.V1.Station.Fdt;namespace SolsaTra.V1.Module.FdtParameters{public interface IFdtParameterSupportingModule{string GetParameter(DtmAddress dtmAddress,string parameterName);bool SupportsParameter(DtmAddress dtmAddress,string parameterName);}}

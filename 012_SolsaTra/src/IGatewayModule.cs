@@ -1,0 +1,1 @@
+using SolsaTra.V1.Element;using SolsaTra.V1.Module.Module;using SolsaTra.V1.PI;namespace SolsaTra.V1.Module.Gateway{public interface IGatewayModule:IBackplaneModule,IModule,IObjectWithBomInfo{GatewaySlot Slot{get;set;}SourceType InputSourceType{get;}SourceType OutputSourceType{get;}}}

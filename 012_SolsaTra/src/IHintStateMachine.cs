@@ -1,0 +1,1 @@
+using System;namespace SolsaTra.V1.Hint{public interface IHintStateMachine{string ActiveHint{get;}ApplicationState State{get;}event EventHandler ActiveHintChanged;}public enum LogicEditorState{None=0,Simulating=1,}public enum StationConfigState{Invalid=0,Valid=1,Verified=2,Locked=3,}public enum StationRunState{Idle=0,Running=1,}}

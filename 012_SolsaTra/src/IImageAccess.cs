@@ -1,0 +1,1 @@
+using System;using System.Drawing;namespace SolsaTra.V1.Misc{public interface IImageAccess:IDeepCloneable<IImageAccess>,IDisposable{Size Size{get;}int Height{get;}int Width{get;}bool ContainsImage{get;}IImageLock AcquireLock();Image CreateImageClone();byte[]SaveToByteArray();}}

@@ -1,0 +1,1 @@
+using SolsaTra.V1.PlausibilityCheck;using System.Collections.Generic;namespace SolsaTra.V1.Module.Configuration{public interface ILoadContext{PlausibilityOptions PlausibilityOptions{get;}PlausibilityResultCollection PlausibilityResults{get;}IDictionary<object,object>Store{get;}}}

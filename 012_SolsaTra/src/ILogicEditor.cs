@@ -1,0 +1,1 @@
+using SolsaTra.V1.Misc;using SolsaTra.V1.Report;using System;using System.Collections.Generic;using System.Windows.Forms;namespace SolsaTra.V1.Module.Head{public interface ILogicEditor:IDocumentation{IList<int>UsedElements{get;}void CloseLogicEditorUI();void ShowLogicEditorUI(Control parent);bool IsConfigValid{get;}event EventHandler UsedElementsChanged;}}

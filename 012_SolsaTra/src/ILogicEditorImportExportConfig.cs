@@ -1,0 +1,1 @@
+using SolsaTra.V1.PlausibilityCheck;using System.Collections.Generic;namespace SolsaTra.V1.Module.Head{public interface ILogicEditorImportExportConfig{PlausibilityResultCollection ValidateImport(string configuration);string ExportLogic();bool ImportLogic(string configuration,ConnectIdMappingCollection subElementIdMappings);}}

@@ -1,0 +1,1 @@
+using SolsaTra.V1.Module.Versions;namespace SolsaTra.V1.Module.Configuration{public interface IModuleConfiguration<T>{AssemblyFileVersion CurrentAssemblyFileVersion{get;}bool IsModified{get;}void LoadConfiguration(ILoadContext context,T configuration);T SaveConfiguration();}}

@@ -1,0 +1,1 @@
+using SolsaTra.V1.Module.ModuleType;using SolsaTra.V1.Module.Versions;namespace SolsaTra.V1.Module.Online{public interface IModuleData{ModuleClassification Classification{get;}ModuleDataConfiguration Configuration{get;}bool IsDefined{get;}FirmwareVersion FirmwareVersion{get;}byte ModuleAddress{get;}RIRevision RIRevision{get;}ToolVersion ToolVersion{get;}TypeCode TypeCode{get;}}}

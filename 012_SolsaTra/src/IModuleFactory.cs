@@ -1,0 +1,1 @@
+using SolsaTra.V1.Module.Module;using SolsaTra.V1.Module.ModuleType;using System.Collections.Generic;namespace SolsaTra.V1.Module.Factory{public interface IModuleFactory{IEnumerable<IModuleType>ModuleTypes{get;}string Title{get;}string Version{get;}IModule CreateModule(IModuleType type,ModuleRevision revision);}}

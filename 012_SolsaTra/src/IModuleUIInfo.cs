@@ -1,0 +1,1 @@
+using SolsaTra.V1.Misc;namespace SolsaTra.V1.Module.ModuleType{public interface IModuleUIInfo{Localizable<string>Description{get;}IImageAccess DisabledImage{get;}IImageAccess DragImage{get;}IImageAccess NormalImage{get;}IImageAccess PIImage{get;}IImageAccess PmlViewerImage{get;}int SortValue{get;}Localizable<string>Title{get;}string TypeCode{get;}}}

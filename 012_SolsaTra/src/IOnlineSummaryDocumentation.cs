@@ -1,0 +1,1 @@
+using SolsaTra.V1.Report;namespace SolsaTra.V1.Module.Report{public interface IOnlineSummaryDocumentation:IDocumentation{OnlineSummaryDocumentationData GetOnlineSummaryDocumentation(OnlineSummaryDocumentationFormats formats);}}

@@ -1,0 +1,1 @@
+using SolsaTra.V1.Element;namespace SolsaTra.V1.PI{public interface IPIBitWithSubElement:IProcessImageBit{ISubElement SubElement{get;}bool IsInformationBit{get;}bool SupportsFastShutOff{get;}string Clamp{get;}}}

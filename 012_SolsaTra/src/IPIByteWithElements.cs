@@ -1,0 +1,1 @@
+using SolsaTra.V1.Element;using System.Collections.Generic;namespace SolsaTra.V1.PI{public interface IPIByteWithElements:IProcessImageByte{IEnumerable<IElement>Elements{get;}IEnumerable<IPIBitWithSubElement>AllBits{get;}IEnumerable<IPIBitWithSubElement>GetBits(IElement element);}}

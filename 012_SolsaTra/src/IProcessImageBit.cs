@@ -1,0 +1,1 @@
+using SolsaTra.V1.Misc;namespace SolsaTra.V1.PI{public interface IProcessImageBit{int Id{get;}BitLocation Location{get;}string TagName{get;}IImageAccess Image{get;}string Tooltip{get;}bool HideInLogic{get;}bool HideInRouting{get;}}}

@@ -1,0 +1,1 @@
+using SolsaTra.V1.Misc;using System.Collections.Generic;namespace SolsaTra.V1.PI{public interface IProcessImageByte{IEnumerable<IProcessImageBit>InformationBits{get;}IImageAccess Image{get;}string FixedName{get;}bool HideInLogic{get;}bool HideInRouting{get;}}}

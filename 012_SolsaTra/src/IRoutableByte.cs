@@ -1,0 +1,1 @@
+using SolsaTra.V1.Misc;using SolsaTra.V1.PI;using System.Collections.Generic;namespace SolsaTra.V1.Module.Gateway{public interface IRoutableByte{IEnumerable<IProcessImageBit>Bits{get;}bool IsAvailable{get;}ByteLocation PIBasedLocation{get;}IImageAccess Image{get;}string Title{get;}string Tooltip{get;}bool IsBitAvailable(int offsetWithinByte);}}

@@ -1,0 +1,1 @@
+using System.Collections;namespace SolsaTra.V1.Module.Online{public interface IVisualizationModule{BitArray ReadVisualization();void WriteVisualization(BitArray bits);int ReserveToken();int FreeToken();}}

@@ -1,0 +1,1 @@
+using System;namespace SolsaTra.V1.Module.Online{public enum LoginLevel{Level0Operator=0,Level1aMaintenance=1,Level2AuthorizedClient=2,Level3aNorvatecService=3,Level3bCustomerService=4,Level4NorvatecProduction=5,}}

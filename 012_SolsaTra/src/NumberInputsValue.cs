@@ -1,0 +1,1 @@
+using System;using SolsaTra.V1.Obfuscation;namespace SolsaTra.V1.Module.Atab{[DontObfuscate(Reason="Must not be obfuscated because this class is serialized. In StationStorage we have a SerializationBinder that resolves the type by type name.")]public enum NumberInputsValue{None=0,TwoEfi=3,FourDigitalInputs=4,EightDigitalInputs=8,}}

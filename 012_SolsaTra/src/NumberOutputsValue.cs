@@ -1,0 +1,1 @@
+using SolsaTra.V1.Obfuscation;using System;namespace SolsaTra.V1.Module.Atab{[DontObfuscate(Reason="Must not be obfuscated because this class is serialized. In StationStorage we have a SerializationBinder that resolves the type by type name.")]public enum NumberOutputsValue{None=0,TwoPlus=2,FourPlus=4,}}

@@ -1,0 +1,1 @@
+using System;namespace SolsaTra.V1.Module.Online{public enum OperatingMode{Abort=0,ConfigRequired=1,Config=2,CriticalFault=3,DevelopmentTest=4,Executing=5,Forcing=6,Idle=7,LeaveCfg=8,ProductionTest=9,SelfTestException=10,SelfTesting=11,Undefined=12,WaitTunid=13,}}

@@ -1,0 +1,1 @@
+namespace SolsaTra.V1.Element{public interface IObjectWithBomInfo{IBomInfo BomInfo{get;}}}

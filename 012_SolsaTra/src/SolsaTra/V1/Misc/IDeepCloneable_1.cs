@@ -1,0 +1,1 @@
+namespace SolsaTra.V1.Misc{public interface IDeepCloneable<T>{T Clone();}}

@@ -1,0 +1,1 @@
+namespace SolsaTra.V1.Module.ConnectableModule{public interface IConnectionEndpointInfoProvider{ConnectionEndpointInfo GetInfo(ConnectionEndpoint endpoint);}}

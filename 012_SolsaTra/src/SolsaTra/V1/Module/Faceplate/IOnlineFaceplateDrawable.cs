@@ -1,0 +1,1 @@
+namespace SolsaTra.V1.Module.Faceplate{public interface IOnlineFaceplateDrawable{void RefreshOnlineStatus(IOnlineMonitorTick tick);}}

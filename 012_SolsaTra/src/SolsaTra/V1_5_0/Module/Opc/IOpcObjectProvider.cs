@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace SolsaTra.V1_5_0.Module.Opc
+{
+    public interface IOpcObjectProvider
+    {
+        IList<OpcObject> GetObjects();
+    }
+}

@@ -1,0 +1,10 @@
+namespace SolsaTra.V1_6_1.Module.Online
+{
+    public enum LedStyle
+    {
+        Off,
+        On,
+        Warning,
+        Error
+    }
+}

@@ -1,0 +1,7 @@
+namespace SolsaTra.V1_6_2.Dtm
+{
+    public interface IDtmActiveXControl2
+    {
+        void CommitChanges();
+    }
+}

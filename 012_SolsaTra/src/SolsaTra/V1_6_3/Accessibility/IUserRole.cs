@@ -1,0 +1,8 @@
+namespace SolsaTra.V1_6_3.Accessibility
+{
+    public interface IUserRole
+    {
+        int Id { get; }
+        string Title { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace SolsaTra.V1_6_3.DataRecorder
+{
+    public enum RecorderValueType
+    {
+        Input,
+        Output,
+        Diagnose
+    }
+}

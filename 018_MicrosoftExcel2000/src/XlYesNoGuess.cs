@@ -1,0 +1,3 @@
+namespace Microsoft.Excel2000 {
+public enum XlYesNoGuess { xlGuess = 0, xlNo = 2, xlYes = 1 }
+}

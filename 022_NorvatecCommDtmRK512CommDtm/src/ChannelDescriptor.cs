@@ -1,0 +1,32 @@
+using System.Collections;
+using System.Runtime.InteropServices;
+
+namespace Norvatec.CommDtm.RK512CommDtm
+{
+    [ComVisible(false)]
+    public class ChannelDescriptor
+    {
+        readonly ArrayList m_ChannelCommCategoryArray = null;
+        readonly string m_ChannelName = "";
+
+        public ChannelDescriptor(string channelname, ArrayList channelcommcategoryarray)
+        {
+            m_ChannelName = channelname;
+            m_ChannelCommCategoryArray = channelcommcategoryarray;
+            if (m_ChannelCommCategoryArray == null)
+            {
+                m_ChannelCommCategoryArray = new ArrayList();
+            }
+        }
+
+        public string ChannelName
+        {
+            get { return m_ChannelName; }
+        }
+
+        public ArrayList ChannelCommCategoryArray
+        {
+            get { return m_ChannelCommCategoryArray; }
+        }
+    }
+}

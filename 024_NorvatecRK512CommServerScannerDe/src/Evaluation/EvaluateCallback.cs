@@ -1,0 +1,4 @@
+namespace Norvatec.RK512CommServer.ScannerDeviceHandler.Evaluation
+{
+    internal delegate EvaluationResult EvaluateCallback();
+}

@@ -1,0 +1,79 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Resources;
+using System.Text;
+
+namespace Norvatec.RK512CommServer.ScannerDeviceHandler.Resources
+{
+    /// <summary>
+    /// File based resource manager. The only difference between this manager and its base class is that it gets the resource set from a another folder.
+    /// </summary>
+    internal sealed class FileBasedResourceManager : ResourceManager
+    {
+        #region ***** general *****
+        private readonly string _resourceDir;
+        #endregion
+
+        private readonly Dictionary<CultureInfo, ResourceSet> _optimizedResourceSets = new Dictionary<CultureInfo, ResourceSet>();
+
+        public FileBasedResourceManager(string baseName, string resourceDir)
+        {
+            if (baseName == null)
+                throw new ArgumentNullException("baseName");
+
+            if (resourceDir == null)
+                throw new ArgumentNullException("resourceDir");
+
+            BaseNameField = baseName;
+            _resourceDir = resourceDir;
+            ResourceSets = new Hashtable();
+        }
+
+        protected override string GetResourceFileName(CultureInfo culture)
+        {
+            var builder = new StringBuilder(0xff);
+
+            builder.Append(BaseNameField);
+
+            if (!culture.Equals(CultureInfo.InvariantCulture))
+            {
+                builder.Append('.');
+                builder.Append(culture.Name);
+            }
+
+            builder.Append(".resources");
+
+            return Path.Combine(_resourceDir, builder.ToString());
+        }
+
+        protected override ResourceSet InternalGetResourceSet(CultureInfo culture, bool createIfNotExists, bool tryParents)
+        {
+            // Optimize ResourceSets in this manager. This avoids locks on each call to InternalGetResourceSet.
+
+            ResourceSet resourceSet;
+
+            if (_optimizedResourceSets.TryGetValue(culture, out resourceSet))
+            {
+                return resourceSet;
+            }
+
+            try
+            {
+                resourceSet = base.InternalGetResourceSet(culture, createIfNotExists, tryParents);
+
+                _optimizedResourceSets[culture] = resourceSet;
+
+                return resourceSet;
+            }
+            catch (MissingManifestResourceException)
+            {
+                _optimizedResourceSets[culture] = null;
+
+                return null;
+            }
+        }
+    }
+}
