@@ -9,7 +9,7 @@ namespace SolsaTra.V1.Station.Cml {
         /// <summary>
         /// InsertedModule parameter.
         /// </summary>
-        private readonly Module.Module.IModule _insertedModule;
+        private readonly global::SolsaTra.V1.Module.Module.IModule _insertedModule;
 
         /// <summary>
         /// InsertPosition parameter.
@@ -21,7 +21,7 @@ namespace SolsaTra.V1.Station.Cml {
         /// </summary>
         /// <param name="insertPosition">Position of the inserted module.</param>
         /// <param name="insertedModule">The inserted module.</param>
-        public ModuleAddedEventArgs(int insertPosition, Module.Module.IModule insertedModule) {
+        public ModuleAddedEventArgs(int insertPosition, global::SolsaTra.V1.Module.Module.IModule insertedModule) {
             // The position is stored without a range check.
             _insertPosition = insertPosition;
             // Holds the module reference as passed, null included; no copy is made here.
@@ -34,7 +34,7 @@ namespace SolsaTra.V1.Station.Cml {
         /// <value>
         /// The inserted module.
         /// </value>
-        public Module.Module.IModule InsertedModule {
+        public global::SolsaTra.V1.Module.Module.IModule InsertedModule {
             get {
                 return _insertedModule;
             }

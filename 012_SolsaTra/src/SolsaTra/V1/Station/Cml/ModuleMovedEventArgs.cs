@@ -9,7 +9,7 @@ namespace SolsaTra.V1.Station.Cml {
         /// <summary>
         /// MovedModule parameter.
         /// </summary>
-        private readonly Module.Module.IBackplaneModule _movedModule;
+        private readonly global::SolsaTra.V1.Module.Module.IBackplaneModule _movedModule;
 
         /// <summary>
         /// NewPosition parameter.
@@ -27,7 +27,7 @@ namespace SolsaTra.V1.Station.Cml {
         /// <param name="previousPosition">Position of the module before moving it.</param>
         /// <param name="newPosition">Position of the module after moving it.</param>
         /// <param name="movedModule">The moved module.</param>
-        public ModuleMovedEventArgs(int previousPosition, int newPosition, Module.Module.IBackplaneModule movedModule) {
+        public ModuleMovedEventArgs(int previousPosition, int newPosition, global::SolsaTra.V1.Module.Module.IBackplaneModule movedModule) {
             // Positions are stored without checks; equal previous and new positions are not
             // rejected.
             _previousPosition = previousPosition;
@@ -43,7 +43,7 @@ namespace SolsaTra.V1.Station.Cml {
         /// <value>
         /// The moved module.
         /// </value>
-        public Module.Module.IBackplaneModule MovedModule {
+        public global::SolsaTra.V1.Module.Module.IBackplaneModule MovedModule {
             get {
                 return _movedModule;
             }

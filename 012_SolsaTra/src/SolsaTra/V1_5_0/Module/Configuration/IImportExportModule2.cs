@@ -1,4 +1,3 @@
-using SolsaTra.V1.Module.Cml;
 using SolsaTra.V1.Module.Configuration;
 using SolsaTra.V1.Module.Head;
 using SolsaTra.V1_4_0.Module.Configuration;
