@@ -70,12 +70,12 @@ namespace CWGenericSDKModule
                 if (null == tempDir)
                     tempDir = System.Environment.GetEnvironmentVariable("temp");
                 // Used only when neither TMP nor TEMP is set.
-                if (null == tempDir) tempDir = "c:\\tmp";
+                if (null == tempDir) tempDir = System.IO.Path.GetTempPath();
                 // Adds the separator only when it is missing, so "C:\Temp" and "C:\Temp\" give the
                 // same path.
-                if (false == tempDir.EndsWith("\\"))
+                if (false == tempDir.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()))
                 {
-                    tempDir += "\\";
+                    tempDir += System.IO.Path.DirectorySeparatorChar;
                 }
                 _strFileName = tempDir + value + ".log";
             }

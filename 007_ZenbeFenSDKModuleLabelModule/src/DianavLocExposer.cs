@@ -178,14 +178,16 @@ namespace ZenbeFen.SDKModule.LabelModule
         {
             bool bResult = false;
             //      LOAD DIANAVLOC.XML
-            if (ReadAndValidateXML(_strDataPath + @"\" + strFileName, _strDataPath + @"\Dianavloc_schema.xsd", ref _DianavLoc) == true)
+            if (ReadAndValidateXML(System.IO.Path.Combine(_strDataPath, strFileName), System.IO.Path.Combine(_strDataPath, "Dianavloc_schema.xsd"), ref _DianavLoc) == true)
             { // load of dianavloc was successfull and schema check returned success
                 // Overwritten by each loaded file, so after several files it reflects the last one
                 // that loaded.
                 _NameSpaceMgr = new XmlNamespaceManager(_DianavLoc.NameTable);
                 InitializeXMLNSManager( ref _NameSpaceMgr, _DianavLoc.DocumentElement);
-                CreateHashtable(_DianavLoc);
-                bResult = true;
+                // A file the tables cannot take (e.g. a second HELPFILE for a language) counts as
+                // not loaded instead of failing the whole exposer.
+                try { CreateHashtable(_DianavLoc); bResult = true; }
+                catch (Exception ex) { CWGenericSDKModule.CWLog.Log("exception: " + ex.ToString()); }
             }
             return bResult;
         }
@@ -315,8 +317,8 @@ namespace ZenbeFen.SDKModule.LabelModule
                             if (ddString != "")
                                 paramData = ConvertToComplex(ref paramData);
                     
-                            // A non-numeric enum ID throws here and is not caught; CreateHashtable
-                            // and the constructor pass it on.
+                            // A non-numeric enum ID throws here; LoadDianavLoc then counts the file
+                            // as not loaded.
                             paramData.AddEnumItem(Convert.ToInt64(strEnumID), element.InnerText, ddString, strEnumLegend);
                             break;
 

@@ -223,10 +223,8 @@ namespace ZenbeFen.SDKModule.LabelModule
 											SDKManager);
 						
 						
-						// Keyed by _LastVariableIndex, which equals lObservationHandle only if no
-						// other GetNextHandle call ran in between; StopObservation looks up by
-						// lObservationHandle.
-						_ObservedObjects.Add(_LastVariableIndex, obsdata);
+						// Keyed by the handle returned to the caller, which StopObservation looks up.
+						_ObservedObjects.Add(lObservationHandle, obsdata);
 						iReturn = 0;
 					}
 					else
@@ -269,7 +267,7 @@ namespace ZenbeFen.SDKModule.LabelModule
 										SDKManager);
 						
 						
-						_ObservedObjects.Add(_LastVariableIndex, obsdata);
+						_ObservedObjects.Add(lObservationHandle, obsdata);
 						iReturn = 0;
 					}
 					else
@@ -314,7 +312,7 @@ namespace ZenbeFen.SDKModule.LabelModule
 
 
 
-						_ObservedObjects.Add(_LastVariableIndex, obsdata);
+						_ObservedObjects.Add(lObservationHandle, obsdata);
 						iReturn = 0;
 					}
 					else
@@ -359,7 +357,7 @@ namespace ZenbeFen.SDKModule.LabelModule
 											_DianavLoc,
 											SDKManager);
 						
-						_ObservedObjects.Add(_LastVariableIndex, obsdata);
+						_ObservedObjects.Add(lObservationHandle, obsdata);
 						iReturn = 0;
 					}
 					else
@@ -424,7 +422,7 @@ namespace ZenbeFen.SDKModule.LabelModule
 										SDKManager);
 						
 						
-						_ObservedObjects.Add(_LastVariableIndex, obsdata);
+						_ObservedObjects.Add(lObservationHandle, obsdata);
 						iReturn = 0;
 					}
 					else
@@ -472,7 +470,7 @@ namespace ZenbeFen.SDKModule.LabelModule
 											SDKManager);
 						
 						
-						_ObservedObjects.Add(_LastVariableIndex, obsdata);
+						_ObservedObjects.Add(lObservationHandle, obsdata);
 						iReturn = 0;
 					}
 					else
@@ -511,7 +509,7 @@ namespace ZenbeFen.SDKModule.LabelModule
 						_DianavLoc,
 						SDKManager);
 
-					_ObservedObjects.Add(_LastVariableIndex, obsdata);
+					_ObservedObjects.Add(lObservationHandle, obsdata);
 					iReturn = 0;
 				}
 				else
@@ -555,7 +553,7 @@ namespace ZenbeFen.SDKModule.LabelModule
 										SDKManager);
 						
 						
-						_ObservedObjects.Add(_LastVariableIndex, obsdata);
+						_ObservedObjects.Add(lObservationHandle, obsdata);
 						iReturn = 0;
 					}
 					else

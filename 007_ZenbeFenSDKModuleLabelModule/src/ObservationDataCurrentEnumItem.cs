@@ -56,7 +56,9 @@ namespace ZenbeFen.SDKModule.LabelModule
 		}
 		internal override void OnLanguageChange(string strNewLangId)
 		{
-			UpdateData();
+			// The base refreshes ParameterData for the new language and, when it changed, sends
+			// the text again through OnParamDataChange.
+			base.OnLanguageChange(strNewLangId);
 		}
 		public override void Update(int hObserver, object varNewValue)
 		{

@@ -50,12 +50,12 @@ namespace ZenbeFen.SDKModule.LabelModule
 		}
 		internal override void OnLanguageChange(string strNewLangId)
 		{
-			// Base runs first so LanguageId already holds the new language when the anchor and
-			// file reference data are fetched again.
 			base.OnLanguageChange (strNewLangId);
-				//  Retrieve
-			_AnchorParamData = GetParamData(LanguageId, "__LABEL_MODULE_PARAMETERS", "__LABEL_MODULE_PARAM_HELPFILE_ANCHORS");
-			_FRefParamData = GetParamData(LanguageId, "__LABEL_MODULE_PARAMETERS", "__LABEL_MODULE_PARAM_HELPFILE_FREF");
+				//  Retrieve: LanguageId stays null when following the current language, so the new
+				//  language is passed then (null would resolve to the language at creation).
+			string strLangId = (LanguageId == null) ? strNewLangId : LanguageId;
+			_AnchorParamData = GetParamData(strLangId, "__LABEL_MODULE_PARAMETERS", "__LABEL_MODULE_PARAM_HELPFILE_ANCHORS");
+			_FRefParamData = GetParamData(strLangId, "__LABEL_MODULE_PARAMETERS", "__LABEL_MODULE_PARAM_HELPFILE_FREF");
 			UpdateData();
 		}
 
