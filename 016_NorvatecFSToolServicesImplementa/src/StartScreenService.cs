@@ -201,7 +201,7 @@ namespace Norvatec.FSTool.Services.Implementations
         {
             get
             {
-                return SupportContentContentRoot + "\\" + "area1" + "\\" + "html";
+                return Path.Combine(SupportContentContentRoot, "area1", "html");
             }
         }
 
@@ -209,7 +209,7 @@ namespace Norvatec.FSTool.Services.Implementations
         {
             get
             {
-                return SupportContentContentRoot + "\\" + "area2";
+                return Path.Combine(SupportContentContentRoot, "area2");
             }
         }
 
@@ -217,15 +217,15 @@ namespace Norvatec.FSTool.Services.Implementations
         {
             get
             {
-                string url = SupportContentRootArea2 + "\\" + 
-                    "flash" + "\\" + "sensControl_MiniSite_" + 
-                    ResourceHelper.ResourcePackage.CurrentCulture.TwoLetterISOLanguageName + ".swf";
+                string url = Path.Combine(SupportContentRootArea2, 
+                    "flash", "sensControl_MiniSite_" + 
+                    ResourceHelper.ResourcePackage.CurrentCulture.TwoLetterISOLanguageName + ".swf");
                 if (File.Exists(url))
                 {
                     return url;
                 }
 
-                return SupportContentRootArea2 + "\\" + "flash" + "\\" + "sensControl_MiniSite_en.swf";
+                return Path.Combine(SupportContentRootArea2, "flash", "sensControl_MiniSite_en.swf");
             }
         }
 
@@ -233,14 +233,14 @@ namespace Norvatec.FSTool.Services.Implementations
         {
             get
             {
-                string url = SupportContentRootArea1 + "\\" + "Onlinebereich1_content_" + 
-                    ResourceHelper.ResourcePackage.CurrentCulture.TwoLetterISOLanguageName + ".html"; 
+                string url = Path.Combine(SupportContentRootArea1, "Onlinebereich1_content_" + 
+                    ResourceHelper.ResourcePackage.CurrentCulture.TwoLetterISOLanguageName + ".html"); 
                 if (File.Exists(url))
                 {
                     return url;
                 }
 
-                return SupportContentRootArea1 + "\\" + "Onlinebereich1_content_en.html";
+                return Path.Combine(SupportContentRootArea1, "Onlinebereich1_content_en.html");
             }
         }
 
@@ -248,14 +248,14 @@ namespace Norvatec.FSTool.Services.Implementations
         {
             get
             {
-                string url = SupportContentRootArea2 + "\\" + "html" + "\\" +
-                    "Onlinebereich2_Mini-Site_content_" + ResourceHelper.ResourcePackage.CurrentCulture.TwoLetterISOLanguageName + ".html";
+                string url = Path.Combine(SupportContentRootArea2, "html",
+                    "Onlinebereich2_Mini-Site_content_" + ResourceHelper.ResourcePackage.CurrentCulture.TwoLetterISOLanguageName + ".html");
                 if (File.Exists(url))
                 {
                     return url;
                 }
 
-                return SupportContentRootArea2 + "\\" + "html" + "\\" + "Onlinebereich2_Mini-Site_content_en.html";
+                return Path.Combine(SupportContentRootArea2, "html", "Onlinebereich2_Mini-Site_content_en.html");
             }
         }
 

@@ -197,7 +197,7 @@ namespace Norvatec.FSTool.Services.Implementations.Common
         /// </summary>
         public string SupportContentRootPath
         {
-            get { return Application.CommonAppDataPath + "\\SupportContent"; }
+            get { return Path.Combine(Application.CommonAppDataPath, "SupportContent"); }
         }
 
         #endregion

@@ -76,7 +76,7 @@ namespace Norvatec.FSTool.Services.Implementations.Common
             var client = new WebClient();
             if (_configService.UseManualProxy)
             {                
-                var proxy = new WebProxy();
+                var proxy = new WebProxy(_proxyUrl, _proxyPort);
                 var nwc1 = new CredentialCache();
                 var nwc = new NetworkCredential(_userName, _userPassword, _userDomain);
                 nwc1.Add(_proxyUrl, _proxyPort, "Basic", nwc);

@@ -3,7 +3,7 @@ namespace Norvatec.FSTool.Services.Implementations.Common
     using System;
     using System.IO;
 
-    using ICSharpCode.SharpZipLib.Checksums;
+    using ICSharpCode.SharpZipLib.Checksum;
     using ICSharpCode.SharpZipLib.Core;
     using ICSharpCode.SharpZipLib.Zip;
 
@@ -73,6 +73,7 @@ namespace Norvatec.FSTool.Services.Implementations.Common
                         }
                     }
                 }
+                success = true;
             }
             catch (Exception ex)
             {

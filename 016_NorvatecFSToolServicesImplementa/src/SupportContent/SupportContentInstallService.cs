@@ -181,7 +181,9 @@ namespace Norvatec.FSTool.Services.Implementations.SupportContent
                 return null;
             }
 
-            var fileNames = new SortedList<string, string>();
+            // numeric order of the downloads 1.zip ... n.zip (text order would put 10.zip before 2.zip)
+            var fileNames = new SortedList<string, string>(Comparer<string>.Create((a, b) =>
+                a.Length != b.Length ? a.Length.CompareTo(b.Length) : string.CompareOrdinal(a, b)));
             foreach (var file in supportContentFiles)
             {
                 fileNames.Add(file, file);
@@ -217,7 +219,10 @@ namespace Norvatec.FSTool.Services.Implementations.SupportContent
                 {
                     _logger.Debug("Extraction started");
                     BackupDestinationFolder();
-                    ExtractFiles(downloadedFiles);
+                    if (!ExtractFiles(downloadedFiles))
+                    {
+                        return;
+                    }
                     _logger.Debug("Extraction completed successfully");
                     DeleteFiles(downloadedFiles);
                     UpdateSupportContentCheckSum();
@@ -257,19 +262,23 @@ namespace Norvatec.FSTool.Services.Implementations.SupportContent
             }
         }
 
-        private void ExtractFiles(IEnumerable<string> zipFiles)
+        private bool ExtractFiles(IEnumerable<string> zipFiles)
         {
             foreach (var downloadedFile in zipFiles)
             {
                 _logger.DebugFormat("Extract file {0} to {1}", downloadedFile, SupportContentRootPath);
-                _zipService.ExtractZipFile(downloadedFile, SupportContentRootPath, CRCType.Crc32);
+                if (!_zipService.ExtractZipFile(downloadedFile, SupportContentRootPath, CRCType.Crc32))
+                {
+                    throw new InvalidOperationException("Extraction of file " + downloadedFile + " failed");
+                }
                 if (_worker.CancellationPending)
                 {
                     _logger.Debug("Extraction cancelled");
                     RollbackBackupDestinationFolder();
-                    return;
+                    return false;
                 }
             }
+            return true;
         }
 
         private bool BeginUpdate()
@@ -310,7 +319,7 @@ namespace Norvatec.FSTool.Services.Implementations.SupportContent
                 return;
             }
             FileSystem.DeleteDirectory(SupportContentRootPath, DeleteDirectoryOption.DeleteAllContents);
-            FileSystem.RenameDirectory(BackupSupportContentRootPath, SupportContentRootPath);
+            FileSystem.RenameDirectory(BackupSupportContentRootPath, Path.GetFileName(SupportContentRootPath));
         }
 
         private void RemoveBackupDestinationFolder()

@@ -33,7 +33,14 @@ namespace Norvatec.FSTool.Services.Implementations.SupportContent
             try
             {
                 _logger.Debug("Get update mutex");
-                _updateMutex = new Mutex(true, _updateMutexName);
+                _updateMutex = new Mutex(false, _updateMutexName);
+                if (!_updateMutex.WaitOne(0))
+                {
+                    // another update owns it (new Mutex(true, name) returned without owning it)
+                    _updateMutex.Close();
+                    _updateMutex = null;
+                    return false;
+                }
             }
             catch (Exception ex)
             {
@@ -88,6 +95,10 @@ namespace Norvatec.FSTool.Services.Implementations.SupportContent
             {
                 //blocks the current thread until the current WaitHandle receives a signal.
                 index = WaitHandle.WaitAny(new WaitHandle[] { mutex, _cancelEvent });
+                if (index == indexPendingExitedOrSignaled)
+                {
+                    mutex.ReleaseMutex();
+                }
             }
             if (index == indexPendingExitedOrSignaled)
             {
