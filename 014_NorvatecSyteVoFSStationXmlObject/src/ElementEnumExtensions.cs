@@ -71,11 +71,11 @@ namespace Norvatec.SyteVo.FSStation.XmlObjects
             switch (value)
             {
                 case XMode.InputModeSingleChannel:
-                    return SolsaTra.V1.ChannelParameter.Mode.InputModeSingleChannel;
+                    return SolsaTra.V1.ChannelParameter.Mode.InputModeSingleChannelNC;
                 case XMode.InputModeSingleChannelNO:
                     return SolsaTra.V1.ChannelParameter.Mode.InputModeSingleChannelNO;
                 case XMode.InputModeDualChannelEquivChain:
-                    return SolsaTra.V1.ChannelParameter.Mode.InputModeDualChannelEquivChain;
+                    return SolsaTra.V1.ChannelParameter.Mode.InputModeDualChannelEquivChainNC;
                 case XMode.InputModeDualChannelEquivChainNO:
                     return SolsaTra.V1.ChannelParameter.Mode.InputModeDualChannelEquivChainNO;
                 case XMode.InputModeDualChannelEquivShortCircuit:
@@ -97,7 +97,7 @@ namespace Norvatec.SyteVo.FSStation.XmlObjects
                 case XMode.TimeCaptureMode:
                     return SolsaTra.V1.ChannelParameter.Mode.TimeCaptureMode;
                 default:
-                    return SolsaTra.V1.ChannelParameter.Mode.NotUsed; // Default value
+                    return SolsaTra.V1.ChannelParameter.Mode.Nothing; // Default value
             }
         }
 
@@ -105,11 +105,11 @@ namespace Norvatec.SyteVo.FSStation.XmlObjects
         {
             switch (value)
             {
-                case SolsaTra.V1.ChannelParameter.Mode.InputModeSingleChannel:
+                case SolsaTra.V1.ChannelParameter.Mode.InputModeSingleChannelNC:
                     return XMode.InputModeSingleChannel;
                 case SolsaTra.V1.ChannelParameter.Mode.InputModeSingleChannelNO:
                     return XMode.InputModeSingleChannelNO;
-                case SolsaTra.V1.ChannelParameter.Mode.InputModeDualChannelEquivChain:
+                case SolsaTra.V1.ChannelParameter.Mode.InputModeDualChannelEquivChainNC:
                     return XMode.InputModeDualChannelEquivChain;
                 case SolsaTra.V1.ChannelParameter.Mode.InputModeDualChannelEquivChainNO:
                     return XMode.InputModeDualChannelEquivChainNO;
@@ -145,9 +145,9 @@ namespace Norvatec.SyteVo.FSStation.XmlObjects
                 case XSwitchableTestOutputValue.OutputTested:
                     return SolsaTra.V1.ChannelParameter.SwitchableTestOutputValue.OutputTested;
                 case XSwitchableTestOutputValue.DontCare:
-                    return SolsaTra.V1.ChannelParameter.SwitchableTestOutputValue.Unknown;
+                    return SolsaTra.V1.ChannelParameter.SwitchableTestOutputValue.DontCare;
                 default:
-                    return SolsaTra.V1.ChannelParameter.SwitchableTestOutputValue.Unknown;
+                    return SolsaTra.V1.ChannelParameter.SwitchableTestOutputValue.DontCare;
             }
         }
 
@@ -159,7 +159,7 @@ namespace Norvatec.SyteVo.FSStation.XmlObjects
                     return XSwitchableTestOutputValue.OutputNotTested;
                 case SolsaTra.V1.ChannelParameter.SwitchableTestOutputValue.OutputTested:
                     return XSwitchableTestOutputValue.OutputTested;
-                case SolsaTra.V1.ChannelParameter.SwitchableTestOutputValue.Unknown:
+                case SolsaTra.V1.ChannelParameter.SwitchableTestOutputValue.DontCare:
                     return XSwitchableTestOutputValue.DontCare;
                 default:
                     throw new ArgumentException("Unsupported value", "value");

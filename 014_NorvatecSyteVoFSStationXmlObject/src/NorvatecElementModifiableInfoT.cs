@@ -7,11 +7,11 @@ using System.ComponentModel;
 namespace Norvatec.SyteVo.FSStation.XmlObjects 
 {
         [System.SerializableAttribute()]
-        [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.schemas.example/sytevo/1.0/elementModifiableInfo")]
+        [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.norvatec.de/sytevo/1.0/norvatecElementModifiableInfo")]
         [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.42")]
         [System.Diagnostics.DebuggerStepThroughAttribute()]
         [System.ComponentModel.DesignerCategoryAttribute("code")]
-        [System.Xml.Serialization.XmlRootAttribute("NorvatecElementModifiableInfo", Namespace="http://www.schemas.example/sytevo/1.0/elementModifiableInfo", IsNullable=false)]
+        [System.Xml.Serialization.XmlRootAttribute("NorvatecElementModifiableInfo", Namespace="http://www.norvatec.de/sytevo/1.0/norvatecElementModifiableInfo", IsNullable=false)]
         public class NorvatecElementModifiableInfoT {
             
             private int typeIdField;

@@ -1,9 +1,7 @@
 using System;
 using System.Xml.Serialization;
 using System.Diagnostics;
-using SolsaTra.V1.NessyFE;
 using SolsaTra.V1.Element;
-using SolsaTra.V1.Elements;
 
 namespace Norvatec.SyteVo.FSStation.XmlObjects {
     [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.42")]

@@ -17,5 +17,9 @@ namespace SolsaTra.V1.ChannelParameter
         OutputModeDualChannelEquiv = 8,
         Sdl = 9,
         InputModeDualChannelEquivShortCircuitMulti = 10,
+        OutputModeBipolar = 11,
+        BEEncoder = 12,
+        SsiEncoder = 13,
+        TimeCaptureMode = 14,
     }
 }
