@@ -20,7 +20,7 @@ namespace lib.WpfExtensions.Core.Converters
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            return ConvertBack(value, targetType, parameter, culture);
+            return Convert(value, targetType, parameter, culture);
         }
     }
 }

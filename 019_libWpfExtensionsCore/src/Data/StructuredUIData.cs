@@ -40,7 +40,7 @@ namespace lib.WpfExtensions.Core.Data
 
         public IStructuredUIDataMember MemberByID(object id)
         {
-            return Value.FirstOrDefault(member => member.ID == id);
+            return Value.FirstOrDefault(member => Equals(member.ID, id));
         }
 
         public override string ToString()

@@ -74,8 +74,8 @@ namespace lib.WpfExtensions.Core.Tools
             // raised once afterwards.
             if (DelayNotification)
                 _changedPropertyList.Add(e.PropertyName);
-            else
-                base.OnPropertyChanged(e);
+            else if (_propertyChanged != null)
+                _propertyChanged(this, e);
         }
 
         /// <summary>
