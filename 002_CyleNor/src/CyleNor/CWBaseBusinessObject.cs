@@ -303,8 +303,7 @@ namespace CyleNor
         /// </summary>
         /// <param name="NewValue"></param>
         /// <returns></returns>
-        [System.Runtime.InteropServices.ComVisible(false)]
-        public delegate bool ObjectChanged(object NewValue);
+        // The one ObjectChanged delegate is CyleNor.ObjectChanged (CWGenericDataType.cs).
 
         #endregion
 

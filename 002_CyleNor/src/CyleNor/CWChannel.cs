@@ -1,4 +1,5 @@
 using System;
+using CWBaseDefinitions;
 using System.Collections;
 using System.Xml;
 using System.Reflection;
@@ -404,7 +405,7 @@ namespace CyleNor
                           DTMModule.CurrentState == CWBaseDefinitions.FDT_STATE.GOINGOFFLINE)
             {
                 // Users with level None may read the settings but never change them.
-                if (DTMModule.UserInfo.UserLevel != CWUserLevel.None)
+                if (DTMModule.UserInfo.UserLevel != USERLEVEL.USER_LEVEL_OBSERVER)
                 {
                     try
                     {

@@ -98,7 +98,7 @@ namespace CyleNor
          }
          catch (Exception e)
          {
-            CyleNor.Tracer.Exception(CWBaseDefinitions.TRACE_MODULE.FDT, e);
+            Tracer.Exception(CWBaseDefinitions.TRACE_MODULE.FDT, e);
          }
          return ret;
       }
@@ -153,7 +153,7 @@ namespace CyleNor
                }
                catch (Exception e)
                {
-                  CyleNor.Tracer.Exception(CWBaseDefinitions.TRACE_MODULE.FDT, e);
+                  Tracer.Exception(CWBaseDefinitions.TRACE_MODULE.FDT, e);
                }
             }
          }
@@ -227,7 +227,7 @@ namespace CyleNor
             }
             catch (Exception e)
             {
-               CyleNor.Tracer.Exception(CWBaseDefinitions.TRACE_MODULE.GENERICBASE, e);
+               Tracer.Exception(CWBaseDefinitions.TRACE_MODULE.GENERICBASE, e);
             }
          }
          return  bRet;
@@ -255,7 +255,7 @@ namespace CyleNor
             }
             catch (Exception e)
             {
-               CyleNor.Tracer.Exception(CWBaseDefinitions.TRACE_MODULE.GENERICBASE, e);
+               Tracer.Exception(CWBaseDefinitions.TRACE_MODULE.GENERICBASE, e);
             }
          }
          return ret;

@@ -207,5 +207,31 @@ namespace CyleNor
         }
 
 		#endregion
+
+		/// <summary>
+		/// Steps one DTM down a chain: dtmSystemTag becomes the first child under channelPath and
+		/// channelPath that child's first channel path. False when there is no child or channel.
+		/// </summary>
+		protected bool GetChildChannelPath(ref string dtmSystemTag, ref string channelPath)
+		{
+			string[] children = null;
+			if (!Topology.GetChildNodes(dtmSystemTag, channelPath, ref children) || children == null || children.Length == 0)
+				return false;
+			IDtmChannel child = Topology.GetDtmForSystemTag(children[0]) as IDtmChannel;
+			try
+			{
+				IFdtChannelCollection channels = child == null ? null : child.GetChannels();
+				if (channels == null || channels.Count == 0)
+					return false;
+				object first = 1;
+				dtmSystemTag = children[0];
+				channelPath = channels.get_Item(ref first).GetChannelPath();
+				return true;
+			}
+			finally
+			{
+				Topology.ReleaseDtmForSystemTag(children[0]);
+			}
+		}
 	}
 }

@@ -4,7 +4,7 @@ using CWBaseDefinitions;
 
 namespace CyleNor
 {
-	public delegate void ObjectChanged(object NewValue); 
+	public delegate void ObjectChanged(CWGenericDataType NewValue); 
 	public delegate void HandlingChanged(CWBaseDefinitions.HANDLING NewValue); 
 	public delegate void ValidityChanged(bool NewValue); 
 	public delegate void AvailableChanged(bool NewValue); 

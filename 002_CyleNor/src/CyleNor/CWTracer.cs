@@ -322,7 +322,7 @@ namespace CyleNor
         {
             StackFrame frame = new StackFrame ( 1 );
             MethodBase method = frame.GetMethod ( );
-            ParameterInfo[] paramsInfo = method.GetParameters ( );
+            System.Reflection.ParameterInfo[] paramsInfo = method.GetParameters ( );
 
             string strInfo = null;
             // Output is produced only when the value count matches the caller's declared

@@ -31,7 +31,9 @@ namespace CyleNor
 
 			// The COM tracer is only created while a window with this title exists; otherwise
 			// m_TracObj keeps whatever value it had before.
-			System.IntPtr hWnd = BaseFunctions.FindWindow(null, "SELBERO Debug Tracer");
+			System.IntPtr hWnd = IntPtr.Zero;
+			try { hWnd = BaseFunctions.FindWindow(null, "SELBERO Debug Tracer"); }
+			catch( Exception ) { }	// user32 is missing off Windows (Mono): no tracer
 			if(hWnd.Equals(new IntPtr(0)))
 				return;	// no tracer running
 

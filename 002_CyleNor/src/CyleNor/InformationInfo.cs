@@ -131,12 +131,12 @@ namespace CyleNor
 			newElem.SetAttribute("version", Version);
 			newElem.SetAttribute("date", sDate);
 
-			if ( (Access == DTMACCESS.READONLY) || (Access == DTMACCESS.READONLY) )
+			if ( (Access == DTMACCESS.READONLY) || (Access == DTMACCESS.READWRITE) )
 				newElem.SetAttribute("readAccess", "1");
 			else
 				newElem.SetAttribute("readAccess", "0");
         
-			if ( (Access == DTMACCESS.WRITEONLY) || (Access == DTMACCESS.READONLY) )
+			if ( (Access == DTMACCESS.WRITEONLY) || (Access == DTMACCESS.READWRITE) )
 				newElem.SetAttribute("writeAccess", "1");
 			else
 				newElem.SetAttribute("writeAccess", "0");

@@ -37,10 +37,9 @@ namespace CyleNor
 		{
 			lock(this)
 			{
-				// Only types derived from BaseTransactionInfo pass. A null obj throws
-				// NullReferenceException from GetType, and any other type throws Exception.
-				// Because BaseTransactionInfo is abstract, every instance of it qualifies.
-				if(obj.GetType().IsSubclassOf(Type.GetType("CyleNor.BaseTransactionInfo")))
+				// Only BaseTransactionInfo and types derived from it pass (the class is concrete,
+				// so a plain instance must pass too); null and any other type throw Exception.
+				if(obj is BaseTransactionInfo)
 					base.Enqueue(obj);
 				else
 					throw new Exception("Only BaseTransactions can be added");

@@ -1,0 +1,302 @@
+using System;
+
+namespace CWBaseDefinitions
+{
+    /// <summary>FDT states of a DTM, in the order the DTM passes through them.</summary>
+    public enum FDT_STATE
+    {
+        NOTLOADED = 0,
+        NEWCREATED,
+        EXISTINGCREATED,
+        NEWENABLED,
+        RUNNING,
+        CONFIGURED,
+        COMMUNICATIONSET,
+        GOINGONLINE,
+        ONLINE_VALIDATING,
+        ONLINE,
+        GOINGOFFLINE,
+        DESTROYED,
+        ZOMBIE
+    }
+
+    /// <summary>Index of a business object's data set.</summary>
+    public enum DATASET
+    {
+        ONLINE = 0,
+        OFFLINE = 1
+    }
+
+    /// <summary>Status flags of a function: ENABLED means shown online and offline.</summary>
+    [Flags]
+    public enum STATUS
+    {
+        NOTHING = 0,
+        CHECKED = 0x01,
+        SHOWONLINE = 0x02,
+        SHOWOFFLINE = 0x04,
+        HIDDEN = 0x08,
+        SEPARATOR = 0x10,
+        VISIBLE = 0x20,
+        ENABLED_ONLINE = SHOWONLINE,
+        ENABLED_OFFLINE = SHOWOFFLINE,
+        ENABLED = SHOWONLINE | SHOWOFFLINE
+    }
+
+    [Flags]
+    public enum FEATURE
+    {
+        NOTHING = 0,
+        HASGUI = 0x01,
+        PRINTABLE = 0x02,
+        RESIZABLE = 0x04
+    }
+
+    /// <summary>FDT application ids of standard functions.</summary>
+    public enum APPLIDS
+    {
+        UNDEFINED = 0,
+        ADJUSTSETVALUE,
+        ASSETMANAGEMENT,
+        CONFIGURATION,
+        DIAGNOSIS,
+        FORCE,
+        OBSERVE,
+        OFFLINECOMPARE,
+        OFFLINEPARAMETERIZE,
+        ONLINECOMPARE,
+        ONLINEPARAMETERIZE
+    }
+
+    [Flags]
+    public enum TRACE_MODULE
+    {
+        GENERICBASE = 0x001,
+        COMMUNICATION = 0x002,
+        DTM1 = 0x004,
+        DTM2 = 0x008,
+        DTM3 = 0x010,
+        DTM4 = 0x020,
+        FDT = 0x040,
+        SDK = 0x080,
+        JOB = 0x100,
+        CHANNEL = 0x200
+    }
+
+    /// <summary>A trace is written when the module's configured level is at least the requested one.</summary>
+    public enum TRACE_LEVEL
+    {
+        ALWAYS = 1,
+        AVERAGED = 2,
+        FREQUENTLY = 3
+    }
+
+    /// <summary>Kind of a line sent to the debug tracer.</summary>
+    public enum PROT
+    {
+        PTRACE = 0,
+        PERROR = 1,
+        PINFO = 2
+    }
+
+    /// <summary>Index of the transaction block queue (0 is served first, 5 queues).</summary>
+    public enum TRANSACTION_PRIORITY
+    {
+        HIGHEST = 0,
+        HIGH = 1,
+        NORMAL = 2
+    }
+
+    public enum TRANSACTION_TYPE
+    {
+        STANDARD = 0,
+        UPLOAD,
+        DOWNLOAD,
+        VALIDATE
+    }
+
+    public enum TBLOCK_STATE
+    {
+        NONE = 0,
+        WAITING,
+        RUNNING,
+        FINISHED,
+        ZOMBIE,
+        CANCELLED,
+        ABORTED
+    }
+
+    [Flags]
+    public enum TBLOCK_ATTRIBUTES
+    {
+        NOTHING = 0,
+        WAIT_UNTIL_FINISHED = 0x01
+    }
+
+    public enum BLOCK_RESULT
+    {
+        FALSE = 0,
+        TRUE = 1
+    }
+
+    public enum COMMUNICATION_ERROR
+    {
+        NONE = 0,
+        ABORT,
+        BUSY,
+        DTM_SPECIFIC,
+        INVALID_COMMREF,
+        NO_CONNECTION,
+        NO_PARALLEL_SERVICE,
+        NO_PENDING_REQUEST,
+        TIMEOUT,
+        UNKNOWN_ERROR
+    }
+
+    /// <summary>What of a variable is persisted: nothing, its value, or value, unit, handling and validity.</summary>
+    public enum PERSISTENT
+    {
+        NOTHING = 0,
+        VALUE,
+        ALL
+    }
+
+    public enum HANDLING
+    {
+        READONLY = 0,
+        READWRITE,
+        WRITEONLY
+    }
+
+    public enum OBJECT_STATUS
+    {
+        BLANK = 0
+    }
+
+    public enum DATATYPES
+    {
+        TYPE_STRING = 0,
+        TYPE_BYTE,
+        TYPE_USHORT,
+        TYPE_SHORT,
+        TYPE_INT,
+        TYPE_FLOAT
+    }
+
+    /// <summary>Which variables a DTM exports and imports with its parameters (NOTHING: none).</summary>
+    public enum EXPORT
+    {
+        NOTHING = 0,
+        ALL,
+        EXPLICIT,
+        IMPLICIT
+    }
+
+    public enum DTMACCESS
+    {
+        READONLY = 0,
+        WRITEONLY,
+        READWRITE
+    }
+
+    public enum COMMTYPE
+    {
+        REQUIRED = 0,
+        SUPPORTED,
+        BOTH
+    }
+
+    public enum BUSCATEGORIES
+    {
+        FDT_DTM = 0,
+        FDT_DEVICE,
+        FDT_MODULE,
+        FDT_CHANNEL,
+        FDT_COMMUNICATION,
+        FDT_PRESENTATIONCONTROL,
+        FDT_PRESENTATION,
+        FDT_PROFIBUS_DPV0,
+        FDT_HART,
+        FDT_PROFIBUS_DPV1
+    }
+
+    /// <summary>Windows language ids (LCID).</summary>
+    public enum LANGUAGE_ID
+    {
+        ENGLISH = 0x409,
+        GERMAN = 0x407
+    }
+
+    public enum USERLEVEL
+    {
+        USER_LEVEL_OBSERVER = 0,
+        USER_LEVEL_OPERATOR,
+        USER_LEVEL_MAINTENENCE,
+        USER_LEVEL_PLANNING_ENGINEER
+    }
+
+    public enum STORAGE_STATE
+    {
+        TRANSIENT = 0,
+        PERSISTENT
+    }
+
+    public enum DATASET_STATE
+    {
+        DEFAULT = 0,
+        INVALID_MODIFIED,
+        VALID_MODIFIED,
+        ALL_DATA_LOADED
+    }
+
+    public enum MSGBOXTYPE
+    {
+        EXCLAMATION = 0,
+        INFORMATION,
+        QUESTION,
+        STOP
+    }
+
+    public enum MSGBOXBTNGROUP
+    {
+        ABORT_RETRY_IGNORE = 0,
+        OK,
+        OK_CANCEL,
+        RETRY_CANCEL,
+        YES_NO,
+        YES_NO_CANCEL
+    }
+
+    public enum MSGBOXBTN
+    {
+        ABORT = 0,
+        RETRY,
+        IGNORE,
+        OK,
+        CANCEL,
+        YES,
+        NO
+    }
+
+    public enum LICENSE_OPERATION
+    {
+        INSTANTIATION = 0,
+        PRINT,
+        SAVE,
+        ONLINE
+    }
+
+    public enum MODBUS_COMMAND
+    {
+        UNDEFINED = 0,
+        USER_DEFINED,
+        READ_HOLDING_REGISTER,
+        READ_INPUT_REGISTER,
+        WRITE_SINGLE_REGISTER,
+        WRITE_MULTIPLE_REGISTER,
+        READ_EXCEPTION_STATUS,
+        DIAGNOSTIC,
+        ENCAPSULATED_INTERFACE_TRANSPORT,
+        READ_DEVICE_IDENTIFICATION
+    }
+}
