@@ -62,7 +62,12 @@ namespace Norvatec.RK512CommServer.ScannerDeviceHandler.Resources
 
             try
             {
-                resourceSet = base.InternalGetResourceSet(culture, createIfNotExists, tryParents);
+                // The base call throws under Mono for a manager made by the protected ctor: take the file of the culture or of its nearest parent.
+                for (var c = culture; resourceSet == null; c = c.Parent)
+                {
+                    if (File.Exists(GetResourceFileName(c))) resourceSet = new ResourceSet(GetResourceFileName(c));
+                    if (c.Equals(CultureInfo.InvariantCulture)) break;
+                }
 
                 _optimizedResourceSets[culture] = resourceSet;
 

@@ -9,7 +9,7 @@ namespace Norvatec.RK512CommServer.ScannerDeviceHandler.Resources
     public static class ResourceHelper
     {
         private const string ResourcesBaseName = "ScannerDeviceHandler";
-        private static readonly string ResourcesPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\Resources";
+        private static readonly string ResourcesPath = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Resources");
         private static readonly ResourcePackage _resourcePackage = new ResourcePackage(ResourcesBaseName, ResourcesPath, Thread.CurrentThread.CurrentUICulture);
 
         public static ResourcePackage ResourcePackage
