@@ -88,7 +88,7 @@ namespace Norvatec.CommDtm.RK512CommDtm
                 System.Xml.XmlElement configXmlRoot = serverConfigXml.SelectSingleNode("//x:RK512Configuration", xmlnamespacemanager) as System.Xml.XmlElement;
                 if (configXmlRoot != null && configXmlRoot.HasAttribute("lastBaudRate"))
                 {
-                    BOModule.GetObject(DATASET.DATASET_CURRENT, (int)DTMBO.VAR.LastBaudrate).Value = CToolFunctions.ToInt(configXmlRoot.Attributes["lastBaudRate"].Value);
+                    BOModule.GetObject(DATASET.DATASET_CURRENT, (int)VAR.LastBaudrate).Value = CToolFunctions.ToInt(configXmlRoot.Attributes["lastBaudRate"].Value);
                 }
             }
             Tracer.TraceOut();

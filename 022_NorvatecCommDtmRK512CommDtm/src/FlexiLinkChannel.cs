@@ -21,7 +21,6 @@ using SolsaTra.V1.Station.Status;
 
 using Jigfdt.Fdt100;
 
-using Norvatec.CommDtm.RK512CommDtm.Properties;
 using Norvatec.CommDtm.RK512CommServer.FlexiLink;
 using Norvatec.SyteVo.Misc.Utils;
 using Norvatec.CommDtm.RK512CommServer.Common;
@@ -39,7 +38,7 @@ namespace Norvatec.CommDtm.RK512CommDtm
 	#region Member variables
 	private const string FlexiLinkDeviceSpecificDataParameter = "FlexiLinkDeviceSpecificData";
 	private const Int32 ConfigurationFunctionId = 100;
-	private FlexiLinkMode _mode = FlexiLinkMode.EfiNonSpecific;
+	private FlexiLinkMode _mode = FlexiLinkMode.Efi1And2;
 	private Int32 _flexiLinkIdEfi1;
 	private Int32 _flexiLinkIdEfi2;
 	private readonly List<IStation> _registeredStations = new List<IStation>();
@@ -52,7 +51,7 @@ namespace Norvatec.CommDtm.RK512CommDtm
 	private Boolean _showWarningIfPIBitChanges;
 	private readonly NotifyPropertiesChangedTransaction _changeTransaction;
     private Boolean _released = false;
-    private FlexiLinkLetter _addingStationLetter = FlexiLinkLetter.None;
+    private FlexiLinkLetter _addingStationLetter = FlexiLinkLetter.Unknown;
     private Boolean _isManuallyAddingAStation;
     
 
@@ -71,10 +70,10 @@ namespace Norvatec.CommDtm.RK512CommDtm
 
     private void CreateFlexiLinkPIs()
 	{
-		CreateFlexiLinkPI(FlexiLinkLetter.A);
-		CreateFlexiLinkPI(FlexiLinkLetter.B);
-		CreateFlexiLinkPI(FlexiLinkLetter.C);
-		CreateFlexiLinkPI(FlexiLinkLetter.D);
+		CreateFlexiLinkPI(FlexiLinkLetter.StationA);
+		CreateFlexiLinkPI(FlexiLinkLetter.StationB);
+		CreateFlexiLinkPI(FlexiLinkLetter.StationC);
+		CreateFlexiLinkPI(FlexiLinkLetter.StationD);
 	}
 
 	private void CreateFlexiLinkPI(FlexiLinkLetter letter)
@@ -116,7 +115,7 @@ namespace Norvatec.CommDtm.RK512CommDtm
 		else if (OwnerDtmModule.IsRunningUnderStandardFrame)
 		{
 			FlexiLinkLetter letter = GetStationLetter(childsystemTag);
-			if (letter == FlexiLinkLetter.None)
+			if (letter == FlexiLinkLetter.Unknown)
 				return false;
 
 			using (BeginChangeTransaction())
@@ -187,7 +186,7 @@ namespace Norvatec.CommDtm.RK512CommDtm
             {
 				return _currentStationForScan;
             } 
-			if (_addingStationLetter != FlexiLinkLetter.None)
+			if (_addingStationLetter != FlexiLinkLetter.Unknown)
 			{
 				return _addingStationLetter;
             }
@@ -215,7 +214,7 @@ namespace Norvatec.CommDtm.RK512CommDtm
 				return letter;
 			}
 		}
-		return FlexiLinkLetter.None;
+		return FlexiLinkLetter.Unknown;
 	}
 
 	internal String GetFlexiLinkStationSystemTag(FlexiLinkLetter letter)
@@ -229,7 +228,7 @@ namespace Norvatec.CommDtm.RK512CommDtm
 		foreach (String childNode in childNodes)
 		{
 			FlexiLinkLetter letterFromNode = GetStationLetter(childNode);
-			if (letter == letterFromNode && letterFromNode != FlexiLinkLetter.None)
+			if (letter == letterFromNode && letterFromNode != FlexiLinkLetter.Unknown)
 			{
 				return childNode;
 			}
@@ -242,12 +241,12 @@ namespace Norvatec.CommDtm.RK512CommDtm
 		IStation station = GetStationBySystemTag(systemTag);
 		if (station == null)
 		{
-			return FlexiLinkLetter.None;
+			return FlexiLinkLetter.Unknown;
 		}
 		IStationStatus statusInterface = station.QueryFdtInterface<IStationStatus>();
 		if (statusInterface == null)
 		{
-			return FlexiLinkLetter.None;
+			return FlexiLinkLetter.Unknown;
 		}
 		return statusInterface.Letter;
 	}
@@ -378,9 +377,9 @@ namespace Norvatec.CommDtm.RK512CommDtm
                 }
             }
         }
-		if (_mode == FlexiLinkMode.None) 
+		if (_mode == FlexiLinkMode.Nothing) 
 		{
-			_mode = FlexiLinkMode.EfiNonSpecific;
+			_mode = FlexiLinkMode.Efi1And2;
 		}
 		return _mode;
 	}
@@ -415,8 +414,8 @@ namespace Norvatec.CommDtm.RK512CommDtm
 			// of the flexi link pi instead of just the port specific part, because other stations
 			// may be using this port as well.
 			byte[] flexiLinkPIBytes = GetPIBytes(Mode);
-			FlexiLinkIdEfi1 = FlexiLinkExtensions.CalculateFlexiLinkId(FlexiLinkMode.EfiVersion1, flexiLinkPIBytes);
-			FlexiLinkIdEfi2 = FlexiLinkExtensions.CalculateFlexiLinkId(FlexiLinkMode.EfiVersion2, flexiLinkPIBytes);
+			FlexiLinkIdEfi1 = FlexiLinkExtensions.CalculateFlexiLinkId(FlexiLinkMode.Efi1, flexiLinkPIBytes);
+			FlexiLinkIdEfi2 = FlexiLinkExtensions.CalculateFlexiLinkId(FlexiLinkMode.Efi2, flexiLinkPIBytes);
 			foreach (FlexiLinkLetter letter in SbusInfo.ValidLetters)
 			{
 				IStationStatus stationStatusInterface = GetStationStatus(letter);
@@ -498,17 +497,24 @@ namespace Norvatec.CommDtm.RK512CommDtm
 
 	private void CurrentStationScanFinished()
 	{
-		_currentStationForScan = FlexiLinkLetter.None;
+		_currentStationForScan = FlexiLinkLetter.Unknown;
 		_channelState = FlexiLinkChannelState.None;
 	}
 
-	private void StartIdentifySingleStation(FlexiLinkLetter letter)
+	private void StartIdentifySingleStation(FlexiLinkLetter letter, OnFunctionCallFinishedDelegate finished)
 	{
 		Int32 efiAddress = SbusInfo.GetDefaultEfiAddress(letter);
-		if (OwnerDtmModule.RK512CommServer.ScanRequest(ChannelType, ChannelName, efiAddress, FunctionCode.Undefined, String.Empty))
+		if (letter != FlexiLinkLetter.Unknown && OwnerDtmModule.RK512CommServer.ScanRequest(ChannelType, ChannelName, efiAddress, FunctionCode.Undefined, String.Empty))
 		{
 			_currentStationForScan = letter;
 			_channelState = FlexiLinkChannelState.ScanInProcess;
+		}
+		else
+		{
+			// Mend: a scan that cannot start (no station to identify, or refused) ends at once, so the
+			// invoke finishes and the lock is released instead of waiting for an answer that never comes.
+			_currentStationForScan = letter;
+			finished(FunctionCode.Undefined, String.Empty, false);
 		}
 	}
 
@@ -541,7 +547,7 @@ namespace Norvatec.CommDtm.RK512CommDtm
         RegisterForScan(flexiLinkStations);
 
         OwnerDtmModule.RK512CommServer.OnFunctionCallFinished += new OnFunctionCallFinishedDelegate(HandleNetworkScanFinished);
-        StartIdentifySingleStation(GetNextStationForScan());
+        StartIdentifySingleStation(GetNextStationForScan(), HandleNetworkScanFinished);
       }
       catch
       {
@@ -556,7 +562,7 @@ namespace Norvatec.CommDtm.RK512CommDtm
       String errorMessage = String.Empty;
 
       FunctionInfo.FunctionEntry flexiLinkUI = OwnerDtmModule.Functions.GetFunctionEntry(300);
-	    if (flexiLinkUI != null && flexiLinkUI.Status == STATUS.ENABLE)
+	    if (flexiLinkUI != null && flexiLinkUI.Status == STATUS.ENABLED)
 	    {
 	      OwnerDtmModule.ActiveX.OpenActiveXRequest(300, ref errorMessage);
 	    }
@@ -570,7 +576,7 @@ namespace Norvatec.CommDtm.RK512CommDtm
       }
       else
       {
-        return FlexiLinkLetter.None;
+        return FlexiLinkLetter.Unknown;
       }
     }
 
@@ -644,16 +650,16 @@ namespace Norvatec.CommDtm.RK512CommDtm
 
 	private void OnlineOperationsInterceptor_OnlineOperationInterception(object sender, SolsaTra.V1.Station.Online.OnlineOperationInterceptorEventArgs e)
 	{
-      if (e.Kind == SolsaTra.V1.Station.Online.OnlineOperationInterceptionKind.Interception)
+      if (e.Kind == SolsaTra.V1.Station.Online.OnlineOperationInterceptionKind.Starting)
       {
         OwnerDtmModule.RK512CommServer.Lock();
       }
-      else if (e.Kind == SolsaTra.V1.Station.Online.OnlineOperationInterceptionKind.BeforeFinish)
+      else if (e.Kind == SolsaTra.V1.Station.Online.OnlineOperationInterceptionKind.Ended)
       {
         OwnerDtmModule.RK512CommServer.Unlock();
       }
 
-      if (e.OnlineOperation == SolsaTra.V1.Station.Fdt.Online.OnlineOperationType.Upload && e.Kind == SolsaTra.V1.Station.Online.OnlineOperationInterceptionKind.BeforeFinish && e.Failed == false)
+      if (e.OnlineOperation == SolsaTra.V1.Station.Fdt.Online.OnlineOperationType.Upload && e.Kind == SolsaTra.V1.Station.Online.OnlineOperationInterceptionKind.Ended && e.Failed == false)
       {
         // upload of the flexi link network was successful
         OwnerDtmModule.FlexiLinkNetwork.Scan();
@@ -685,9 +691,9 @@ namespace Norvatec.CommDtm.RK512CommDtm
     
         CurrentStationScanFinished();
         FlexiLinkLetter nxtLetter = GetNextStationForScan();
-        if (nxtLetter != FlexiLinkLetter.None)
+        if (nxtLetter != FlexiLinkLetter.Unknown)
         {
-          StartIdentifySingleStation(nxtLetter);
+          StartIdentifySingleStation(nxtLetter, HandleNetworkScanFinished);
         }
         else
         {
@@ -711,11 +717,11 @@ namespace Norvatec.CommDtm.RK512CommDtm
 	{
 		get
 		{
-			return GetMode(FlexiLinkLetter.None);
+			return GetMode(FlexiLinkLetter.Unknown);
 		}
 		set
 		{
-			if (value == FlexiLinkMode.EfiVersion2)
+			if (value == FlexiLinkMode.Efi2)
 			{
 				throw new ArgumentException("EFI 2 is not allowed.", "value");
 			}
@@ -876,7 +882,7 @@ namespace Norvatec.CommDtm.RK512CommDtm
 			}
 			finally
 			{
-			  _addingStationLetter = FlexiLinkLetter.None;
+			  _addingStationLetter = FlexiLinkLetter.Unknown;
               OwnerDtmModule.RK512CommServer.Unlock();
 			}
 		}
@@ -931,7 +937,7 @@ namespace Norvatec.CommDtm.RK512CommDtm
 			{
 				DeleteStation(letter);
 				OwnerDtmModule.RK512CommServer.OnFunctionCallFinished += new OnFunctionCallFinishedDelegate(HandleSingleStationScanFinished);
-				StartIdentifySingleStation(letter);
+				StartIdentifySingleStation(letter, HandleSingleStationScanFinished);
 			}
 			catch
 			{
@@ -1003,7 +1009,7 @@ namespace Norvatec.CommDtm.RK512CommDtm
 
 	public String GetEfiAlignmentData(FlexiLinkLetter letter)
 	{
-		if (letter == FlexiLinkLetter.None)
+		if (letter == FlexiLinkLetter.Unknown)
 		{
 			throw new ArgumentException("Invalid id.", "letter");
 		}

@@ -7,6 +7,7 @@ using System.Runtime.InteropServices;
 using System.Xml;
 using CWBaseDefinitions;
 using CyleNor;
+using ParameterInfo = CyleNor.ParameterInfo;
 using Jigfdt.Fdt100;
 using Microsoft.Win32;
 using Norvatec.CommDtm.RK512CommServer;
@@ -33,6 +34,7 @@ namespace Norvatec.CommDtm.RK512CommDtm
 
         private const string CATTR_COMMREF = "communicationReference";
         private const string GuidFSDUserName = "{4BE88694-5BAD-41fd-A0EC-5499AE8545A2}";
+        private static readonly string[] ChildVendors = { "NORVATEC AG", "Melvirix" };
 
         private DTMComm _communication;
         private DTMBO _bo;
@@ -528,7 +530,8 @@ namespace Norvatec.CommDtm.RK512CommDtm
                 for (int i = 0; i < nodes.Count; i++)
                 {
                     var versionInformation = nodes[i] as XmlElement;
-                    if ((versionInformation != null) && versionInformation.HasAttribute(("vendor")) && (versionInformation.Attributes["vendor"].Value == DeviceVendor))
+                    // Mend: the children's DTMs report their own vendors (CDS DTM, head DTM), not this DTM's.
+                    if ((versionInformation != null) && versionInformation.HasAttribute(("vendor")) && (Array.IndexOf(ChildVendors, versionInformation.Attributes["vendor"].Value) >= 0))
                     {
                         deviceInfo = "<FDT xmlns=\"x-schema:DTMInfoListSchema.xml\" xmlns:fdt=\"x-schema:FDTDataTypesSchema.xml\" xmlns:dtmInfo=\"x-schema:DTMInformationSchema.xml\">\n";
                         deviceInfo += versionInformation.ParentNode.OuterXml;
@@ -930,12 +933,12 @@ namespace Norvatec.CommDtm.RK512CommDtm
                         }
 
                         funcInfo.AddStandardFunction(applicationId, "", "", (int)function.FunctionId,
-                            function.Enabled ? STATUS.HIDDEN | STATUS.ENABLEDUI : STATUS.HIDDEN, "", "", DATASET.WORKING);
+                            function.Enabled ? STATUS.ENABLED : STATUS.VISIBLE, "", "", DATASET.WORKING);
                     }
                     else
                     {
                         funcInfo.AddUserFunction(function.Label, "", "", (int)function.FunctionId,
-                            function.Enabled ? STATUS.HIDDEN | STATUS.ENABLEDUI : STATUS.HIDDEN,
+                            function.Enabled ? STATUS.ENABLED : STATUS.VISIBLE,
                             function.HasUI ? FEATURE.HAS_UI : FEATURE.NO_UI, "", "", DATASET.WORKING);
                     }
                 }

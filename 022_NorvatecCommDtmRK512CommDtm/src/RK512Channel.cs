@@ -81,7 +81,7 @@ namespace Norvatec.CommDtm.RK512CommDtm
 			{
 				if (dtm != null)
 				{
-					dtm.InitStation(OwnerDtmModule.ScanXmlParameter, new SolsaTra.V1.Station.FlexiLink.FlexiLinkLetter?(SolsaTra.V1.Station.FlexiLink.FlexiLinkLetter.None), OwnerDtmModule.FlexiLinkOperations);
+					dtm.InitStation(OwnerDtmModule.ScanXmlParameter, new SolsaTra.V1.Station.FlexiLink.FlexiLinkLetter?(SolsaTra.V1.Station.FlexiLink.FlexiLinkLetter.Unknown), OwnerDtmModule.FlexiLinkOperations);
 				}
 			}
 			finally

@@ -17,14 +17,21 @@ namespace CWBaseDefinitions
         ONLINE,
         GOINGOFFLINE,
         DESTROYED,
-        ZOMBIE
+        ZOMBIE,
+        // 022's names: its connect/disconnect steps, and child requests are served while online
+        FDT_STATE_CONNECTING = GOINGONLINE, FDT_STATE_CONNECTED = ONLINE_VALIDATING, FDT_STATE_ONLINE = ONLINE,
+        FDT_STATE_DISCONNECTING = GOINGOFFLINE, FDT_STATE_OFFLINE = COMMUNICATIONSET, FDT_STATE_OFF = CONFIGURED,
+        READY_TO_DOMAIN_SPECIFIC_ON_RUNNING = ONLINE,
+        // 022's states in which it may not ask the topology; 002 never enters them
+        READY_TO_CREATE_CHILD = 13, READY_TO_DELETE_CHILD, READY_TO_CREATE_DELETE_CHILD
     }
 
     /// <summary>Index of a business object's data set.</summary>
     public enum DATASET
     {
         ONLINE = 0,
-        OFFLINE = 1
+        OFFLINE = 1,
+        WORKING = OFFLINE, DATASET_CURRENT = OFFLINE, DATASET_DEFAULT = ONLINE // 022's names
     }
 
     /// <summary>Status flags of a function: ENABLED means shown online and offline.</summary>
@@ -49,7 +56,8 @@ namespace CWBaseDefinitions
         NOTHING = 0,
         HASGUI = 0x01,
         PRINTABLE = 0x02,
-        RESIZABLE = 0x04
+        RESIZABLE = 0x04,
+        HAS_UI = HASGUI, NO_UI = NOTHING // 022's names
     }
 
     /// <summary>FDT application ids of standard functions.</summary>
@@ -65,7 +73,11 @@ namespace CWBaseDefinitions
         OFFLINECOMPARE,
         OFFLINEPARAMETERIZE,
         ONLINECOMPARE,
-        ONLINEPARAMETERIZE
+        ONLINEPARAMETERIZE,
+        // 022's names (AUDIT_TRAIL and MANAGEMENT are ids of its own)
+        ADJSETVALUE = ADJUSTSETVALUE, ASSET_MANAGEMENT = ASSETMANAGEMENT, DIAGNOSY = DIAGNOSIS, OFFLINE_COMPARE = OFFLINECOMPARE,
+        OFFLINE_PARAMETERIZE = OFFLINEPARAMETERIZE, ONLINE_COMPARE = ONLINECOMPARE, ONLINE_PARAMETERIZE = ONLINEPARAMETERIZE,
+        FUNCTION = UNDEFINED, AUDIT_TRAIL = 11, MANAGEMENT
     }
 
     [Flags]
@@ -80,7 +92,8 @@ namespace CWBaseDefinitions
         FDT = 0x040,
         SDK = 0x080,
         JOB = 0x100,
-        CHANNEL = 0x200
+        CHANNEL = 0x200,
+        TMO_USER = DTM1 // 022's name
     }
 
     /// <summary>A trace is written when the module's configured level is at least the requested one.</summary>
@@ -158,19 +171,22 @@ namespace CWBaseDefinitions
     {
         NOTHING = 0,
         VALUE,
-        ALL
+        ALL,
+        PERSISTENT_USER_PRESERVE = ALL, PERSISTENT_VOLATILE = NOTHING // 022's names
     }
 
     public enum HANDLING
     {
         READONLY = 0,
         READWRITE,
-        WRITEONLY
+        WRITEONLY,
+        HANDLING_READWRITE = READWRITE, HANDLING_OPERATIONAL = 3 // 022's names
     }
 
     public enum OBJECT_STATUS
     {
-        BLANK = 0
+        BLANK = 0,
+        OBJECT_STATUS_OK = 1 // 022's name
     }
 
     public enum DATATYPES
@@ -189,21 +205,24 @@ namespace CWBaseDefinitions
         NOTHING = 0,
         ALL,
         EXPLICIT,
-        IMPLICIT
+        IMPLICIT,
+        TAG_ARRAY_ORDERED = EXPLICIT // 022's name: it exports no variable of its own (its tag comes with fdt:tag)
     }
 
     public enum DTMACCESS
     {
         READONLY = 0,
         WRITEONLY,
-        READWRITE
+        READWRITE,
+        ALLOWED = READWRITE // 022's name
     }
 
     public enum COMMTYPE
     {
         REQUIRED = 0,
         SUPPORTED,
-        BOTH
+        BOTH,
+        REAL = SUPPORTED, SERIAL = 3 // 022's names
     }
 
     public enum BUSCATEGORIES
@@ -224,7 +243,8 @@ namespace CWBaseDefinitions
     public enum LANGUAGE_ID
     {
         ENGLISH = 0x409,
-        GERMAN = 0x407
+        GERMAN = 0x407,
+        En_US = ENGLISH, De_DE = GERMAN // 022's names
     }
 
     public enum USERLEVEL

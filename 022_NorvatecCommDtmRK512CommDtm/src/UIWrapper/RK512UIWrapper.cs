@@ -8,9 +8,7 @@ using Microsoft.Win32;
 using CWBaseDefinitions;
 using CyleNor;
 using Jigfdt.Fdt100;
-using Misc.Utils;
 using Norvatec.CommDtm.RK512CommDtm;
-using Norvatec.CommDtm.RK512CommDtm.UiControl;
 using Norvatec.RK512CommServer;
 using Norvatec.RK512CommServer.Common;
 

@@ -1,0 +1,37 @@
+using System.Threading;
+using System.Windows.Forms;
+
+namespace Norvatec.SyteVo.Misc.UIControls
+{
+    /// <summary>The UI thread's synchronization context, for work that must run on the UI thread.</summary>
+    public static class UIContext
+    {
+        private static SynchronizationContext _context;
+
+        /// <summary>
+        /// Makes sure the calling (UI) thread has a WinForms synchronization context and keeps it
+        /// for <see cref="Post"/>.
+        /// </summary>
+        public static void FixMessageLoopProblem()
+        {
+            if (!(SynchronizationContext.Current is WindowsFormsSynchronizationContext))
+            {
+                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            }
+            _context = SynchronizationContext.Current;
+        }
+
+        /// <summary>Runs the method later on the UI thread; without a UI context it runs at once.</summary>
+        public static void Post(MethodInvoker method)
+        {
+            if (_context == null)
+            {
+                method();
+            }
+            else
+            {
+                _context.Post(delegate { method(); }, null);
+            }
+        }
+    }
+}

@@ -1,0 +1,87 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using Jigfdt.Fdt100;
+
+namespace FdtFrame
+{
+    internal static class Program
+    {
+        /// <summary>
+        /// Starts the frame. With --demo [device type] it runs the frame's jobs once by itself
+        /// (add the DTM, open its first UI, connect, scan, disconnect, save, load, export) and exits.
+        /// </summary>
+        [STAThread]
+        private static int Main(string[] args)
+        {
+            Application.EnableVisualStyles();
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            FrameHost host = new FrameHost();
+            host.Log += text => Console.WriteLine(text);
+            MainForm form = new MainForm(host);
+            host.Catalog.Load(AppDomain.CurrentDomain.BaseDirectory, host);
+            host.WriteLog("Catalogue: " + string.Join(", ", host.Catalog.Entries.Select(e => e.ToString())));
+            int exitCode = 0;
+            if (args.Length > 0 && args[0] == "--demo")
+            {
+                form.Shown += async delegate
+                {
+                    exitCode = await Demo(host, args.Length > 1 ? args[1] : null) ? 0 : 1;
+                    form.Close();
+                };
+            }
+            Application.Run(form);
+            return exitCode;
+        }
+
+        private static async Task<bool> Demo(FrameHost host, string deviceType)
+        {
+            string finished = null;
+            host.Log += text => { if (text.StartsWith("Function finished")) finished = text; };
+            CatalogEntry entry = host.Catalog.Entries.FirstOrDefault(e => deviceType == null ? typeof(IDtmChannel).IsAssignableFrom(e.DtmType) : e.DeviceType == deviceType);
+            DtmNode node = entry == null ? null : host.AddDtm(entry, null, null);
+            if (node == null)
+            {
+                return false;
+            }
+            Control shown = null;
+            Action<string, Control> show = host.ShowControl;
+            host.ShowControl = (title, control) => { shown = control; show(title, control); };
+            DtmFunction ui = FrameHost.GetFunctions(node.Dtm).FirstOrDefault(f => f.HasUI && f.Enabled);
+            string invokeId = ui == null ? null : host.OpenControl(node, ui.CallXml);
+            await Task.Delay(1000);
+            // As the user would: the first text box of the panel (the port) gets the simulated controller's port.
+            Control port = shown == null ? null : Descendants(shown).FirstOrDefault(c => c is ComboBox || c is TextBox);
+            if (port != null) port.Text = "SIM";
+            host.Connect(node);
+            for (int i = 0; i < 50 && !node.Online; i++) await Task.Delay(100);
+            foreach (DtmFunction scan in FrameHost.GetFunctions(node.Dtm).Where(f => !f.HasUI && f.Enabled && f.Label.IndexOf("scan", StringComparison.OrdinalIgnoreCase) >= 0))
+            {
+                host.RunFunction(node, scan);
+                for (int i = 0; i < 300 && finished == null; i++) await Task.Delay(100);
+            }
+            await Task.Delay(500);
+            if (invokeId != null) host.CloseActiveXControlRequest(invokeId);
+            host.Disconnect(node);
+            for (int i = 0; i < 50 && node.Online; i++) await Task.Delay(100);
+            await Task.Delay(500);
+            string file = Path.Combine(Path.GetTempPath(), "FdtFrameDemo.xml");
+            int count = host.Nodes.Count;
+            host.Save(file);
+            host.Load(file);
+            await Task.Delay(500);
+            host.Export(Path.Combine(Path.GetTempPath(), "FdtFrameDemo.structure.xml"));
+            host.WriteLog("Demo: " + count + " DTM(s) saved, " + host.Nodes.Count(n => n.Dtm != null) + " loaded; scan " + (finished ?? "did not finish"));
+            return node.Online == false && host.Nodes.Count == count;
+        }
+
+        private static IEnumerable<Control> Descendants(Control control)
+        {
+            return control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
+        }
+    }
+}
