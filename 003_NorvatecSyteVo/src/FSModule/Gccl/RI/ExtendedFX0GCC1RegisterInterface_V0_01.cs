@@ -2,12 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using log4net;
-using Norvatec.SyteVo.SolsaTra.V1.Module;
-using Norvatec.SyteVo.SolsaTra.V1.Module.Faceplate;
-using Norvatec.SyteVo.SolsaTra.V1.Module.Gateway;
-using Norvatec.SyteVo.SolsaTra.V1.Module.Versions;
-using Norvatec.SyteVo.SolsaTra.V1.PI;
-using Norvatec.SyteVo.SolsaTra.V1_6_1.Module.Online;
+using SolsaTra.V1.Module;
+using SolsaTra.V1.Module.Faceplate;
+using SolsaTra.V1.Module.Gateway;
+using SolsaTra.V1.Module.Versions;
+using SolsaTra.V1.PI;
+using SolsaTra.V1_6_1.Module.Online;
 using Norvatec.SyteVo.FSModule.Common.Faceplate;
 using Norvatec.SyteVo.FSModule.Common.RI;
 using Norvatec.SyteVo.FSModule.Gateway.Common.Faceplate;
@@ -600,7 +600,7 @@ namespace Norvatec.SyteVo.FSModule.Gccl.RI
         }
 
         /// <inheritdoc />
-        public void SetDeviceTypeKey(Norvatec.SyteVo.SolsaTra.V1.Module.ModuleType.TypeCode typeCode)
+        public void SetDeviceTypeKey(SolsaTra.V1.Module.ModuleType.TypeCode typeCode)
         {
             // Typekey block
             TypeKey.Atab.TypeKey_DeviceName.Value = (long)typeCode.DesignationOfUnit;

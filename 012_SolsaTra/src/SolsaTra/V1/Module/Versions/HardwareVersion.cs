@@ -19,10 +19,10 @@ namespace SolsaTra.V1.Module.Versions
             get { return _minor; }
         }
 
-        public HardwareVersion(int major, int minor)
+        public HardwareVersion(long major, long minor)
         {
-            _major = major;
-            _minor = minor;
+            _major = (int)major;
+            _minor = (int)minor;
         }
 
         public bool Equals(HardwareVersion other)

@@ -13,6 +13,14 @@ namespace Norvatec.SyteVo.Misc.Utils
             }
         }
 
+        public static void Fire(Action handler)
+        {
+            if (handler != null)
+            {
+                handler();
+            }
+        }
+
         public static void Fire(EventHandler handler, object sender, EventArgs args)
         {
             if (handler != null)

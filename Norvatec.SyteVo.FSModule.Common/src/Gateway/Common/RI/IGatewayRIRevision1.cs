@@ -1,0 +1,39 @@
+using System.Collections.Generic;
+using Norvatec.SyteVo.FSRegisterInterface.RegisterInterface;
+using SolsaTra.V1.Module.Versions;
+
+namespace Norvatec.SyteVo.FSModule.Gateway.Common.RI
+{
+    /// <summary>
+    /// Register interface of a gateway module (revision 1).
+    /// </summary>
+    public interface IGatewayRIRevision1
+    {
+        /// <summary>Blocks of configuration part 1 sent to the device.</summary>
+        IEnumerable<BlockClass> GWPart1ConfigurationBlocks { get; }
+
+        /// <summary>Writes the type code and the required firmware version into the configuration and seals it with its CRC.</summary>
+        void PrepareDeviceConfiguration(SolsaTra.V1.Module.ModuleType.TypeCode typeCode, int majorFirmwareVersion);
+
+        /// <summary>The status bit of the given type, null if the device has none.</summary>
+        IntParamClass GetStatusBitParam(StatusBitType type);
+
+        void SetDeviceTypeKey(SolsaTra.V1.Module.ModuleType.TypeCode typeCode);
+
+        string DefaultFirmwareVersion { get; }
+
+        bool ReadFirmwareVersion();
+
+        HardwareVersion HardwareVersion { get; }
+
+        HardwareVersion DefaultHardwareVersion { get; }
+
+        bool ReadHardwareVersion();
+
+        SerialNumber SerialNumberValue { get; }
+
+        SerialNumber DefaultSerialNumberValue { get; }
+
+        bool ReadSerialNumber();
+    }
+}
