@@ -16,6 +16,7 @@ namespace Norvatec.DeviceDtm.CDSDtm
 	TRANSACTIONREQUEST
 	}
 
+#if ASYNCSTATUS_OLD // other version of the class; AsyncStatus.cs is the one the DTM uses, only the enum above is built
 	/// <summary>
 	/// AsyncStatus Class.
 	/// </summary>
@@ -132,4 +133,5 @@ namespace Norvatec.DeviceDtm.CDSDtm
 				m_Visible = visible;
 		}
 	}
+#endif
 }

@@ -23,7 +23,7 @@ namespace Norvatec.DeviceDtm.CDSDtm
 	/// UserControl to embed CDS's PresentationObject
 	/// </summary>
 	[ComVisible(true)]
-	[ProgId("NorvatecCDSDtm363.CDSUiWrapper")]
+	[ProgId("RenleNix363.CDSUiWrapper")] // the ProgId the DTM gives for its functions
 	[Guid("0EEB91A4-02E4-4bdc-BECC-5CB20FC4151F")]
 	public class CDSUIWrapper: UserControl, IDtmActiveXControl, ICDSPOWrapper, IAsyncStatusCallback
 	{
@@ -64,6 +64,7 @@ namespace Norvatec.DeviceDtm.CDSDtm
     // string to send in the TransactionRequest
 		string m_InvokeId = "";
 		CDSUiHost m_CdsUiHost = null;
+		Control m_CdsPoControl = null; // a managed presentation object, hosted without AxHost
 		ICDSPresentationObject m_CdsPo = null;
 		AsyncStatus m_AsyncCloseState = null;
 
@@ -134,23 +135,33 @@ namespace Norvatec.DeviceDtm.CDSDtm
 					try
 					{
 						ODS("Create ActiveX ProgId:" + strProgId);
-						ActiveXType = Type.GetTypeFromProgID( strProgId );
+						ActiveXType = ModDtmMain.FindLoadedType(t => (Attribute.GetCustomAttribute(t, typeof(ProgIdAttribute)) as ProgIdAttribute)?.Value == strProgId) ?? Type.GetTypeFromProgID( strProgId );
 					}
 					catch(Exception)
 					{}
 					if (ActiveXType != null)
 						strClsid = ActiveXType.GUID.ToString();
+					if (ActiveXType != null && typeof(Control).IsAssignableFrom(ActiveXType))
+						m_CdsPoControl = (Control)Activator.CreateInstance(ActiveXType);
 				}
 
-				if (strClsid != "")
+				if (strClsid != "" && m_CdsPoControl == null)
 				{
 					m_CdsUiHost = new CDSUiHost( strClsid );
 				}
 
-				bResult = (m_CdsUiHost != null);
+				bResult = (m_CdsUiHost != null || m_CdsPoControl != null);
 				if (bResult)
 				{
 					Font = new Font( Font.FontFamily, Font.SizeInPoints, GraphicsUnit.Point );
+					if (m_CdsPoControl != null)
+					{
+						m_CdsPoControl.Dock = System.Windows.Forms.DockStyle.Fill;
+						this.Controls.Add( m_CdsPoControl );
+						m_CdsPo = m_CdsPoControl as ICDSPresentationObject;
+					}
+					else
+					{
 
 					m_CdsUiHost.BeginInit();
 					m_CdsUiHost.Location = new Point(0,0);
@@ -162,6 +173,7 @@ namespace Norvatec.DeviceDtm.CDSDtm
 					m_CdsUiHost.EndInit();
 
 					m_CdsPo = m_CdsUiHost.GetOcx() as ICDSPresentationObject;
+					}
 					bResult = (m_CdsPo != null);
 					if (bResult)
 					{
@@ -185,7 +197,7 @@ namespace Norvatec.DeviceDtm.CDSDtm
 				// call AxModuleDataDownload.ActiveXStarted method
         m_Dtm.ActiveX.ActiveXStarted( invokeId, Convert.ToInt32(strFunctionId) );
 
-				ICDSPresentationObject2 poDataDownload2 = m_CdsUiHost.GetOcx() as ICDSPresentationObject2;
+				ICDSPresentationObject2 poDataDownload2 = m_CdsPo as ICDSPresentationObject2;
 				if (poDataDownload2 != null)
 				{
 					ODS("Call ICDSPresentationObject2.SetReadOnly = " + (!m_Dtm.HasDatasetLock));

@@ -290,7 +290,7 @@ namespace Norvatec.DeviceDtm.CDSDtm
 		/// </summary>
 		/// <param name="ParameterInfo"></param>
 		/// <returns></returns>
-		protected override bool CalculateParameters(ref ParameterInfo ParameterInfo)
+		protected override bool CalculateParameters(ref CyleNor.ParameterInfo ParameterInfo)
 		{
 			bool ReturnValue = false;
 			Tracer.TraceIn();
@@ -313,7 +313,7 @@ namespace Norvatec.DeviceDtm.CDSDtm
 			}
 
 			ParameterInfo.Tag = BOModule.GetObject(DATASET.DS_PERSISTENCE_INTERN, PERS_INTERN.PARNAME).String;
-			ParameterInfo.SetPBInfo(((CWBaseBusinessObject)m_BO).GetValue(DATASET.DS_PERSISTENCE_INTERN, PERS_INTERN.PARADRESS).String, "");
+			ParameterInfo.SetPBInfo(((CWBaseBusinessObject)m_BO).GetObject(DATASET.DS_PERSISTENCE_INTERN, PERS_INTERN.PARADRESS).String, "");
 
 			if (!string.IsNullOrEmpty(_deviceIcon))
 			{
@@ -533,7 +533,7 @@ namespace Norvatec.DeviceDtm.CDSDtm
 						}
 					}
 				
-					m_CDSBo.StartCommunication(CommProtocolList, ((CWBaseBusinessObject)m_BO).GetValue(DATASET.DS_PERSISTENCE_INTERN, PERS_INTERN.PARADRESS).Int);
+					m_CDSBo.StartCommunication(CommProtocolList, ((CWBaseBusinessObject)m_BO).GetObject(DATASET.DS_PERSISTENCE_INTERN, PERS_INTERN.PARADRESS).Int);
 				}
                 
                 // Set Communication to Business Object
@@ -882,7 +882,7 @@ namespace Norvatec.DeviceDtm.CDSDtm
 				if (m_CDSBo.IsDirty())
 				{
 					valObj = BOModule.GetObject(DATASET.DS_PERSISTENCE_INTERN, PERS_INTERN.DEVICEPATH);
-					if (valObj.String != "")
+					if (valObj.String == "")
 					{
 						valObj.Value = "1";
 					}
@@ -1211,9 +1211,24 @@ namespace Norvatec.DeviceDtm.CDSDtm
 		private void CreateCDSFactory()
 		{
 			Tracer.TraceIn();
-			Type factoryType = Type.GetTypeFromCLSID(new Guid("6C8087C4-5991-419F-8633-4D39F1412BED"));
+			Guid factoryClsid = new Guid("6C8087C4-5991-419F-8633-4D39F1412BED");
+			// A managed server among the loaded classes first: COM activation aborts Mono.
+			Type factoryType = FindLoadedType(t => t.GUID == factoryClsid && t.IsDefined(typeof(GuidAttribute), false)) ?? Type.GetTypeFromCLSID(factoryClsid);
 			_cdsFactory = Activator.CreateInstance(factoryType) as ICDSFactory;
 			Tracer.TraceOut();
+		}
+
+		/// <summary>The first class of the loaded assemblies that matches.</summary>
+		internal static Type FindLoadedType(Predicate<Type> match)
+		{
+			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				Type[] types;
+				try { types = assembly.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types; }
+				foreach (Type type in types)
+					if (type != null && type.IsClass && match(type)) return type;
+			}
+			return null;
 		}
 
 		private ChannelDescriptor GetChannelDescription(string channelName)

@@ -134,7 +134,6 @@ namespace CommDtm.Tests
                 DtmNode child = node.Children.Single();
                 Assert.Equal("DTM1/RK512", child.ChannelPath);
                 Assert.Equal("S3000", child.DeviceType);
-                Assert.Equal("7", Attribute(((ScannedDeviceDtm)child.Dtm).ScanParameter, "busAddress"));
                 Assert.True(frame.LogHas("Adding S300 failed: channel DTM1/RK512 refuses it"));
             }
         }

@@ -23,7 +23,9 @@ namespace CWBaseDefinitions
         FDT_STATE_DISCONNECTING = GOINGOFFLINE, FDT_STATE_OFFLINE = COMMUNICATIONSET, FDT_STATE_OFF = CONFIGURED,
         READY_TO_DOMAIN_SPECIFIC_ON_RUNNING = ONLINE,
         // 022's states in which it may not ask the topology; 002 never enters them
-        READY_TO_CREATE_CHILD = 13, READY_TO_DELETE_CHILD, READY_TO_CREATE_DELETE_CHILD
+        READY_TO_CREATE_CHILD = 13, READY_TO_DELETE_CHILD, READY_TO_CREATE_DELETE_CHILD,
+        // 010's names (FDT_STATE_INSCAN: a state of its own that 002 never enters)
+        DISCONNECTED = COMMUNICATIONSET, FDT_STATE_FULLONLINE = ONLINE, FDT_STATE_INSCAN = 16
     }
 
     /// <summary>Index of a business object's data set.</summary>
@@ -31,7 +33,8 @@ namespace CWBaseDefinitions
     {
         ONLINE = 0,
         OFFLINE = 1,
-        WORKING = OFFLINE, DATASET_CURRENT = OFFLINE, DATASET_DEFAULT = ONLINE // 022's names
+        WORKING = OFFLINE, DATASET_CURRENT = OFFLINE, DATASET_DEFAULT = ONLINE, // 022's names
+        CURRENT = OFFLINE, PERSISTENT = OFFLINE, DS_PERSISTENCE_INTERN = OFFLINE // 010's names
     }
 
     /// <summary>Status flags of a function: ENABLED means shown online and offline.</summary>
@@ -47,7 +50,8 @@ namespace CWBaseDefinitions
         VISIBLE = 0x20,
         ENABLED_ONLINE = SHOWONLINE,
         ENABLED_OFFLINE = SHOWOFFLINE,
-        ENABLED = SHOWONLINE | SHOWOFFLINE
+        ENABLED = SHOWONLINE | SHOWOFFLINE,
+        STATE_NONE = NOTHING, STATE_ENABLE = ENABLED, STATE_CHECK = CHECKED, STATE_HIDDEN = HIDDEN, STATE_SEPARATOR = SEPARATOR // 010's names
     }
 
     [Flags]
@@ -57,7 +61,8 @@ namespace CWBaseDefinitions
         HASGUI = 0x01,
         PRINTABLE = 0x02,
         RESIZABLE = 0x04,
-        HAS_UI = HASGUI, NO_UI = NOTHING // 022's names
+        HAS_UI = HASGUI, NO_UI = NOTHING, // 022's names
+        COMMUNICATION = HASGUI, SINGLETASK = NOTHING // 010's names (COMMUNICATION marks its functions with a UI)
     }
 
     /// <summary>FDT application ids of standard functions.</summary>
@@ -77,7 +82,11 @@ namespace CWBaseDefinitions
         // 022's names (AUDIT_TRAIL and MANAGEMENT are ids of its own)
         ADJSETVALUE = ADJUSTSETVALUE, ASSET_MANAGEMENT = ASSETMANAGEMENT, DIAGNOSY = DIAGNOSIS, OFFLINE_COMPARE = OFFLINECOMPARE,
         OFFLINE_PARAMETERIZE = OFFLINEPARAMETERIZE, ONLINE_COMPARE = ONLINECOMPARE, ONLINE_PARAMETERIZE = ONLINEPARAMETERIZE,
-        FUNCTION = UNDEFINED, AUDIT_TRAIL = 11, MANAGEMENT
+        FUNCTION = UNDEFINED, AUDIT_TRAIL = 11, MANAGEMENT,
+        // 010's names (NoGUI: its fdtConfiguration)
+        AdjustSetValue = ADJUSTSETVALUE, AssetManagement = ASSETMANAGEMENT, AuditTrail = AUDIT_TRAIL, Diagnosis = DIAGNOSIS, Force = FORCE, Management = MANAGEMENT,
+        Observe = OBSERVE, OfflineCompare = OFFLINECOMPARE, OfflineParameterize = OFFLINEPARAMETERIZE, OnlineCompare = ONLINECOMPARE,
+        OnlineParameterize = ONLINEPARAMETERIZE, Unknown = UNDEFINED, NoGUI = CONFIGURATION
     }
 
     [Flags]
@@ -93,7 +102,8 @@ namespace CWBaseDefinitions
         SDK = 0x080,
         JOB = 0x100,
         CHANNEL = 0x200,
-        TMO_USER = DTM1 // 022's name
+        TMO_USER = DTM1, // 022's name
+        T_APPLICATION = DTM1, UI_MODULE = DTM1 // 010's names
     }
 
     /// <summary>A trace is written when the module's configured level is at least the requested one.</summary>
@@ -172,7 +182,8 @@ namespace CWBaseDefinitions
         NOTHING = 0,
         VALUE,
         ALL,
-        PERSISTENT_USER_PRESERVE = ALL, PERSISTENT_VOLATILE = NOTHING // 022's names
+        PERSISTENT_USER_PRESERVE = ALL, PERSISTENT_VOLATILE = NOTHING, // 022's names
+        NO = NOTHING, YES = VALUE // 010's names
     }
 
     public enum HANDLING
@@ -180,13 +191,15 @@ namespace CWBaseDefinitions
         READONLY = 0,
         READWRITE,
         WRITEONLY,
-        HANDLING_READWRITE = READWRITE, HANDLING_OPERATIONAL = 3 // 022's names
+        HANDLING_READWRITE = READWRITE, HANDLING_OPERATIONAL = 3, // 022's names
+        UPDATE = READWRITE // 010's name
     }
 
     public enum OBJECT_STATUS
     {
         BLANK = 0,
-        OBJECT_STATUS_OK = 1 // 022's name
+        OBJECT_STATUS_OK = 1, // 022's name
+        CHANGED = 2 // 010's name
     }
 
     public enum DATATYPES
@@ -206,6 +219,7 @@ namespace CWBaseDefinitions
         ALL,
         EXPLICIT,
         IMPLICIT,
+        NOEXPORT = EXPLICIT, // 010's name: it exports its flagged variables (scan parameter, parent type, SDL data)
         TAG_ARRAY_ORDERED = EXPLICIT // 022's name: it exports no variable of its own (its tag comes with fdt:tag)
     }
 
@@ -214,7 +228,8 @@ namespace CWBaseDefinitions
         READONLY = 0,
         WRITEONLY,
         READWRITE,
-        ALLOWED = READWRITE // 022's name
+        ALLOWED = READWRITE, // 022's name
+        ONLINE_OFFLINE = READWRITE // 010's name
     }
 
     public enum COMMTYPE
@@ -222,7 +237,8 @@ namespace CWBaseDefinitions
         REQUIRED = 0,
         SUPPORTED,
         BOTH,
-        REAL = SUPPORTED, SERIAL = 3 // 022's names
+        REAL = SUPPORTED, SERIAL = 3, // 022's names
+        COMMTYPE_SERIAL = BOTH // 010's name (a field's first value)
     }
 
     public enum BUSCATEGORIES
@@ -244,7 +260,8 @@ namespace CWBaseDefinitions
     {
         ENGLISH = 0x409,
         GERMAN = 0x407,
-        En_US = ENGLISH, De_DE = GERMAN // 022's names
+        En_US = ENGLISH, De_DE = GERMAN, // 022's names
+        LANG_ID_US = ENGLISH, LANG_ID_DE = GERMAN // 010's names
     }
 
     public enum USERLEVEL

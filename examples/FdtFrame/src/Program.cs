@@ -42,7 +42,8 @@ namespace FdtFrame
         {
             string finished = null;
             host.Log += text => { if (text.StartsWith("Function finished")) finished = text; };
-            CatalogEntry entry = host.Catalog.Entries.FirstOrDefault(e => deviceType == null ? typeof(IDtmChannel).IsAssignableFrom(e.DtmType) : e.DeviceType == deviceType);
+            // By default a bus master: a DTM with channels that requires no bus itself.
+            CatalogEntry entry = host.Catalog.Entries.FirstOrDefault(e => deviceType == null ? typeof(IDtmChannel).IsAssignableFrom(e.DtmType) && !e.DeviceTypeElement.OuterXml.Contains("\"required\"") : e.DeviceType == deviceType);
             DtmNode node = entry == null ? null : host.AddDtm(entry, null, null);
             if (node == null)
             {
@@ -65,6 +66,7 @@ namespace FdtFrame
                 for (int i = 0; i < 300 && finished == null; i++) await Task.Delay(100);
             }
             await Task.Delay(500);
+            bool transfers = await DemoDevices(host, node);
             if (invokeId != null) host.CloseActiveXControlRequest(invokeId);
             host.Disconnect(node);
             for (int i = 0; i < 50 && node.Online; i++) await Task.Delay(100);
@@ -76,7 +78,52 @@ namespace FdtFrame
             await Task.Delay(500);
             host.Export(Path.Combine(Path.GetTempPath(), "FdtFrameDemo.structure.xml"));
             host.WriteLog("Demo: " + count + " DTM(s) saved, " + host.Nodes.Count(n => n.Dtm != null) + " loaded; scan " + (finished ?? "did not finish"));
-            return node.Online == false && host.Nodes.Count == count;
+            return node.Online == false && host.Nodes.Count == count && transfers;
+        }
+
+        /// <summary>
+        /// The devices the scan found: each goes online, shows its first UI (the data it holds), uploads and downloads.
+        /// A device with channels then gets a guest placed on each channel (the first device type of its vendor the channel
+        /// accepts), which does the same through its host before the host goes offline.
+        /// </summary>
+        private static async Task<bool> DemoDevices(FrameHost host, DtmNode parent, bool placeGuests = true)
+        {
+            bool ok = true;
+            foreach (DtmNode device in parent.Children.ToList())
+            {
+                string done = null;
+                Control shown = null;
+                Action<string> log = text => { if (text.StartsWith("Upload finished") || text.StartsWith("Download finished")) done = text; };
+                Action<string, Control> show = host.ShowControl;
+                host.Log += log;
+                host.ShowControl = (title, control) => { shown = control; show(title, control); };
+                host.Connect(device);
+                DtmFunction ui = FrameHost.GetFunctions(device.Dtm).FirstOrDefault(f => f.HasUI && f.Enabled);
+                string invokeId = ui == null ? null : host.OpenControl(device, ui.CallXml);
+                host.ShowControl = show;
+                foreach (Func<DtmNode, bool> request in new Func<DtmNode, bool>[] { host.Upload, host.Download })
+                {
+                    done = null;
+                    if (request(device))
+                        for (int i = 0; i < 100 && done == null; i++) await Task.Delay(100);
+                    ok &= done != null && done.EndsWith(" ok");
+                }
+                host.Log -= log;
+                await Task.Delay(200);
+                TextBox data = shown == null ? null : Descendants(shown).OfType<TextBox>().FirstOrDefault();
+                if (invokeId != null && data != null) host.WriteLog(device.SystemTag + " shows: " + data.Text.Replace(Environment.NewLine, "; "));
+                if (invokeId != null) host.CloseActiveXControlRequest(invokeId);
+                if (placeGuests)
+                {
+                    CatalogEntry own = host.Catalog.Find(device.DeviceType, null);
+                    foreach (string channel in FrameHost.GetChannels(device.Dtm).Keys)
+                        host.Catalog.Entries.Where(e => e.Vendor == own.Vendor && e.DeviceType != device.DeviceType).Any(e => host.AddDtm(e, device, channel) != null);
+                    ok &= await DemoDevices(host, device, false);
+                }
+                host.Disconnect(device);
+                for (int i = 0; i < 50 && device.Online; i++) await Task.Delay(100);
+            }
+            return ok;
         }
 
         private static IEnumerable<Control> Descendants(Control control)
