@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using CDSDtmInterfaces;
 using FdtFrame;
+using FdtFrame.Tests;
 using Norvatec.DeviceDtm.CDSDtm;
 using Xunit;
 

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Xml;
 using FdtFrame;
+using FdtFrame.Tests;
 using Jigfdt.Fdt100;
 using Xunit;
 
