@@ -191,7 +191,7 @@ namespace Services.Tests
                 var second = new SupportContentProcessSyncService(config, security);
                 Assert.True(first.InBeginUpdate());
                 Assert.True(second.IsUpdatePending);
-                Assert.False(Task.Run(() => second.InBeginUpdate()).Result);
+                Assert.False(OnOtherThread(() => second.InBeginUpdate()));
 
                 var pendingCompleted = new ManualResetEvent(false);
                 second.OutPendingUpdateCompleted += () => pendingCompleted.Set();
@@ -199,9 +199,19 @@ namespace Services.Tests
                 Assert.False(pendingCompleted.WaitOne(200));
                 first.InEndUpdate();
                 Assert.True(pendingCompleted.WaitOne(Timeout));
-                Assert.True(Task.Run(() => { var began = second.InBeginUpdate(); second.InEndUpdate(); return began; }).Result);
+                Assert.True(OnOtherThread(() => { var began = second.InBeginUpdate(); second.InEndUpdate(); return began; }));
                 Assert.False(first.IsUpdatePending);
             }
+        }
+
+        /// <summary>Runs on a thread of its own: a mutex is re-entrant on its owner's thread, and a task may run inline on the waiting one.</summary>
+        private static bool OnOtherThread(Func<bool> call)
+        {
+            var result = false;
+            var thread = new Thread(() => result = call());
+            thread.Start();
+            thread.Join();
+            return result;
         }
     }
 }

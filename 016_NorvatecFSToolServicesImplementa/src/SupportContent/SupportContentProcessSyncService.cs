@@ -36,7 +36,7 @@ namespace Norvatec.FSTool.Services.Implementations.SupportContent
                 _updateMutex = new Mutex(false, _updateMutexName);
                 if (!_updateMutex.WaitOne(0))
                 {
-                    // another update owns it (new Mutex(true, name) returned without owning it)
+                    // another update owns it
                     _updateMutex.Close();
                     _updateMutex = null;
                     return false;
