@@ -19,7 +19,7 @@ namespace Norvatec.CommDtm.RK512CommServer
         public PortSettingsControl(RK512CommServer server)
         {
             _server = server;
-            _port.Items.AddRange(SerialPort.GetPortNames().Concat(new[] { RK512CommServer.SimulatorPortName }).Cast<object>().ToArray());
+            _port.Items.AddRange(SerialPort.GetPortNames().Concat(new[] { RK512CommServer.SimulatorPortName, RK512CommServer.SimulatorFlexiLinkPortName }).Cast<object>().ToArray());
             _lastBaudRate.Items.AddRange(BaudRates);
             _auxBaudRate.Items.AddRange(BaudRates);
             var table = new TableLayoutPanel { Dock = DockStyle.Top, AutoSize = true, ColumnCount = 2 };

@@ -30,6 +30,9 @@ namespace Norvatec.CommDtm.RK512CommServer
         /// <summary>The port name that reaches the simulated RK512 controller (stubs/RK512DeviceSimulator).</summary>
         public const string SimulatorPortName = "SIM";
 
+        /// <summary>The port name that reaches the simulated line to a FlexiLink network.</summary>
+        public const string SimulatorFlexiLinkPortName = "SIMFLEXILINK";
+
         /// <summary>Highest RK512 bus address a scan of the whole bus visits.</summary>
         public const int MaxBusAddress = 31;
 
@@ -41,7 +44,7 @@ namespace Norvatec.CommDtm.RK512CommServer
             new FunctionInfo(FunctionCode.SCAN, "Scan", false, false),
             new FunctionInfo(FunctionCode.PortSettings, "fdtOfflineParameterize", true, true),
         };
-        private readonly IDeviceHandlerFactory[] _handlerFactories = { new ScannerDeviceHandlerFactory() };
+        private readonly IDeviceHandlerFactory[] _handlerFactories = { new ScannerDeviceHandlerFactory(), new StationDevice.StationDeviceHandlerFactory() };
         private readonly FlexiLinkNetwork _flexiLinkNetwork;
         private IRK512Transport _transport;
         private int _lockCount;
@@ -183,6 +186,8 @@ namespace Norvatec.CommDtm.RK512CommServer
         private static IRK512Transport CreateTransport(string portName)
         {
             // A serial RK512 (3964R) line for COMn ports is not part of this build.
+            if (string.Equals(portName, SimulatorFlexiLinkPortName, StringComparison.OrdinalIgnoreCase))
+                return new SimulatedRK512Controller(true);
             return string.Equals(portName, SimulatorPortName, StringComparison.OrdinalIgnoreCase) ? new SimulatedRK512Controller() : null;
         }
 

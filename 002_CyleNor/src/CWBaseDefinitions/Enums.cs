@@ -25,7 +25,9 @@ namespace CWBaseDefinitions
         // 022's states in which it may not ask the topology; 002 never enters them
         READY_TO_CREATE_CHILD = 13, READY_TO_DELETE_CHILD, READY_TO_CREATE_DELETE_CHILD,
         // 010's names (FDT_STATE_INSCAN: a state of its own that 002 never enters)
-        DISCONNECTED = COMMUNICATIONSET, FDT_STATE_FULLONLINE = ONLINE, FDT_STATE_INSCAN = 16
+        DISCONNECTED = COMMUNICATIONSET, FDT_STATE_FULLONLINE = ONLINE, FDT_STATE_INSCAN = 16,
+        // 020's names
+        ReadyToAct = ONLINE, DataExchange = GOINGONLINE, FDT_STATE_Configured = CONFIGURED, FDT_STATE_Online = ONLINE, FDT_STATE_CommunicationSet = COMMUNICATIONSET
     }
 
     /// <summary>Index of a business object's data set.</summary>
@@ -34,7 +36,8 @@ namespace CWBaseDefinitions
         ONLINE = 0,
         OFFLINE = 1,
         WORKING = OFFLINE, DATASET_CURRENT = OFFLINE, DATASET_DEFAULT = ONLINE, // 022's names
-        CURRENT = OFFLINE, PERSISTENT = OFFLINE, DS_PERSISTENCE_INTERN = OFFLINE // 010's names
+        CURRENT = OFFLINE, PERSISTENT = OFFLINE, DS_PERSISTENCE_INTERN = OFFLINE, // 010's names
+        TOOLINFO = OFFLINE, BINDING = OFFLINE, CONFIG = OFFLINE, DATASET_DEVICE = OFFLINE // 020's and 021's names
     }
 
     /// <summary>Status flags of a function: ENABLED means shown online and offline.</summary>
@@ -51,7 +54,8 @@ namespace CWBaseDefinitions
         ENABLED_ONLINE = SHOWONLINE,
         ENABLED_OFFLINE = SHOWOFFLINE,
         ENABLED = SHOWONLINE | SHOWOFFLINE,
-        STATE_NONE = NOTHING, STATE_ENABLE = ENABLED, STATE_CHECK = CHECKED, STATE_HIDDEN = HIDDEN, STATE_SEPARATOR = SEPARATOR // 010's names
+        STATE_NONE = NOTHING, STATE_ENABLE = ENABLED, STATE_CHECK = CHECKED, STATE_HIDDEN = HIDDEN, STATE_SEPARATOR = SEPARATOR, // 010's names
+        AVAILABLE = ENABLED, NOT_AVAILABLE = NOTHING // 020's names
     }
 
     [Flags]
@@ -62,7 +66,8 @@ namespace CWBaseDefinitions
         PRINTABLE = 0x02,
         RESIZABLE = 0x04,
         HAS_UI = HASGUI, NO_UI = NOTHING, // 022's names
-        COMMUNICATION = HASGUI, SINGLETASK = NOTHING // 010's names (COMMUNICATION marks its functions with a UI)
+        COMMUNICATION = HASGUI, SINGLETASK = NOTHING, // 010's names (COMMUNICATION marks its functions with a UI)
+        WITH_GUI = HASGUI, NO_ACCESS = NOTHING // 020's names
     }
 
     /// <summary>FDT application ids of standard functions.</summary>
@@ -86,7 +91,11 @@ namespace CWBaseDefinitions
         // 010's names (NoGUI: its fdtConfiguration)
         AdjustSetValue = ADJUSTSETVALUE, AssetManagement = ASSETMANAGEMENT, AuditTrail = AUDIT_TRAIL, Diagnosis = DIAGNOSIS, Force = FORCE, Management = MANAGEMENT,
         Observe = OBSERVE, OfflineCompare = OFFLINECOMPARE, OfflineParameterize = OFFLINEPARAMETERIZE, OnlineCompare = ONLINECOMPARE,
-        OnlineParameterize = ONLINEPARAMETERIZE, Unknown = UNDEFINED, NoGUI = CONFIGURATION
+        OnlineParameterize = ONLINEPARAMETERIZE, Unknown = UNDEFINED, NoGUI = CONFIGURATION,
+        // 020's names
+        ADJUST_SETPOINT_VALUES = ADJUSTSETVALUE, ASSET_NAMEPLATE_INFO = ASSETMANAGEMENT, AUDIT_TRAIL_INFO = AUDIT_TRAIL, DIAGNOSIS_INFO = DIAGNOSIS,
+        FORCE_INPUT_VALUES = FORCE, ASSET_MANAGEMENT_INFO = MANAGEMENT, OBSERVE_INFO = OBSERVE, COMPARE_OFFLINE_PARAMS = OFFLINECOMPARE,
+        MANAGE_OFFLINE_PARAMS = OFFLINEPARAMETERIZE, COMPARE_ONLINE_PARAMS = ONLINECOMPARE, MANAGE_ONLINE_PARAMS = ONLINEPARAMETERIZE
     }
 
     [Flags]
@@ -103,7 +112,8 @@ namespace CWBaseDefinitions
         JOB = 0x100,
         CHANNEL = 0x200,
         TMO_USER = DTM1, // 022's name
-        T_APPLICATION = DTM1, UI_MODULE = DTM1 // 010's names
+        T_APPLICATION = DTM1, UI_MODULE = DTM1, // 010's names
+        TM_generic = GENERICBASE, DTM = DTM1, CW_EXTENDED = DTM1 // 020's and 021's names
     }
 
     /// <summary>A trace is written when the module's configured level is at least the requested one.</summary>
@@ -183,7 +193,8 @@ namespace CWBaseDefinitions
         VALUE,
         ALL,
         PERSISTENT_USER_PRESERVE = ALL, PERSISTENT_VOLATILE = NOTHING, // 022's names
-        NO = NOTHING, YES = VALUE // 010's names
+        NO = NOTHING, YES = VALUE, // 010's names
+        no = NOTHING, yes = VALUE, NODE_PERSISTENT = NOTHING, NODE_CONFIGURABLE = VALUE // 020's and 021's names
     }
 
     public enum HANDLING
@@ -192,14 +203,16 @@ namespace CWBaseDefinitions
         READWRITE,
         WRITEONLY,
         HANDLING_READWRITE = READWRITE, HANDLING_OPERATIONAL = 3, // 022's names
-        UPDATE = READWRITE // 010's name
+        UPDATE = READWRITE, // 010's name
+        transient = READONLY, HANDLING_UNIQUE_CONFIG_INTERN = READONLY, HANDLING_HIDDEN_CONFIG_INTERN = READWRITE // 020's and 021's names
     }
 
     public enum OBJECT_STATUS
     {
         BLANK = 0,
         OBJECT_STATUS_OK = 1, // 022's name
-        CHANGED = 2 // 010's name
+        CHANGED = 2, // 010's name
+        OBJST_VALIDATED = OBJECT_STATUS_OK // 021's name
     }
 
     public enum DATATYPES
@@ -220,7 +233,8 @@ namespace CWBaseDefinitions
         EXPLICIT,
         IMPLICIT,
         NOEXPORT = EXPLICIT, // 010's name: it exports its flagged variables (scan parameter, parent type, SDL data)
-        TAG_ARRAY_ORDERED = EXPLICIT // 022's name: it exports no variable of its own (its tag comes with fdt:tag)
+        TAG_ARRAY_ORDERED = EXPLICIT, // 022's name: it exports no variable of its own (its tag comes with fdt:tag)
+        EXPORTMAIN = EXPLICIT, EXP_DEFAULT = EXPLICIT // 020's and 021's names
     }
 
     public enum DTMACCESS
@@ -229,7 +243,8 @@ namespace CWBaseDefinitions
         WRITEONLY,
         READWRITE,
         ALLOWED = READWRITE, // 022's name
-        ONLINE_OFFLINE = READWRITE // 010's name
+        ONLINE_OFFLINE = READWRITE, // 010's name
+        DTM_REMOTE_OEM = READWRITE, DT_TBD = READWRITE // 020's and 021's names
     }
 
     public enum COMMTYPE
@@ -238,7 +253,8 @@ namespace CWBaseDefinitions
         SUPPORTED,
         BOTH,
         REAL = SUPPORTED, SERIAL = 3, // 022's names
-        COMMTYPE_SERIAL = BOTH // 010's name (a field's first value)
+        COMMTYPE_SERIAL = BOTH, // 010's name (a field's first value)
+        tSerial = BOTH, NONE = BOTH // 020's and 021's names (a field's first value)
     }
 
     public enum BUSCATEGORIES
@@ -261,7 +277,8 @@ namespace CWBaseDefinitions
         ENGLISH = 0x409,
         GERMAN = 0x407,
         En_US = ENGLISH, De_DE = GERMAN, // 022's names
-        LANG_ID_US = ENGLISH, LANG_ID_DE = GERMAN // 010's names
+        LANG_ID_US = ENGLISH, LANG_ID_DE = GERMAN, // 010's names
+        LANGID_ENGLISH_US = ENGLISH, LANGID_GERMAN = GERMAN // 021's names
     }
 
     public enum USERLEVEL

@@ -103,7 +103,7 @@ namespace Norvatec.SyteVo.FSTagNameManager.BL {
             }
             // A byte without information bits gets SourceType.Missing and offset -1, so its place
             // depends on where Missing falls in the enum.
-            return new BitLocation(SourceType.Missing, -1, true);
+            return new BitLocation(SourceType.NotUsed, -1, true);
         }
 
         private static int CompareLocations(GenericNode x, GenericNode y) {

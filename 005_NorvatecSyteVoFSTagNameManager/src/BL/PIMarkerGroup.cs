@@ -1,9 +1,8 @@
 using System;
 using System.Text;
-using Norvatec.SyteVo.SolsaTra.V1.PI;
-using Norvatec.SyteVo.SolsaTra.V1.Module;
-using Norvatec.SyteVo.SolsaTra.V1.Misc;
-using Norvatec.SyteVo.Misc.Utils.TraceSupport;
+using SolsaTra.V1.PI;
+using ModuleType = SolsaTra.V1.Module.ModuleType;
+using SolsaTra.V1.Misc;
 using Norvatec.SyteVo.Misc.Utils.Misc;
 
 namespace Norvatec.SyteVo.FSTagNameManager.BL
@@ -54,7 +53,7 @@ namespace Norvatec.SyteVo.FSTagNameManager.BL
         private static bool IsNormalCpuGroup(IProcessImageGroup piGroup)
         {
             return
-                piGroup.Container.Type.Classification == ModuleType.ModuleClassification.CPU
+                piGroup.Container.Type.Classification == ModuleType.ModuleClassification.Head
                 && !IsCpuMarker(piGroup)
                 && !IsLogicResult(piGroup);
         }
@@ -65,7 +64,7 @@ namespace Norvatec.SyteVo.FSTagNameManager.BL
         public static bool IsCpuMarker(IProcessImageGroup piGroup)
         {
             return
-                piGroup.Container.Type.Classification == ModuleType.ModuleClassification.CPU
+                piGroup.Container.Type.Classification == ModuleType.ModuleClassification.Head
                 && Iterator.First<IProcessImageByte>(piGroup.GetBytes(SourceType.CpuMarker)) != null;
         }
 
@@ -75,8 +74,8 @@ namespace Norvatec.SyteVo.FSTagNameManager.BL
         public static bool IsLogicResult(IProcessImageGroup piGroup)
         {
             return
-                piGroup.Container.Type.Classification == ModuleType.ModuleClassification.CPU
-                && Iterator.First<IProcessImageByte>(piGroup.GetBytes(SourceType.LogicResults)) != null;
+                piGroup.Container.Type.Classification == ModuleType.ModuleClassification.Head
+                && Iterator.First<IProcessImageByte>(piGroup.GetBytes(SourceType.LogicIntermediateOutputs)) != null;
         }
 
         /// <summary>

@@ -1,6 +1,6 @@
-using Norvatec.SyteVo.SolsaTra.V1.Misc;
+using SolsaTra.V1.Misc;
 using Norvatec.SyteVo.FSTagNameManager.Interfaces;
-using Norvatec.SyteVo.SolsaTra.V1.PI;
+using SolsaTra.V1.PI;
 using Norvatec.SyteVo.Misc.Utils;
 using Norvatec.SyteVo.FSTagNameManager.Properties;
 

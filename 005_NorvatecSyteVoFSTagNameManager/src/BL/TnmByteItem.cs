@@ -1,7 +1,7 @@
 using System.Collections.Generic;
-using Norvatec.SyteVo.SolsaTra.V1.Misc;
+using SolsaTra.V1.Misc;
 using Norvatec.SyteVo.FSTagNameManager.Interfaces;
-using Norvatec.SyteVo.SolsaTra.V1.PI;
+using SolsaTra.V1.PI;
 
 namespace Norvatec.SyteVo.FSTagNameManager.BL
 {

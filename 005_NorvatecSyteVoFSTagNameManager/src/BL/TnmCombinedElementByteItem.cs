@@ -1,7 +1,7 @@
-using Norvatec.SyteVo.SolsaTra.V1.Element;
-using Norvatec.SyteVo.SolsaTra.V1.Misc;
-using Norvatec.SyteVo.SolsaTra.V1.PI;
-using Norvatec.SyteVo.SolsaTra.V1.TagName;
+using SolsaTra.V1.Element;
+using SolsaTra.V1.Misc;
+using SolsaTra.V1.PI;
+using SolsaTra.V1.TagName;
 using Norvatec.SyteVo.FSTagNameManager.Interfaces;
 
 namespace Norvatec.SyteVo.FSTagNameManager.BL

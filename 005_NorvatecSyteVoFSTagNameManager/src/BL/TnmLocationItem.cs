@@ -1,5 +1,5 @@
-using Norvatec.SyteVo.SolsaTra.V1.Misc;
-using Norvatec.SyteVo.SolsaTra.V1.PI;
+using SolsaTra.V1.Misc;
+using SolsaTra.V1.PI;
 
 namespace Norvatec.SyteVo.FSTagNameManager.BL
 {

@@ -264,7 +264,7 @@ namespace Norvatec.SyteVo.FSTagNameManager.BL
             isElement = false;
             isCombinedElement = false;
             var piBitWithSubElement = context.PIBit as IPIBitWithSubElement;
-            if (piBitWithSubElement != null)
+            if (piBitWithSubElement != null && piBitWithSubElement.SubElement != null)
             {
                 isElement = true;
                 // Example: an element with 2 sub-elements is combined, one with 1 is not.
@@ -297,7 +297,7 @@ namespace Norvatec.SyteVo.FSTagNameManager.BL
         {
             // Despite the name, this covers LocalIO too. Hidden-in-logic bits are dropped unless
             // they come from LogicResult or LocalIO.
-            bool isLogicResult = piBit.Location.SourceType == SourceType.LogicResult || piBit.Location.SourceType == SourceType.LocalIO;
+            bool isLogicResult = piBit.Location.SourceType == SourceType.LogicIntermediateOutputs || piBit.Location.SourceType == SourceType.CpuMarker;
             if (piBit.HideInLogic && !isLogicResult)
             {
                 return null;
@@ -305,11 +305,11 @@ namespace Norvatec.SyteVo.FSTagNameManager.BL
 
             switch (piBit.Location.SourceType)
             {
-                case SourceType.LogicResult:
+                case SourceType.LogicIntermediateOutputs:
                     // Only input logic-result bits are shown; output ones are dropped.
                     return piBit.Location.IsInput ? TnmSegmentId.Marker : null;
 
-                case SourceType.LocalIO:
+                case SourceType.CpuMarker:
                     {
                         // LocalIO at module address 13 goes to Gateway1 and 14 to Gateway2. Every
                         // other address goes to Marker.
@@ -325,29 +325,30 @@ namespace Norvatec.SyteVo.FSTagNameManager.BL
                         return TnmSegmentId.Marker;
                     }
 
-                case SourceType.Gateway1:
+                case SourceType.InputObjectOfGateway1OnSbusPlus:
+                case SourceType.OutputObjectOfGateway1OnSbusPlus:
                     return TnmSegmentId.Gateway1;
 
-                case SourceType.Gateway2:
+                case SourceType.InputObjectOfGateway2OnSbusPlus:
+                case SourceType.OutputObjectOfGateway2OnSbusPlus:
                     return TnmSegmentId.Gateway2;
 
-                case SourceType.EfiInA:
-                case SourceType.EfiOutA:
+                case SourceType.Sdl1InputStatusMessage:
+                case SourceType.Sdl1OutputStatusMessage:
                     return TnmSegmentId.EfiA;
 
-                case SourceType.EfiInB:
-                case SourceType.EfiOutB:
+                case SourceType.Sdl2InputStatusMessage:
+                case SourceType.Sdl2OutputStatusMessage:
                     return TnmSegmentId.EfiB;
 
                 // XMU edition A inputs and outputs both land in the LocalIO segment.
-                case SourceType.XMUInputEditionA:
-                case SourceType.XMUOutputEditionA:
+                case SourceType.SafetyInputObjectsOfSbus:
+                case SourceType.SafetyOutputObjectsOfSbus:
+                case SourceType.StandardInputObjectsOfSbus:
+                case SourceType.StandardOutputObjectsOfSbus:
                     return TnmSegmentId.LocalIO;
 
-                case SourceType.RS232:
-                    return TnmSegmentId.RS232;
-
-                case SourceType.FlexiLink:
+                default:
                 {
                     // A FlexiLink bit is shown only when it is a FlexiLink bit in EFI A or EFI B
                     // mode, and it joins that EFI segment.
@@ -356,20 +357,16 @@ namespace Norvatec.SyteVo.FSTagNameManager.BL
                     {
                         return null;
                     }
-                    if (fl.Mode == FlexiLinkMode.EfiA)
+                    if (fl.Mode == FlexiLinkMode.Efi1)
                     {
                         return TnmSegmentId.EfiA;
                     }
-                    if (fl.Mode == FlexiLinkMode.EfiB)
+                    if (fl.Mode == FlexiLinkMode.Efi2)
                     {
                         return TnmSegmentId.EfiB;
                     }
                     return null;
                 }
-
-                // Bits from any other source are not shown.
-                default:
-                    return null;
             }
         }
 

@@ -1,8 +1,7 @@
 using System.Collections.Generic;
-using Norvatec.SyteVo.SolsaTra.V1.Misc;
-using Norvatec.SyteVo.SolsaTra.V1.PI;
+using SolsaTra.V1.Misc;
+using SolsaTra.V1.PI;
 using Norvatec.SyteVo.FSTagNameManager.Interfaces;
-using Norvatec.SyteVo.Misc.Utils.FS;
 
 namespace Norvatec.SyteVo.FSTagNameManager.BL
 {

@@ -153,6 +153,7 @@ namespace Norvatec.SyteVo.FSTagNameManager.Presenter
             if (_keepUpdating)
             {
                 _provider.Update();
+                SetSegmentAvailabilities();
             }
         }
 

@@ -134,7 +134,8 @@ namespace Norvatec.SyteVo.FSTagNameManager.UI
         /// <param name="e">event args</param>
         private void TxtTagName_LostFocus(object sender, EventArgs e)
         {
-            _item.UserTagName = _txtTagName.Text;
+            if (!_readOnly && _item.IsUserTagNameEditable)
+                _item.UserTagName = _txtTagName.Text;
         }
         #endregion Updating.
 

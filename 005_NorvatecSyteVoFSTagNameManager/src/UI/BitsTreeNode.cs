@@ -185,10 +185,11 @@ namespace Norvatec.SyteVo.FSTagNameManager.UI
             // Take a snapshot first, because SetChildIndex reorders the Controls collection being
             // enumerated.
             List<BitControl> children = new List<BitControl>(BitControls);
+            children.Sort((a, b) => a.Item.SortIndex.CompareTo(b.Item.SortIndex));
             foreach (BitControl child in children)
             {
-                // Each bit item's sort index is used directly as its control position.
-                Controls.SetChildIndex(child, child.Item.SortIndex);
+                // Rows follow the order of the bit items.
+                Controls.SetChildIndex(child, children.IndexOf(child));
             }
 
             ResumeLayout();

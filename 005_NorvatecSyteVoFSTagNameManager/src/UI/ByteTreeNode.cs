@@ -8,7 +8,6 @@ using FSResourceManagement;
 using Norvatec.SyteVo.FSTagNameManager.Interfaces;
 using Norvatec.SyteVo.FSTagNameManager.Properties;
 using Norvatec.SyteVo.Misc.UIControls.Buttons;
-using Norvatec.SyteVo.Misc.UIControls.Trees;
 using Norvatec.SyteVo.Misc.Utils;
 
 namespace Norvatec.SyteVo.FSTagNameManager.UI

@@ -10,7 +10,6 @@ using FSResourceManagement;
 using Norvatec.SyteVo.FSTagNameManager.Interfaces;
 using Norvatec.SyteVo.FSTagNameManager.Properties;
 using Norvatec.SyteVo.Misc.UIControls.Buttons;
-using Norvatec.SyteVo.Misc.UIControls.Trees;
 using Norvatec.SyteVo.Misc.Utils;
 using Norvatec.SyteVo.Misc.Utils.Misc;
 
@@ -170,6 +169,8 @@ namespace Norvatec.SyteVo.FSTagNameManager.UI
 
         private void DrawImage(Graphics graphics)
         {
+            if (_item.Image == null)
+                return;
             using (IImageLock imageLock = _item.Image.AcquireLock())
             {
                 Rectangle imageRectangle = GetImageRectangle();

@@ -17,7 +17,7 @@ namespace FSHeadDtm
 		public const string    CDEVDTM_REVISION  = "12";
 
 		// VersionNumber Constants
-		public const VersionValue Brandlabel = VersionValue.Dev;
+		public const VersionValue Brandlabel = VersionValue.Melvirix;
 
         public const string    CDEV_VERSION       = CDEVDTM_VERSION + "." + CDEVDTM_REVISION;
 		public static readonly DateTime CDEV_DATE = new DateTime(2008, 2, 18);

@@ -15,7 +15,6 @@ using SolsaTra.V1.Station.Fdt;
 using SolsaTra.PrivateInterfaces.Fdt.Persistence;
 
 using DTMCommon;
-using DTMConsts = DTMCommon.CommandConstants;
 
 namespace FSHeadDtm
 {
@@ -477,7 +476,7 @@ namespace FSHeadDtm
 
 		private bool m_Disposed = false;
 
-        private FSRegisterInterface.RK512SerialCommProxy.RK512SerialCommunicationProxy m_CommProxy;
+        private Norvatec.SyteVo.FSRegisterInterface.RK512SerialCommProxy.RK512SerialCommunicationProxy m_CommProxy;
         private CommProxyCommunicationHandler m_CommProxyHandler;
 
         private string m_DownloadInvokeId = "";
@@ -659,7 +658,7 @@ namespace FSHeadDtm
             }
 
             m_CommProxyHandler = new CommProxyCommunicationHandler(this);
-            m_CommProxy = new FSRegisterInterface.RK512SerialCommProxy.RK512SerialCommunicationProxy(m_CommProxyHandler, 
+            m_CommProxy = new Norvatec.SyteVo.FSRegisterInterface.RK512SerialCommProxy.RK512SerialCommunicationProxy(m_CommProxyHandler, 
                 "D11D6D03-A90D-412c-B797-29ECE8FF2D87", parameters);
 
             ops.SetCommProxy(m_CommProxy);

@@ -224,13 +224,13 @@ namespace FSHeadDtm
 			{
 				if (BOModule != null)
 				{
-					return BOModule.GetObject(DATASET.ONLINE, 9).String;
+					return BOModule.GetObject(DATASET.OFFLINE, 9).String;
 				}
 				return string.Empty;
 			}
 			set
 			{
-				BOModule.WriteValue(DATASET.ONLINE, 9, value);
+				BOModule.WriteValue(DATASET.OFFLINE, 9, value);
 			}
 		}
 
@@ -272,9 +272,9 @@ namespace FSHeadDtm
 				COMMTYPE commType;
 				switch (busCategory.CommunicationType)
 				{
-					case SolsaTra.V1.Module.FdtCatalog.CommunicationType.FieldBus: commType = COMMTYPE.COMMTYPE_FIELDBUS; break;
-					case SolsaTra.V1.Module.FdtCatalog.CommunicationType.Gateway: commType = COMMTYPE.COMMTYPE_GATEWAY; break;
-					default: commType = COMMTYPE.COMMTYPE_NONE; break;
+					case SolsaTra.V1.Module.FdtCatalog.CommunicationType.Required: commType = COMMTYPE.REQUIRED; break;
+					case SolsaTra.V1.Module.FdtCatalog.CommunicationType.Supported: commType = COMMTYPE.SUPPORTED; break;
+					default: commType = COMMTYPE.BOTH; break;
 				}
 
 				_busCategories.Add(new BusCategory(busCategory.Guid, busCategory.Name, commType));
@@ -590,7 +590,7 @@ namespace FSHeadDtm
 			return base.ReleaseComponents();
 		}
 
-		protected override Boolean CalculateParameters(ref ParameterInfo parameterInfo)
+		protected override Boolean CalculateParameters(ref CyleNor.ParameterInfo parameterInfo)
 		{
 			Boolean parameterInfoOK = false;
 			Tracer.TraceIn();
@@ -1085,9 +1085,9 @@ namespace FSHeadDtm
 							COMMTYPE commType;
 							switch (busCategory.CommunicationType)
 							{
-								case SolsaTra.V1.Module.FdtCatalog.CommunicationType.FieldBus: commType = COMMTYPE.COMMTYPE_FIELDBUS; break;
-								case SolsaTra.V1.Module.FdtCatalog.CommunicationType.Gateway: commType = COMMTYPE.COMMTYPE_GATEWAY; break;
-								default: commType = COMMTYPE.COMMTYPE_NONE; break;
+								case SolsaTra.V1.Module.FdtCatalog.CommunicationType.Required: commType = COMMTYPE.REQUIRED; break;
+								case SolsaTra.V1.Module.FdtCatalog.CommunicationType.Supported: commType = COMMTYPE.SUPPORTED; break;
+								default: commType = COMMTYPE.BOTH; break;
 							}
 
 							info.AddBusCategory(busCategory.Guid, busCategory.Name, commType);
@@ -1112,7 +1112,7 @@ namespace FSHeadDtm
 			FdtParameterXml fdtParameter = FdtParameterXml.FromXml(fdtXmlDocument);
 			if (fdtParameter.HasSlotNumberParameter)
 			{
-				_bo.WriteValue(DATASET.ONLINE, 8, (byte)fdtParameter.SlotNumber);
+				_bo.WriteValue(DATASET.OFFLINE, 8, (byte)fdtParameter.SlotNumber);
 			}
 			if (fdtParameter.HasTagNameParameter)
 			{
@@ -1152,10 +1152,10 @@ namespace FSHeadDtm
                     IStationFdtParameters stationFdtParameters = Station.QueryFdtInterface<IStationFdtParameters>();
                     if (stationFdtParameters != null)
                     {
-                        CWGenericDataType device_specific_data_object = BOModule.GetObject(DATASET.ONLINE, 14);
+                        CWGenericDataType device_specific_data_object = BOModule.GetObject(DATASET.OFFLINE, 14);
                         device_specific_data_object.Value = stationFdtParameters.GetParameter(DtmAddress.Empty, VAR.DeviceSpecificData.ToString());
 
-                        CWGenericDataType version_object = BOModule.GetObject(DATASET.ONLINE, 15);
+                        CWGenericDataType version_object = BOModule.GetObject(DATASET.OFFLINE, 15);
                         version_object.Value = stationFdtParameters.GetParameter(DtmAddress.Empty, VAR.StationVersionInformation.ToString());
                     }
 
@@ -1172,7 +1172,7 @@ namespace FSHeadDtm
 
 		private void UpdateIsDirty(Boolean isDirty)
 		{
-			CWGenericDataType object_is_dirty = BOModule.GetObject(DATASET.ONLINE, 10);
+			CWGenericDataType object_is_dirty = BOModule.GetObject(DATASET.OFFLINE, 10);
 			if (isDirty)
 			{
 				if (object_is_dirty.String == "")
@@ -1574,7 +1574,7 @@ namespace FSHeadDtm
 				{
 					removed = true;
 					// Special handling of cpu
-					BOModule.GetObject(DATASET.ONLINE, 11).Value = "";
+					BOModule.GetObject(DATASET.OFFLINE, 11).Value = "";
 				}
 				else
 				{
@@ -1738,7 +1738,7 @@ namespace FSHeadDtm
 			if (channelDescription.IsBackplane && insertInfo.InsertAddress.ChannelAddress == 0)
 			{
 				// Special handling of cpu
-				BOModule.GetObject(DATASET.ONLINE, 11).Value = insertInfo.FdtName;
+				BOModule.GetObject(DATASET.OFFLINE, 11).Value = insertInfo.FdtName;
 			}
 			else
 			{
@@ -2130,7 +2130,7 @@ namespace FSHeadDtm
 						{
 							if (!supportedBusCategories.Contains(busCategory.Guid))
 							{
-								if (busCategory.CommunicationType == CommunicationType.Master || busCategory.CommunicationType == CommunicationType.Gateway)
+								if (busCategory.CommunicationType == CommunicationType.Supported || busCategory.CommunicationType == CommunicationType.Both)
 								{
 									supportedBusCategories.Add(busCategory.Guid);
 								}
@@ -2203,7 +2203,7 @@ namespace FSHeadDtm
                     {
                         if (_doImport)
                         {
-                            projectImport.LoadInstance(stationData, VersionValue.AtabDataStructVersion2);
+                            projectImport.LoadInstance(stationData, VersionValue.Melvirix);
                         }
                         else
                         {

@@ -4,7 +4,7 @@ using CyleNor;
 using CWBaseDefinitions;
 using System.Windows.Forms;
 using SolsaTra.PrivateInterfaces.Fdt;
-using FSRegisterInterface.CommProxyInterface;
+using Norvatec.SyteVo.FSRegisterInterface.CommProxyInterface;
 
 namespace FSHeadDtm
 {

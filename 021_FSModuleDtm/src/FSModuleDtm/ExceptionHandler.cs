@@ -1,5 +1,6 @@
 using System;
 using CyleNor;
+using CWBaseDefinitions;
 
 namespace FSModuleDtm
 {

@@ -58,14 +58,14 @@ namespace FSModuleDtm
 
 							switch (busCategory.CommunicationType)
 							{
-								case CommunicationType.ComTyp_Serial:
-									commTyp = COMMTYPE.PROTOCOL_SERIAL;
+								case CommunicationType.Required:
+									commTyp = COMMTYPE.REQUIRED;
 									break;
-								case CommunicationType.ComTyp_Network:
-									commTyp = COMMTYPE.PROTOCOL_CANOPEN;
+								case CommunicationType.Supported:
+									commTyp = COMMTYPE.SUPPORTED;
 									break;
 								default: // CommunicationType.ComTyp_Undefined:
-									commTyp = COMMTYPE.PROTOCOL_UNKNOWN;
+									commTyp = COMMTYPE.BOTH;
 									break;
 							}
 
@@ -459,6 +459,27 @@ namespace FSModuleDtm
 		{
 			bool result = true;
 
+			// Before a parent station is reachable there are no functions; they are recalculated when its functions change.
+			if (_parentFdtFunctions == null)
+			{
+				_parentFdtFunctions = GetStationService<IStationFdtFunctions>();
+				if (_parentFdtFunctions != null)
+				{
+					_parentFdtFunctions.FdtFunctionsChanged += ParentFdtFunctions_FdtFunctionsChanged;
+				}
+			}
+
+			if (_parentFdtFunctions != null)
+			{
+				foreach (var fdtFunction in _parentFdtFunctions.FdtFunctions)
+				{
+					if (fdtFunction.Label == "fdtConfiguration")
+					{
+						funcInfo.AddStandardFunction(APPLIDS.CONFIGURATION, string.Empty, string.Empty, fdtFunction.FunctionId, fdtFunction.Enabled ? STATUS.ENABLED : STATUS.NOT_AVAILABLE, string.Empty, string.Empty, DATASET.DATASET_DEVICE);
+						break;
+					}
+				}
+			}
 			return result;
 		}
 
@@ -639,14 +660,14 @@ namespace FSModuleDtm
 
 							switch (busCategory.CommunicationType)
 							{
-								case CommunicationType.ComTyp_Serial:
-									commTyp = COMMTYPE.PROTOCOL_SERIAL;
+								case CommunicationType.Required:
+									commTyp = COMMTYPE.REQUIRED;
 									break;
-								case CommunicationType.ComTyp_Network:
-									commTyp = COMMTYPE.PROTOCOL_CANOPEN;
+								case CommunicationType.Supported:
+									commTyp = COMMTYPE.SUPPORTED;
 									break;
 								default: // CommunicationType.ComTyp_Undefined:
-									commTyp = COMMTYPE.PROTOCOL_UNKNOWN;
+									commTyp = COMMTYPE.BOTH;
 									break;
 							}
 

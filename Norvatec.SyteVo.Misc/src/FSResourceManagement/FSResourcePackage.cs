@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Drawing;
 using System.Globalization;
 using System.IO;
 using System.Text;
@@ -10,7 +12,7 @@ namespace FSResourceManagement
     /// <summary>
     /// The strings of one resource base name: "&lt;dir&gt;/&lt;base&gt;.Strings.txt" (neutral, en-US) and
     /// "&lt;dir&gt;/&lt;base&gt;.Strings.&lt;culture&gt;.txt"; UTF-8 "id=value" lines, '#' starts a comment,
-    /// \n, \t and \\ are escapes.
+    /// \n, \t and \\ are escapes. Images are "&lt;dir&gt;/&lt;base&gt;.Images/&lt;id&gt;.png".
     /// </summary>
     public class FSResourcePackage
     {
@@ -19,6 +21,9 @@ namespace FSResourceManagement
         private readonly string _baseName;
         private readonly string _directory;
         private readonly Dictionary<string, Dictionary<string, string>> _strings = new Dictionary<string, Dictionary<string, string>>();
+        private CultureInfo _currentCulture = FSResourceManager.CurrentCulture;
+
+        public event EventHandler LanguageChanged;
 
         internal FSResourcePackage(string baseName, string directory)
         {
@@ -49,6 +54,29 @@ namespace FSResourceManagement
             }
         }
 
+        /// <summary>Gets or sets the language of the package; a change raises <see cref="LanguageChanged"/>.</summary>
+        public CultureInfo CurrentCulture
+        {
+            get { return _currentCulture; }
+            set
+            {
+                if (!value.Equals(_currentCulture))
+                {
+                    _currentCulture = value;
+                    EventHandler handler = LanguageChanged;
+                    if (handler != null)
+                    {
+                        handler(this, EventArgs.Empty);
+                    }
+                }
+            }
+        }
+
+        public string GetString(string id)
+        {
+            return GetString(id, _currentCulture);
+        }
+
         /// <summary>
         /// Gets the string of the culture, else of its parents, else the neutral one; "#" + id if none has it.
         /// </summary>
@@ -63,6 +91,22 @@ namespace FSResourceManagement
                 }
             }
             return StringsOf(null).TryGetValue(id, out value) ? value : "#" + id;
+        }
+
+        /// <summary>
+        /// Gets a new bitmap of the image, which the caller owns; a blank 16x16 one if the package has no such image.
+        /// </summary>
+        public Bitmap GetImage(string id)
+        {
+            string file = Path.Combine(_directory, _baseName + ".Images", id + ".png");
+            if (!File.Exists(file))
+            {
+                return new Bitmap(16, 16);
+            }
+            using (Bitmap image = new Bitmap(file))
+            {
+                return new Bitmap(image);
+            }
         }
 
         private string FileOf(string cultureName)

@@ -30,7 +30,8 @@ namespace FdtFrame
 
         public override string ToString()
         {
-            return SystemTag + " (" + DeviceType + ")" + (Online ? " [online]" : "");
+            string tag = Dtm == null ? "" : FrameHost.GetTag(Dtm);
+            return SystemTag + " (" + DeviceType + ")" + (string.IsNullOrEmpty(tag) ? "" : " \"" + tag + "\"") + (Online ? " [online]" : "");
         }
     }
 
@@ -293,17 +294,6 @@ namespace FdtFrame
             return online != null && online.DownloadRequest(NewInvokeId("Download", node), "FDT");
         }
 
-        /// <summary>A topology scan on each channel of the DTM.</summary>
-        public bool Scan(DtmNode node)
-        {
-            bool ok = false;
-            foreach (IFdtChannelSubTopology channel in GetChannels(node.Dtm).Values.OfType<IFdtChannelSubTopology>())
-            {
-                ok |= channel.ScanRequest(NewInvokeId("Scan", node));
-            }
-            return ok;
-        }
-
         private string NewInvokeId(string what, DtmNode node)
         {
             string invokeId = what + "-" + Guid.NewGuid().ToString("N").Substring(0, 8);
@@ -331,12 +321,19 @@ namespace FdtFrame
                 functions.Add(new DtmFunction
                 {
                     Id = int.Parse(element.GetAttribute("functionId")),
-                    Label = standard ? element.InnerText : element.GetAttribute("label"),
+                    Label = standard ? StandardFunctionName(element) : element.GetAttribute("label"),
                     HasUI = standard || element.GetAttribute("hasGUI") == "1",
                     Enabled = status == null || status.GetAttribute("enabled") == "1"
                 });
             }
             return functions;
+        }
+
+        /// <summary>A standard function shows under its label, else under its application id (fdtConfiguration …).</summary>
+        private static string StandardFunctionName(XmlElement element)
+        {
+            XmlElement applicationId = (XmlElement)element.SelectSingleNode("*[local-name()='ApplicationId']");
+            return element.InnerText.Length > 0 || applicationId == null ? element.InnerText : applicationId.GetAttribute("applicationId");
         }
 
         /// <summary>A function with a UI opens its control, any other is invoked.</summary>
@@ -572,9 +569,50 @@ namespace FdtFrame
             }
         }
 
+        /// <summary>The tag of the DTM (the fdt:tag of its DtmDevice in its FDT parameters).</summary>
+        public static string GetTag(IDtm dtm)
+        {
+            XmlAttribute tag = TagAttribute(dtm as IDtmParameter);
+            return tag == null ? null : tag.Value;
+        }
+
+        /// <summary>Renames the DTM as the user did in the project tree: its tag is written into its FDT parameters.</summary>
+        public bool SetTag(DtmNode node, string tag)
+        {
+            XmlAttribute attribute = TagAttribute(node.Dtm as IDtmParameter);
+            if (attribute == null)
+            {
+                return false;
+            }
+            attribute.Value = tag;
+            bool ok = ((IDtmParameter)node.Dtm).SetParameters("FDT", attribute.OwnerDocument.OuterXml);
+            WriteLog("Tag of " + node.SystemTag + (ok ? " set to \"" + tag + "\"" : " refused"));
+            OnTreeChanged();
+            return ok;
+        }
+
+        private static XmlAttribute TagAttribute(IDtmParameter parameter)
+        {
+            string parameters = parameter == null ? null : parameter.GetParameters("FDT");
+            if (string.IsNullOrEmpty(parameters))
+            {
+                return null;
+            }
+            XmlDocument doc = new XmlDocument();
+            doc.LoadXml(parameters);
+            return (XmlAttribute)doc.SelectSingleNode("//*[local-name()='DtmDevice']/@*[local-name()='tag']");
+        }
+
+        /// <summary>Logs the change and tells the parent DTM of it (its child's tag name may have changed).</summary>
         public void OnParameterChanged(string systemTag, string parameter)
         {
             WriteLog(systemTag + ": parameters changed");
+            DtmNode node = Find(systemTag);
+            IFdtEvents parent = node != null && node.Parent != null ? node.Parent.Dtm as IFdtEvents : null;
+            if (parent != null)
+            {
+                parent.OnChildParameterChanged(systemTag);
+            }
         }
 
         public void OnPreparedToRelease(string systemTag)

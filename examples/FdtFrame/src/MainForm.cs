@@ -9,7 +9,7 @@ namespace FdtFrame
     public sealed class MainForm : Form
     {
         private readonly FrameHost _host;
-        private readonly TreeView _tree = new TreeView { Dock = DockStyle.Fill, HideSelection = false };
+        private readonly TreeView _tree = new TreeView { Dock = DockStyle.Fill, HideSelection = false, LabelEdit = true };
         private readonly TabControl _tabs = new TabControl { Dock = DockStyle.Fill };
         private readonly TextBox _log = new TextBox { Dock = DockStyle.Fill, Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Vertical };
         private readonly ToolStripMenuItem _deviceMenu = new ToolStripMenuItem("&Device");
@@ -44,6 +44,13 @@ namespace FdtFrame
             context.Opening += delegate { BuildDeviceMenu(context.Items); };
             _tree.ContextMenuStrip = context;
             _tree.NodeMouseClick += (s, e) => _tree.SelectedNode = e.Node;
+            // Renaming a DTM in the tree sets its tag.
+            _tree.BeforeLabelEdit += (s, e) => e.CancelEdit = !(e.Node.Tag is DtmNode);
+            _tree.AfterLabelEdit += (s, e) =>
+            {
+                e.CancelEdit = true;
+                if (e.Label != null) _host.SetTag((DtmNode)e.Node.Tag, e.Label);
+            };
 
             Controls.Add(main);
             Controls.Add(menu);
@@ -122,7 +129,6 @@ namespace FdtFrame
             items.Add("D&isconnect", null, delegate { _host.Disconnect(node); });
             items.Add("&Upload", null, delegate { Report(_host.Upload(node), "Upload"); });
             items.Add("Do&wnload", null, delegate { Report(_host.Download(node), "Download"); });
-            items.Add("&Scan", null, delegate { Report(_host.Scan(node), "Scan"); });
             ToolStripMenuItem functions = new ToolStripMenuItem("&Functions");
             foreach (DtmFunction function in FrameHost.GetFunctions(node.Dtm))
             {

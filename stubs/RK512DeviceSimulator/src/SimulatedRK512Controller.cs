@@ -1,6 +1,7 @@
 // Stand-in for the device side of the RK512 comm server: the serial line, the RK512 controller and the devices
 // on its bus. It holds register blocks per bus address, loaded from RK512Bus.xml beside this assembly, answers
-// reads from its memory and stores writes (in memory, for the life of the instance).
+// reads from its memory and stores writes (in memory, for the life of the instance). RK512BusFlexiLink.xml holds
+// the line to a FlexiLink network instead.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -13,6 +14,7 @@ namespace RK512DeviceSimulator
     public sealed class SimulatedRK512Controller : IRK512Transport
     {
         public const string DataFileName = "RK512Bus.xml";
+        public const string FlexiLinkDataFileName = "RK512BusFlexiLink.xml";
 
         private readonly object _sync = new object();
         private readonly Dictionary<(int bus, int sub, int block), ushort[]> _blocks = new Dictionary<(int, int, int), ushort[]>();
@@ -20,8 +22,8 @@ namespace RK512DeviceSimulator
         private readonly int _baudRate;
         private bool _open;
 
-        public SimulatedRK512Controller()
-            : this(Path.Combine(Path.GetDirectoryName(typeof(SimulatedRK512Controller).Assembly.Location), DataFileName))
+        public SimulatedRK512Controller(bool flexiLinkNetwork = false)
+            : this(Path.Combine(Path.GetDirectoryName(typeof(SimulatedRK512Controller).Assembly.Location), flexiLinkNetwork ? FlexiLinkDataFileName : DataFileName))
         {
         }
 

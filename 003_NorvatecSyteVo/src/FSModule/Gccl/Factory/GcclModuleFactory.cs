@@ -12,7 +12,6 @@ using SolsaTra.V1.Module.Versions;
 using SolsaTra.V1_9_0.Module.Factory;
 using SolsaTra.V1_9_0.Module.ModuleVariant;
 using FSModuleManager;
-using Norvatec.SyteVo.FSModule.Common.Factory;
 using Norvatec.SyteVo.FSModule.Gccl.ModuleType;
 using Norvatec.SyteVo.FSModule.Gccl.Properties;
 

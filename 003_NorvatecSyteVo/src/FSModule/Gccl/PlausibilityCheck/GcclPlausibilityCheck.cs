@@ -1,6 +1,5 @@
 using System;
 using SolsaTra.V1.Module.ModuleType;
-using SolsaTra.V1.Module.ModuleVariant;
 using SolsaTra.V1.PlausibilityCheck;
 using SolsaTra.V1_9_0.Module.ModuleVariant;
 using Microsoft.Practices.CompositeUI;

@@ -137,6 +137,7 @@ namespace Norvatec.SyteVo.FSModule.Gccl.RI
             ConfigPart1.ConfigCheck.CheckTypeKey_NumberSample.Value = typeCode.NumberSample;
             ConfigPart1.ConfigCheck.CheckTypeKey_ModuleID.Value = typeCode.ModuleId;
             ConfigPart1.ConfigCheck.RequiredVer_Version.Value = majorFirmwareVersion;
+            ConfigPart1.ConfigCheck.CheckTypeKey_Reserved1.Value = 0;
 
             // Block CRC1 for Config Data
             RIHelper.CalculateBlockCrc(ConfigPart1, ConfigPart1.CfgCrc1.Part1_High, ConfigPart1.CfgCrc1.Part1_Low);
@@ -159,7 +160,6 @@ namespace Norvatec.SyteVo.FSModule.Gccl.RI
 
         public void PrepareDeviceConfigurationCCLink()
         {
-            ConfigPart1.ConfigCheck.CheckTypeKey_Reserved1.Value = 0;
             RIHelper.CalculateBlockCrc(CCLinkCfg, CCLinkCfg.CfgCrc2.Part2_High, CCLinkCfg.CfgCrc2.Part2_Low);
         }
 
@@ -197,11 +197,13 @@ namespace Norvatec.SyteVo.FSModule.Gccl.RI
             {
                 var error = CCLinkStatus.Read(RIHelper.CalculateSBusTimeout(CCLinkStatus.ByteSize));
 
-                CCLinkStatus.DeviceToCurrent();
-
                 if (error != 0)
                 {
                     _log.Warn("Failed to read the status block. Error code is: " + error);
+                }
+                else
+                {
+                    CCLinkStatus.DeviceToCurrent();
                 }
             }
             catch (Exception ex)

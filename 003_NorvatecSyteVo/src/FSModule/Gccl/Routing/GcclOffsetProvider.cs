@@ -1,7 +1,6 @@
 namespace Norvatec.SyteVo.FSModule.Gccl.Routing
 {
 	using Common.Routing;
-	using Common.Utils;
 	using ConfigPages;
 	using FSRouting.Interfaces.Common;
 	using Misc.Utils;

@@ -6,15 +6,12 @@ using FSResourceManagement;
 using Microsoft.Practices.CompositeUI;
 using Microsoft.Practices.ObjectBuilder;
 using Norvatec.SyteVo.FSModule.Common.Routing;
-using Norvatec.SyteVo.FSModule.Common.UI;
-using Norvatec.SyteVo.FSModule.Common.Utils;
 using Norvatec.SyteVo.FSModule.Gccl.ConfigPages;
 using Norvatec.SyteVo.FSModule.Gccl.Properties;
 using Norvatec.SyteVo.FSModule.Gateway.Common.Routing;
 using Norvatec.SyteVo.FSModule.G485Module.Module;
 using Norvatec.SyteVo.FSRouting.UI.Common;
 using Norvatec.SyteVo.Misc.ConfigDialog;
-using Norvatec.SyteVo.Misc.UIControls.UIControls.Common;
 using Norvatec.SyteVo.Misc.Utils;
 
 namespace Norvatec.SyteVo.FSModule.Gccl.Routing

@@ -53,6 +53,10 @@ namespace SolsaTra.V1.PI
 
         CpuMarker,
 
-        TeachingProcess
+        TeachingProcess,
+
+        Alarms,
+        Measurement,
+        Evaluation
     }
 }

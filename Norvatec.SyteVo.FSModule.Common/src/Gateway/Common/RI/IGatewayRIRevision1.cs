@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using Norvatec.SyteVo.FSRegisterInterface.RegisterInterface;
+using SolsaTra.V1.Module.Faceplate;
 using SolsaTra.V1.Module.Versions;
+using SolsaTra.V1_6_1.Module.Online;
 
 namespace Norvatec.SyteVo.FSModule.Gateway.Common.RI
 {
@@ -11,6 +13,12 @@ namespace Norvatec.SyteVo.FSModule.Gateway.Common.RI
     {
         /// <summary>Blocks of configuration part 1 sent to the device.</summary>
         IEnumerable<BlockClass> GWPart1ConfigurationBlocks { get; }
+
+        /// <summary>Blocks of configuration part 2 sent to the device.</summary>
+        IEnumerable<BlockClass> GWPart2ConfigurationBlocks { get; }
+
+        /// <summary>Blocks the tool keeps with the project only (routing clone, identity, status).</summary>
+        IEnumerable<BlockClass> UIConfigurationBlocks { get; }
 
         /// <summary>Writes the type code and the required firmware version into the configuration and seals it with its CRC.</summary>
         void PrepareDeviceConfiguration(SolsaTra.V1.Module.ModuleType.TypeCode typeCode, int majorFirmwareVersion);
@@ -35,5 +43,14 @@ namespace Norvatec.SyteVo.FSModule.Gateway.Common.RI
         SerialNumber DefaultSerialNumberValue { get; }
 
         bool ReadSerialNumber();
+
+        /// <summary>Reads the LED monitor block from the device.</summary>
+        void ReadLeds();
+
+        LedStyle GetMSLedStyle(IOnlineMonitorTick tick);
+
+        LedStyle GetPowerLedStyle(IOnlineMonitorTick tick);
+
+        LedStyle GetNetLedStyle(IOnlineMonitorTick tick);
     }
 }

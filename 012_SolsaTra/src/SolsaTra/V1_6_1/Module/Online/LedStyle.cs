@@ -5,6 +5,7 @@ namespace SolsaTra.V1_6_1.Module.Online
         Off,
         On,
         Warning,
-        Error
+        Error,
+        CircleLinear
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Threading;
 using System.Windows.Forms;
 
@@ -31,6 +32,32 @@ namespace Norvatec.SyteVo.Misc.UIControls
             else
             {
                 _context.Post(delegate { method(); }, null);
+            }
+        }
+
+        /// <summary>Runs the action on the UI thread and waits for it; at once on the UI thread or without a UI context.</summary>
+        public static void Send(Action action)
+        {
+            if (_context == null || _context == SynchronizationContext.Current)
+            {
+                action();
+            }
+            else
+            {
+                _context.Send(delegate { action(); }, null);
+            }
+        }
+
+        /// <summary>Runs the action later on the control's thread; at once while the control has no handle.</summary>
+        public static void Post(Control control, Action action)
+        {
+            if (control.IsHandleCreated)
+            {
+                control.BeginInvoke(action);
+            }
+            else
+            {
+                action();
             }
         }
     }

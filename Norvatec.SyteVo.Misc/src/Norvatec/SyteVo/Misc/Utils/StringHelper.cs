@@ -14,6 +14,12 @@ namespace Norvatec.SyteVo.Misc.Utils
         /// </summary>
         public const string NorvatecCultureName = "x-norvatec";
 
+        /// <summary>Formats with the current culture (e.g. a resource text with placeholders).</summary>
+        public static string Format(this string format, params object[] args)
+        {
+            return string.Format(CultureInfo.CurrentCulture, format, args);
+        }
+
         /// <summary>
         /// Builds a localised text from (culture name, text) pairs. A pair of the
         /// <see cref="NorvatecCultureName"/> gives the resource's text in each culture of the

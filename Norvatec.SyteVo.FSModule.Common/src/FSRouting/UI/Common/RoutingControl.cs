@@ -1,0 +1,48 @@
+using System.Collections.Generic;
+using System.Windows.Forms;
+using Norvatec.SyteVo.Misc.ConfigDialog;
+
+namespace Norvatec.SyteVo.FSRouting.UI.Common
+{
+    /// <summary>
+    /// A gateway's routing pages (CPU to network, network to CPU; their grids come with the routing view)
+    /// and the pages the gateway adds, one tab per navigation item; the last one added is shown.
+    /// </summary>
+    public class RoutingControl : UserControl
+    {
+        private readonly TabControl _tabs = new TabControl { Dock = DockStyle.Fill };
+        private readonly Dictionary<TabPage, ConfigPageItem> _items = new Dictionary<TabPage, ConfigPageItem>();
+
+        public RoutingControl()
+        {
+            Controls.Add(_tabs);
+            CpuToNetworkItem = new ConfigPageItem(new ConfigPage(), null);
+            NetworkToCpuItem = new ConfigPageItem(new ConfigPage(), null);
+            AddNavigationItem(CpuToNetworkItem);
+            AddNavigationItem(NetworkToCpuItem);
+        }
+
+        public ConfigPageItem CpuToNetworkItem { get; }
+        public ConfigPageItem NetworkToCpuItem { get; }
+
+        public void AddNavigationItem(ConfigPageItem item)
+        {
+            var tab = new TabPage();
+            item.ConfigPage.Dock = DockStyle.Fill;
+            tab.Controls.Add(item.ConfigPage);
+            _items.Add(tab, item);
+            _tabs.TabPages.Add(tab);
+            _tabs.SelectedTab = tab;
+        }
+
+        /// <summary>The items get their titles (localised) after they are added: the tabs take them when shown.</summary>
+        protected override void OnLoad(System.EventArgs e)
+        {
+            foreach (KeyValuePair<TabPage, ConfigPageItem> item in _items)
+            {
+                item.Key.Text = item.Value.Title;
+            }
+            base.OnLoad(e);
+        }
+    }
+}

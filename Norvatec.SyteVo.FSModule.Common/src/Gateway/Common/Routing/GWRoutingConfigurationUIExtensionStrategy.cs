@@ -1,0 +1,105 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using Microsoft.Practices.CompositeUI;
+using Microsoft.Practices.ObjectBuilder;
+using Norvatec.SyteVo.FSModule.G485Module.Properties;
+using Norvatec.SyteVo.FSRouting.UI.Common;
+using Norvatec.SyteVo.Misc.ConfigDialog;
+using Norvatec.SyteVo.Misc.Utils;
+using SolsaTra.V1.Module.Gateway;
+
+namespace Norvatec.SyteVo.FSModule.Gateway.Common.Routing
+{
+    /// <summary>
+    /// The UI of a gateway's routing configuration: its toolbar item and its routing control, which holds
+    /// the routing pages and the gateway's configuration page.
+    /// </summary>
+    public abstract class GWRoutingConfigurationUIExtensionStrategy : IBuilderAware, IDisposable
+    {
+        private RoutingControl _routingControl;
+
+        [ServiceDependency]
+        public IGatewayModule Gateway { get; set; }
+
+        [ServiceDependency]
+        public ResourceHelper Resources { get; set; }
+
+        public virtual void OnBuiltUp(string id)
+        {
+        }
+
+        public virtual void OnTearingDown()
+        {
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        public abstract ToolStripItem CreateSpecificToolStripItem();
+
+        public void ActivateRoutingItem()
+        {
+            ActivateRoutingItemCore();
+        }
+
+        /// <summary>Shows the routing control in a dialog; OK saves the gateway's configuration page.</summary>
+        public DialogResult ShowConfigDialog(IWin32Window owner)
+        {
+            _routingControl = OnCreateRoutingControl();
+            try
+            {
+                LoadGatewayConfigPage();
+                using (var dialog = new Form { Text = (string)Gateway.UIInfo.Title, ClientSize = new Size(900, 480), StartPosition = FormStartPosition.CenterParent })
+                {
+                    var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 32, FlowDirection = FlowDirection.RightToLeft };
+                    var cancel = new Button { Text = Resources.cl0Cancel, DialogResult = DialogResult.Cancel };
+                    var ok = new Button { Text = Resources.cl0Ok, DialogResult = DialogResult.OK };
+                    buttons.Controls.AddRange(new Control[] { cancel, ok });
+                    _routingControl.Dock = DockStyle.Fill;
+                    dialog.Controls.AddRange(new Control[] { _routingControl, buttons });
+                    dialog.AcceptButton = ok;
+                    dialog.CancelButton = cancel;
+                    DialogResult result = dialog.ShowDialog(owner);
+                    if (result == DialogResult.OK)
+                    {
+                        SaveGatewayConfigPage(true, new SaveConfigurationContext());
+                    }
+                    dialog.Controls.Remove(_routingControl);
+                    return result;
+                }
+            }
+            finally
+            {
+                DisposeUI();
+            }
+        }
+
+        public virtual void DisposeUI()
+        {
+            MemberDisposer.Dispose(ref _routingControl);
+        }
+
+        protected virtual void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                DisposeUI();
+            }
+        }
+
+        protected abstract void ActivateRoutingItemCore();
+
+        protected virtual RoutingControl OnCreateRoutingControl()
+        {
+            return new RoutingControl();
+        }
+
+        protected abstract void SaveGatewayConfigPage(bool updateProcessImage, SaveConfigurationContext context);
+
+        protected abstract void LoadGatewayConfigPage();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Norvatec.SyteVo.Misc.ConfigDialog
+{
+    /// <summary>Passed to the pages when a configuration dialog saves them.</summary>
+    public class SaveConfigurationContext
+    {
+    }
+}
