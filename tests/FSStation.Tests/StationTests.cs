@@ -70,8 +70,6 @@ namespace FSStation.Tests
             WinForms.InstallSyncContext();
         }
 
-        internal SafetyStation NewStationPublic() => NewStation();
-        internal SafetyStation StationWithModulePublic() => StationWithModule();
         private SafetyStation NewStation(string supported = Backplane)
         {
             var station = (SafetyStation)StationFactory.CreateStation(new CreateStationInfo { RequiredBusCategories = new[] { Rk512 }, SupportedBusCategories = new[] { supported } });

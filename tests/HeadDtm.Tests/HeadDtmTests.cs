@@ -3,34 +3,73 @@ using FdtFrame;
 using FdtFrame.Tests;
 using SolsaTra.PrivateInterfaces.Fdt;
 using SolsaTra.V1.Dtm;
+using SolsaTra.V1.Station.Cml;
 using SolsaTra.V1.Station.Fdt;
+using SolsaTra.V1.Station.Fdt.ModuleList;
 using Xunit;
 
 namespace HeadDtm.Tests
 {
+    /// <summary>The head DTM 020 and module DTM 021 under the comm DTM 022, hosted by the frame example as the frame hosts them.</summary>
     public class HeadDtmTests
     {
+        private const string ModuleType = "Gccl";
+
+        private static IStation StationOf(DtmNode head)
+        {
+            return ((IHeadDtm)head.Dtm).Station;
+        }
+
         [Fact]
-        public void HeadUnderCommDtm_CreatesItsStation_WithChannelsAndChildren()
+        public void HeadUnderCommDtm_HoldsModulesAndChains_AndTagsFlowBothWays()
         {
             using (Frame frame = new Frame())
             {
                 try {
-                DtmNode comm = frame.AddCommDtm();
-                DtmNode head = frame.Host.AddDtm(frame.Entry("CPU0"), comm, "RK512");
-                Assert.NotNull(head);
+                DtmNode head = frame.Host.AddDtm(frame.Entry("CPU0"), frame.AddCommDtm(), "RK512");
                 Assert.Equal(new[] { "Backplane", "EFI1", "EFI2" }, FrameHost.GetChannels(head.Dtm).Keys);
-                IStation station = ((IHeadDtm)head.Dtm).Station;
-                Assert.NotNull(station);
-                var ml = station.QueryFdtInterface<SolsaTra.V1.Station.Fdt.ModuleList.IStationModuleList>();
-                System.Console.WriteLine("CanInsert " + ml.CanInsertDtm(new SolsaTra.V1.Station.Fdt.ModuleList.InsertDtmInfo(new DtmAddress("EFI1", 0), "S3000")));
-                System.Console.WriteLine("Cml " + station.QueryFdtInterface<SolsaTra.V1.Station.Cml.IStationCml>().Cml.Count);
-                DtmNode root = frame.Host.AddDtm(frame.Entry("S3000"), null, null);
-                System.Console.WriteLine("PARAMS " + ((Jigfdt.Fdt100.IDtmParameter)root.Dtm).GetParameters("FDT"));
-                System.Console.WriteLine("HEADPARAMS " + ((Jigfdt.Fdt100.IDtmParameter)head.Dtm).GetParameters("FDT"));
+                IStation station = StationOf(head);
+                IStationCml cml = station.QueryFdtInterface<IStationCml>();
+                DtmNode module = frame.Host.AddDtm(frame.Entry(ModuleType), head, "Backplane");
+                Assert.Equal(new[] { "CPU0", ModuleType }, cml.Cml.Select(m => m.Type.FdtCatalogInfo.FdtName));
+                Assert.Equal(13, cml.Cml[1].ModuleAddress); // a gateway: the first gateway address of the system bus
                 DtmNode scanner = frame.Host.AddDtm(frame.Entry("S3000"), head, "EFI1");
-                Assert.NotNull(scanner);
+                Assert.NotNull(frame.Host.AddDtm(frame.Entry("S300"), scanner, "Guest"));
+                IStationModuleList moduleList = station.QueryFdtInterface<IStationModuleList>();
+                Assert.True(moduleList.CanRemoveDtm(new DtmAddress("EFI1", 1))); // the guest's chain reached the station
+
+                // Frame → station, and station → frame.
+                Assert.True(frame.Host.SetTag(module, "Gateway 1"));
+                Assert.True(frame.Host.SetTag(scanner, "Scanner A"));
+                ITagNameExchange tags = station.QueryFdtInterface<ITagNameExchange>();
+                Assert.Equal("Gateway 1", tags.GetTagName(DtmAddresses.GetModuleAddress(0)));
+                Assert.Equal("Scanner A", tags.GetTagName(new DtmAddress("EFI1", 0)));
+                cml.Cml[0].TagName.UserTagName = "Head A";
+                cml.Cml[1].TagName.UserTagName = "Gateway B";
+                Assert.Equal("Head A", FrameHost.GetTag(head.Dtm));
+                Assert.Equal("Gateway B", FrameHost.GetTag(module.Dtm));
+
+                // The module DTM offers its station's configuration function.
+                Assert.Contains(FrameHost.GetFunctions(module.Dtm), f => f.Label == "fdtConfiguration" && f.HasUI && f.Enabled);
+
+                Assert.True(frame.Host.RemoveDtm(module));
+                Assert.Single(cml.Cml);
                 } finally { System.Console.WriteLine(string.Join("\n", frame.Log)); }
+            }
+        }
+
+        [Fact]
+        public void Backplane_RefusesTheHeadTypeAndAThirdGateway()
+        {
+            using (Frame frame = new Frame())
+            {
+                DtmNode head = frame.Host.AddDtm(frame.Entry("CPU0"), frame.AddCommDtm(), "RK512");
+                Assert.Null(frame.Host.AddDtm(frame.Entry("CPU0"), head, "Backplane"));
+                Assert.NotNull(frame.Host.AddDtm(frame.Entry(ModuleType), head, "Backplane"));
+                Assert.NotNull(frame.Host.AddDtm(frame.Entry(ModuleType), head, "Backplane"));
+                IStationModuleList moduleList = StationOf(head).QueryFdtInterface<IStationModuleList>();
+                Assert.Throws<ModuleListException>(() => moduleList.InsertDtm(new InsertDtmInfo(DtmAddresses.GetModuleAddress(2), ModuleType)));
+                Assert.Equal(3, StationOf(head).QueryFdtInterface<IStationCml>().Cml.Count);
             }
         }
     }

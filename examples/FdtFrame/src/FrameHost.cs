@@ -208,15 +208,16 @@ namespace FdtFrame
             {
                 CloseActiveXControlRequest(invokeId);
             }
+            // The parent hears of the removal while the child is still in the topology (it reads the child's parameters).
+            if (channel != null)
+            {
+                channel.OnRemoveChild(node.SystemTag);
+            }
             node.Dtm.PrepareToDelete();
             _nodes.Remove(node);
             if (node.Parent != null)
             {
                 node.Parent.Children.Remove(node);
-            }
-            if (channel != null)
-            {
-                channel.OnRemoveChild(node.SystemTag);
             }
             ReleaseDtm(node.Dtm);
             WriteLog("Removed " + node.SystemTag);

@@ -11,6 +11,9 @@ namespace FdtFrame
 {
     internal static class Program
     {
+        /// <summary>The device type of the safety station's head DTM.</summary>
+        private const string HeadDeviceType = "CPU0";
+
         /// <summary>
         /// Starts the frame. With --demo [device type] it runs the frame's jobs once by itself
         /// (add the DTM, open its first UI, connect, scan, disconnect, save, load, export) and exits.
@@ -67,6 +70,7 @@ namespace FdtFrame
             }
             await Task.Delay(500);
             bool transfers = await DemoDevices(host, node);
+            bool station = DemoStation(host, entry);
             if (invokeId != null) host.CloseActiveXControlRequest(invokeId);
             host.Disconnect(node);
             for (int i = 0; i < 50 && node.Online; i++) await Task.Delay(100);
@@ -78,7 +82,7 @@ namespace FdtFrame
             await Task.Delay(500);
             host.Export(Path.Combine(Path.GetTempPath(), "FdtFrameDemo.structure.xml"));
             host.WriteLog("Demo: " + count + " DTM(s) saved, " + host.Nodes.Count(n => n.Dtm != null) + " loaded; scan " + (finished ?? "did not finish"));
-            return node.Online == false && host.Nodes.Count == count && transfers;
+            return node.Online == false && host.Nodes.Count == count && transfers && station;
         }
 
         /// <summary>
@@ -124,6 +128,29 @@ namespace FdtFrame
                 for (int i = 0; i < 50 && device.Online; i++) await Task.Delay(100);
             }
             return ok;
+        }
+
+        /// <summary>
+        /// A safety station under a second bus master: its head DTM on the RK512 channel, a module DTM of each other device
+        /// type of the head's vendor on its backplane, a scanner on its first EFI channel; the scanner's tag set in the frame
+        /// is read back from the head's station.
+        /// </summary>
+        private static bool DemoStation(FrameHost host, CatalogEntry master)
+        {
+            CatalogEntry headEntry = host.Catalog.Find(HeadDeviceType, null);
+            DtmNode comm = headEntry == null ? null : host.AddDtm(master, null, null);
+            DtmNode head = comm == null ? null : host.AddDtm(headEntry, comm, FrameHost.GetChannels(comm.Dtm).Keys.First());
+            if (head == null)
+            {
+                return false;
+            }
+            List<string> channels = FrameHost.GetChannels(head.Dtm).Keys.ToList();
+            foreach (CatalogEntry module in host.Catalog.Entries.Where(e => e.Vendor == headEntry.Vendor && e != headEntry).ToList())
+            {
+                host.AddDtm(module, head, channels[0]);
+            }
+            DtmNode scanner = host.Catalog.Entries.Where(e => e.Vendor != headEntry.Vendor).Select(e => host.AddDtm(e, head, channels[1])).FirstOrDefault(n => n != null);
+            return scanner != null && host.SetTag(scanner, "Scanner 1") && FrameHost.GetTag(scanner.Dtm) == "Scanner 1";
         }
 
         private static IEnumerable<Control> Descendants(Control control)

@@ -33,6 +33,7 @@ namespace Norvatec.SyteVo.FSStation.Station.Fdt
         private readonly List<IModule> _modules = new List<IModule>();
         private readonly Dictionary<string, List<SdlDevice>> _chains = new Dictionary<string, List<SdlDevice>>();
         private IModule _cpu;
+        private bool _isSettingTagName;
 
         [Serializable]
         internal sealed class SdlDevice
@@ -62,6 +63,7 @@ namespace Norvatec.SyteVo.FSStation.Station.Fdt
             var factory = _moduleTypes.FindFirstModuleFactories(f => f.ModuleTypes.Contains(type));
             ModuleRevision revision = firmwareVersion != null ? type.GetRevision(firmwareVersion) : type.GetHighestRevision(false);
             IModule module = factory.CreateModule(type, revision);
+            module.TagName.PropertyChanged += (sender, e) => ModuleTagName_Changed(module, e.PropertyName);
             var cabModule = module as ICabModule;
             if (cabModule != null)
             {
@@ -128,6 +130,14 @@ namespace Norvatec.SyteVo.FSStation.Station.Fdt
             return cabModule == null || cabModule.WI == null ? null : cabModule.WI.Services.Get(typeof(T)) as T;
         }
 
+        /// <summary>The backplane holds up to two gateways and twelve XT modules.</summary>
+        private bool HasRoomFor(IModuleType type)
+        {
+            return type.Classification == ModuleClassification.Gateway
+                ? _modules.OfType<IGatewayModule>().Count() < MaxGateways
+                : _modules.Count(m => !(m is IGatewayModule)) < MaxXtModules;
+        }
+
         #region IStationModuleList
 
         public InsertDtmInfo AdjustInsertInfo(InsertDtmInfo insertInfo)
@@ -147,8 +157,7 @@ namespace Norvatec.SyteVo.FSStation.Station.Fdt
             if (IsBackplane(channel))
             {
                 IModuleType type = FindModuleType(insertInfo.FdtName);
-                return type != null && !type.FdtCatalogInfo.IsHead && type.FdtCatalogInfo.IsSupported
-                    && _modules.Count < MaxGateways + MaxXtModules;
+                return type != null && !type.FdtCatalogInfo.IsHead && type.FdtCatalogInfo.IsSupported && HasRoomFor(type);
             }
             List<SdlDevice> chain;
             return _chains.TryGetValue(channel, out chain) && chain.Count == insertInfo.InsertAddress.ChannelAddress;
@@ -165,18 +174,11 @@ namespace Norvatec.SyteVo.FSStation.Station.Fdt
                 {
                     return;
                 }
-                if (type == null)
+                if (type == null || !HasRoomFor(type))
                 {
-                    throw new ModuleListException(string.Format("There is no module type '{0}'.", insertInfo.FdtName));
+                    throw new ModuleListException(string.Format("The backplane takes no further module of type '{0}'.", insertInfo.FdtName));
                 }
-                IModule module = CreateModule(type, null);
-                _modules.Insert(Math.Min(address, _modules.Count), module);
-                if (_modules.OfType<IGatewayModule>().Count() > MaxGateways || _modules.Count(m => !(m is IGatewayModule)) > MaxXtModules)
-                {
-                    _modules.Remove(module);
-                    module.Dispose();
-                    throw new ModuleListException("The backplane holds no further module of this kind.");
-                }
+                _modules.Insert(Math.Min(address, _modules.Count), CreateModule(type, null));
                 OnCmlChanged();
             }
             else
@@ -287,7 +289,15 @@ namespace Norvatec.SyteVo.FSStation.Station.Fdt
             SdlDevice device = module == null ? GetSdlDevice(dtmAddress) : null;
             if (module != null && module.TagName.UserTagName != tagName)
             {
-                module.TagName.UserTagName = tagName;
+                _isSettingTagName = true;
+                try
+                {
+                    module.TagName.UserTagName = tagName;
+                }
+                finally
+                {
+                    _isSettingTagName = false;
+                }
                 SetDirty();
             }
             else if (device != null && device.TagName != tagName)
@@ -305,6 +315,19 @@ namespace Norvatec.SyteVo.FSStation.Station.Fdt
             {
                 handler(tagNames);
             }
+        }
+
+        /// <summary>A module's tag name changed inside the station (views, tag name manager): the head DTM is told.</summary>
+        private void ModuleTagName_Changed(IModule module, string propertyName)
+        {
+            int slot = _modules.IndexOf(module);
+            if (_isSettingTagName || propertyName != "UserTagName" || (module != _cpu && slot < 0))
+            {
+                return;
+            }
+            SetDirty();
+            DtmAddress address = module == _cpu ? DtmAddresses.CpuAddress : DtmAddresses.GetModuleAddress(slot + 1);
+            OnTagNamesChanged(new Dictionary<DtmAddress, string> { { address, module.TagName.UserTagName } });
         }
 
         private SdlDevice GetSdlDevice(DtmAddress dtmAddress)

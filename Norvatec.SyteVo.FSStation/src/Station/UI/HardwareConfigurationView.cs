@@ -33,6 +33,7 @@ namespace Norvatec.SyteVo.FSStation.Station.UI
         {
             _station = station;
             Dock = DockStyle.Fill;
+            _chainList.Columns.Add(string.Empty, 80);
             _chainList.Columns.Add(string.Empty, 200);
             _chainList.Columns.Add(string.Empty, 200);
             Controls.Add(_rack);
@@ -56,8 +57,9 @@ namespace Norvatec.SyteVo.FSStation.Station.UI
 
         internal void Localize()
         {
-            _chainList.Columns[0].Text = StationWindow.GetText("cl0HardwareDevice");
-            _chainList.Columns[1].Text = StationWindow.GetText("cl0HardwareTagName");
+            _chainList.Columns[0].Text = StationWindow.GetText("cl0HardwareChannel");
+            _chainList.Columns[1].Text = StationWindow.GetText("cl0HardwareDevice");
+            _chainList.Columns[2].Text = StationWindow.GetText("cl0HardwareTagName");
         }
 
         internal void Release()
@@ -160,13 +162,11 @@ namespace Norvatec.SyteVo.FSStation.Station.UI
         {
             _chainList.BeginUpdate();
             _chainList.Items.Clear();
-            _chainList.Groups.Clear();
             foreach (KeyValuePair<string, List<SafetyStation.SdlDevice>> chain in _station.Chains)
             {
-                ListViewGroup group = _chainList.Groups.Add(chain.Key, chain.Key);
                 for (int depth = 0; depth < chain.Value.Count; depth++)
                 {
-                    var item = new ListViewItem(new[] { chain.Value[depth].FdtName, chain.Value[depth].TagName }, group);
+                    var item = new ListViewItem(new[] { chain.Key, chain.Value[depth].FdtName, chain.Value[depth].TagName });
                     item.Tag = new DtmAddress(chain.Key, depth);
                     _chainList.Items.Add(item);
                 }

@@ -39,11 +39,6 @@ namespace Norvatec.SyteVo.FSStation.Station.UI
             }
         }
 
-        public ToolStripItemCollection Items
-        {
-            get { return _items.DropDownItems; }
-        }
-
         public Control ShownUI
         {
             get { return _host.Controls.Count == 0 ? null : _host.Controls[0]; }

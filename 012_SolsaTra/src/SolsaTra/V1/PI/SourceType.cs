@@ -55,8 +55,12 @@ namespace SolsaTra.V1.PI
 
         TeachingProcess,
 
-        Alarms,
-        Measurement,
-        Evaluation
+        /// <summary>
+        /// The CPU's alarm, measurement and evaluation bytes are sections of its local application data
+        /// (the device's routing registers take 5-bit area codes).
+        /// </summary>
+        Alarms = LocalApplicationDataAreaSection1,
+        Measurement = LocalApplicationDataAreaSection2,
+        Evaluation = LocalApplicationDataAreaSection3
     }
 }
