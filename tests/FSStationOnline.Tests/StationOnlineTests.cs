@@ -38,6 +38,7 @@ namespace FSStationOnline.Tests
                 Assert.True(Frame.WaitFor(() => comm.Online));
             }
             DtmNode head = frame.Host.AddDtm(frame.Entry("CPU0"), comm, "RK512");
+            Assert.True(head != null, string.Join("\n", frame.Log));
             Assert.True(frame.Host.Connect(head));
             SafetyStation station = Station(head);
             station.OnlineOperationFinished += (s, e) => { lock (_events) _events.Add(e.Type + (e.Successfull ? " ok" : " failed")); };

@@ -70,7 +70,7 @@ namespace FdtFrame
             }
             await Task.Delay(500);
             bool transfers = await DemoDevices(host, node);
-            bool station = DemoStation(host, entry);
+            bool station = await DemoStation(host, entry);
             if (invokeId != null) host.CloseActiveXControlRequest(invokeId);
             host.Disconnect(node);
             for (int i = 0; i < 50 && node.Online; i++) await Task.Delay(100);
@@ -135,10 +135,11 @@ namespace FdtFrame
         /// type of the head's vendor on its backplane, a scanner on its first EFI channel; the scanner's tag set in the frame
         /// is read back from the head's station.
         /// </summary>
-        private static bool DemoStation(FrameHost host, CatalogEntry master)
+        private static async Task<bool> DemoStation(FrameHost host, CatalogEntry master)
         {
             CatalogEntry headEntry = host.Catalog.Find(HeadDeviceType, null);
             DtmNode comm = headEntry == null ? null : host.AddDtm(master, null, null);
+            await Task.Delay(500);
             DtmNode head = comm == null ? null : host.AddDtm(headEntry, comm, FrameHost.GetChannels(comm.Dtm).Keys.First());
             if (head == null)
             {
@@ -150,7 +151,15 @@ namespace FdtFrame
                 host.AddDtm(module, head, channels[0]);
             }
             DtmNode scanner = host.Catalog.Entries.Where(e => e.Vendor != headEntry.Vendor).Select(e => host.AddDtm(e, head, channels[1])).FirstOrDefault(n => n != null);
-            return scanner != null && host.SetTag(scanner, "Scanner 1") && FrameHost.GetTag(scanner.Dtm) == "Scanner 1";
+            bool ok = scanner != null && host.SetTag(scanner, "Scanner 1") && FrameHost.GetTag(scanner.Dtm) == "Scanner 1";
+            // The configuration function of the head and of each module DTM opens the station's window.
+            foreach (DtmNode device in new[] { head }.Concat(head.Children.Where(c => c.ChannelName == channels[0])))
+            {
+                DtmFunction configuration = FrameHost.GetFunctions(device.Dtm).FirstOrDefault(f => f.HasUI && f.Enabled);
+                string invokeId = configuration == null ? null : host.OpenControl(device, configuration.CallXml);
+                ok &= invokeId != null && host.CloseActiveXControlRequest(invokeId);
+            }
+            return ok;
         }
 
         private static IEnumerable<Control> Descendants(Control control)
