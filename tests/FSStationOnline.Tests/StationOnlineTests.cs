@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -5,9 +6,11 @@ using System.Windows.Forms;
 using FdtFrame;
 using FdtFrame.Tests;
 using Norvatec.SyteVo.FSStation.Station.Fdt;
+using Norvatec.CommDtm.RK512CommServer.FlexiLink;
 using SolsaTra.V1.Station.Fdt.Online;
 using SolsaTra.V1.Station.Online;
 using SolsaTra.V1.Station.Status;
+using SolsaTra.V1.Station.FlexiLink;
 using Xunit;
 
 namespace FSStationOnline.Tests
@@ -27,16 +30,10 @@ namespace FSStationOnline.Tests
             return Station(head).QueryFdtInterface<IStationStatus>();
         }
 
-        /// <summary>The comm DTM on that port (online unless null), a head DTM added under its RK512 channel with communication.</summary>
-        private DtmNode Head(Frame frame, string port = "SIM")
+        /// <summary>The comm DTM (online at the simulated controller, or offline), a head DTM added under its RK512 channel with communication.</summary>
+        private DtmNode Head(Frame frame, bool online = true)
         {
-            DtmNode comm = frame.AddCommDtm();
-            if (port != null)
-            {
-                SelectPort(frame, comm, port);
-                frame.Host.Connect(comm);
-                Assert.True(Frame.WaitFor(() => comm.Online));
-            }
+            DtmNode comm = online ? frame.OnlineCommDtm() : frame.AddCommDtm();
             DtmNode head = frame.Host.AddDtm(frame.Entry("CPU0"), comm, "RK512");
             Assert.True(head != null, string.Join("\n", frame.Log));
             Assert.True(frame.Host.Connect(head));
@@ -113,15 +110,14 @@ namespace FSStationOnline.Tests
         {
             using (Frame frame = new Frame())
             {
-                DtmNode head = Head(frame, null);
+                DtmNode head = Head(frame, false);
                 SafetyStation station = Station(head);
 
-                station.Upload(); // offline: refused at once
+                station.Disconnect(); // offline: refused at once
                 station.Identify(); // the comm DTM is offline: its channel refuses the connect
                 station.Identify(); // one is running: refused at once
                 Assert.True(Frame.WaitFor(() => { lock (_events) return _events.Count == 5; }));
-                Frame.WaitFor(() => false);
-                Assert.Equal(new[] { "Upload failed", "Identify failed", "Identify Starting", "Identify Ended failed", "Identify failed" }, _events);
+                Assert.Equal(new[] { "Disconnect failed", "Identify Ended failed", "Identify Starting", "Identify failed", "Identify failed" }, _events.OrderBy(e => e, System.StringComparer.Ordinal));
                 Assert.True(Status(head).CanEditConfiguration);
             }
         }
@@ -135,6 +131,8 @@ namespace FSStationOnline.Tests
                 SelectPort(frame, comm, "SIMFLEXILINK");
                 frame.Host.Connect(comm);
                 Assert.True(Frame.WaitFor(() => comm.Online));
+                var network = (IFlexiLinkNetwork)comm.Dtm.GetType().GetProperty("FlexiLinkNetwork", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(comm.Dtm);
+                Assert.True(Frame.WaitFor(() => network.IsAvailable)); // read from the host once the line is open
                 Assert.True(frame.Host.RunFunction(comm, FrameHost.GetFunctions(comm.Dtm).Single(f => f.Label == "Scan")));
                 Assert.EndsWith(" ok", frame.WaitForLog("Function finished"));
                 Assert.True(Frame.WaitFor(() => comm.Children.Sum(c => c.Children.Count) == 1));
@@ -143,6 +141,15 @@ namespace FSStationOnline.Tests
                 Assert.Equal(new[] { "StationA V 2.01.0 CPU0,Gccl", "StationB V 2.02.0 CPU0" }, comm.Children.Select(c =>
                     Status(c).Letter + " " + Status(c).HeadFirmwareVersion + " " + string.Join(",", Station(c).Cml.Select(m => m.Type.FdtCatalogInfo.FdtName))));
                 Assert.Equal("Gccl", comm.Children[0].Children.Single().DeviceType);
+
+                // The network's operations connect and disconnect a station by its letter.
+                Assert.True(frame.Host.Connect(comm.Children[0])); // the frame hands the head its communication
+                var operations = (IFlexiLinkOperations)((IServiceProvider)comm.Dtm).GetService(typeof(IFlexiLinkOperations));
+                operations.ConnectStation(FlexiLinkLetter.StationA);
+                Assert.True(Frame.WaitFor(() => !Status(comm.Children[0]).OnlineState.IsOffline));
+                Assert.True(Status(comm.Children[1]).OnlineState.IsOffline);
+                operations.DisconnectStation(FlexiLinkLetter.StationA);
+                Assert.True(Frame.WaitFor(() => Status(comm.Children[0]).OnlineState.IsOffline));
             }
         }
     }

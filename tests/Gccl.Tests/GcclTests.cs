@@ -136,7 +136,7 @@ namespace Gccl.Tests
         {
             SafetyStation station = NewStation();
             G485BackplaneModule gateway = AddGateway(station);
-            string data = station.SaveInstance();
+            station.SaveInstance();
             station.UpdateIsDirty();
             var config = gateway.WI.Items.AddNew<GcclSpecificConfig>();
             config.Load();

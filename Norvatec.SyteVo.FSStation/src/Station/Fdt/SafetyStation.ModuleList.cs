@@ -337,10 +337,6 @@ namespace Norvatec.SyteVo.FSStation.Station.Fdt
                 ? chain[dtmAddress.ChannelAddress] : null;
         }
 
-        private void CpuDtmEvents_ChildParameterChanged(DtmAddress dtmAddress)
-        {
-        }
-
         #endregion
 
         #region IStationFdtParameters

@@ -65,9 +65,9 @@ namespace Norvatec.SyteVo.FSStation.Station.Fdt
                 case OnlineOperationType.Connect:
                     return _commProxy != null && !online && idle;
                 case OnlineOperationType.Disconnect:
+                    return _commProxy != null && online && idle;
                 case OnlineOperationType.Upload:
                 case OnlineOperationType.Download:
-                    return _commProxy != null && online && idle;
                 case OnlineOperationType.Identify:
                     return _commProxy != null && idle;
             }
@@ -92,12 +92,33 @@ namespace Norvatec.SyteVo.FSStation.Station.Fdt
 
         public void Download()
         {
-            Run(OnlineOperationType.Download, DownloadCore);
+            Run(OnlineOperationType.Download, calls => WhileConnected(calls, DownloadCore));
         }
 
         public void Upload()
         {
-            Run(OnlineOperationType.Upload, UploadCore);
+            Run(OnlineOperationType.Upload, calls => WhileConnected(calls, UploadCore));
+        }
+
+        /// <summary>Runs an upload or download online: an offline station connects for it and disconnects afterwards.</summary>
+        private void WhileConnected(ProxyCalls calls, Action<ProxyCalls> operation)
+        {
+            bool connectedHere = _status.OnlineState.IsOffline;
+            if (connectedHere)
+            {
+                ConnectCore(calls, false);
+            }
+            try
+            {
+                operation(calls);
+            }
+            finally
+            {
+                if (connectedHere)
+                {
+                    DisconnectCore(calls);
+                }
+            }
         }
 
         public void Identify()
@@ -113,8 +134,7 @@ namespace Norvatec.SyteVo.FSStation.Station.Fdt
                 return;
             }
             var calls = new ProxyCalls(_commProxy);
-            OnUi(() => _status.IsOperationRunning = true);
-            OnFdtFunctionsChanged();
+            OnUi(() => SetOperationRunning(true));
             ThreadPool.QueueUserWorkItem(state =>
             {
                 bool successful = false;
@@ -133,8 +153,7 @@ namespace Norvatec.SyteVo.FSStation.Station.Fdt
                 {
                     RaiseOnlineOperationInterception(new OnlineOperationInterceptorEventArgs(type, OnlineOperationInterceptionKind.Ended, !successful));
                     Volatile.Write(ref _operationRunning, 0);
-                    OnUi(() => _status.IsOperationRunning = false);
-                    OnFdtFunctionsChanged();
+                    OnUi(() => SetOperationRunning(false));
                     OnOnlineOperationFinished(type, successful);
                 }
             });
@@ -159,8 +178,7 @@ namespace Norvatec.SyteVo.FSStation.Station.Fdt
                     {
                         SetHeadStatus(cpu);
                         _status.IsConfigCrcValid = !compareWithProject || _status.ConfigChecksum == cpu.OverallCrc;
-                        _status.OnlineState = !compareWithProject || CmlTypeCodes().SequenceEqual(cpu.ModuleList)
-                            ? OnlineState.Offline.SetSystemOnline() : OnlineState.Offline.SetHeadOnline();
+                        _status.OnlineState = compareWithProject ? ComparedOnlineState(cpu) : OnlineState.Offline.SetSystemOnline();
                     }
                     ConnectModules();
                 });
@@ -188,8 +206,8 @@ namespace Norvatec.SyteVo.FSStation.Station.Fdt
         /// <summary>Reads the controller's CPU and module list and makes them the station's (connecting for it when offline).</summary>
         private void IdentifyCore(ProxyCalls calls)
         {
-            bool connected = _status.OnlineState.IsOffline;
-            int address = connected ? calls.Connect(_status.EfiAddress) : _headCommunicationAddress;
+            bool connectedHere = _status.OnlineState.IsOffline;
+            int address = connectedHere ? calls.Connect(_status.EfiAddress) : _headCommunicationAddress;
             try
             {
                 CpuRegisterInterface cpu = ReadCpu(calls, address);
@@ -197,6 +215,7 @@ namespace Norvatec.SyteVo.FSStation.Station.Fdt
                 OnOnlineOperationProgress(OnlineOperationType.Identify, 50);
                 OnUi(() =>
                 {
+                    _headCommunicationAddress = address;
                     DisconnectModules();
                     RebuildCml(cpu, found);
                     InsertModuleDtms();
@@ -205,7 +224,7 @@ namespace Norvatec.SyteVo.FSStation.Station.Fdt
             }
             finally
             {
-                if (connected)
+                if (connectedHere)
                 {
                     calls.Disconnect();
                 }
@@ -261,7 +280,7 @@ namespace Norvatec.SyteVo.FSStation.Station.Fdt
                         SetHeadStatus(cpu);
                         _status.ConfigChecksum = cpu.OverallCrc;
                         _status.IsConfigCrcValid = true;
-                        _status.OnlineState = _status.OnlineState.SetSystemOnline();
+                        _status.OnlineState = ComparedOnlineState(cpu);
                     }
                 });
             }
@@ -422,6 +441,18 @@ namespace Norvatec.SyteVo.FSStation.Station.Fdt
                 _status.HeadSerialNumber = cpu.SerialNumberValue;
                 _status.DeviceChecksum = cpu.OverallCrc;
             }
+        }
+
+        private void SetOperationRunning(bool running)
+        {
+            _status.IsOperationRunning = running;
+            OnFdtFunctionsChanged();
+        }
+
+        /// <summary>System online if the controller holds the project's modules at their addresses, else head online.</summary>
+        private OnlineState ComparedOnlineState(CpuRegisterInterface cpu)
+        {
+            return CmlTypeCodes().SequenceEqual(cpu.ModuleList) ? OnlineState.Offline.SetSystemOnline() : OnlineState.Offline.SetHeadOnline();
         }
 
         /// <summary>The project's module list: type codes by module address (0 = CPU).</summary>

@@ -44,6 +44,7 @@ namespace Norvatec.SyteVo.FSStation.Station.Fdt
         private readonly ProcessImage _processImage = new ProcessImage();
         private readonly FlexiLinkProcessImage _flexiLinkProcessImage;
         private readonly ModuleTypeProvider _moduleTypes;
+        private readonly IFlexiLinkOperations _flexiLinkOperations;
         private string _userInfo;
         private bool _isDirty;
 
@@ -65,6 +66,12 @@ namespace Norvatec.SyteVo.FSStation.Station.Fdt
             _wi.Services.Add(typeof(IOnlineStation), _monitor);
             _wi.Services.Add(typeof(SolsaTra.V1.Station.UI.IStationUI), _stationUI);
             _status.Changed += Status_Changed;
+            _flexiLinkOperations = info.FlexiLinkOperations;
+            if (_flexiLinkOperations != null)
+            {
+                _flexiLinkOperations.ConnectingStation += FlexiLinkOperations_ConnectingStation;
+                _flexiLinkOperations.DisconnectingStation += FlexiLinkOperations_DisconnectingStation;
+            }
         }
 
         public WorkItem WI
@@ -81,11 +88,6 @@ namespace Norvatec.SyteVo.FSStation.Station.Fdt
         public void SetDtmInterface<T>(T dtmInterface)
         {
             _dtmInterfaces[typeof(T)] = dtmInterface;
-            var cpuDtmEvents = dtmInterface as ICpuDtmEvents;
-            if (cpuDtmEvents != null && typeof(T) == typeof(ICpuDtmEvents))
-            {
-                cpuDtmEvents.ChildParameterChanged += CpuDtmEvents_ChildParameterChanged;
-            }
         }
 
         private T GetDtmInterface<T>() where T : class
@@ -97,6 +99,11 @@ namespace Norvatec.SyteVo.FSStation.Station.Fdt
 
         public void Dispose()
         {
+            if (_flexiLinkOperations != null)
+            {
+                _flexiLinkOperations.ConnectingStation -= FlexiLinkOperations_ConnectingStation;
+                _flexiLinkOperations.DisconnectingStation -= FlexiLinkOperations_DisconnectingStation;
+            }
             _monitor.Stop();
             foreach (IModule module in AllModules().Reverse().ToList())
             {
@@ -247,6 +254,23 @@ namespace Norvatec.SyteVo.FSStation.Station.Fdt
 
         public void OnFlexiLinkUIVisibleChanged(SolsaTra.V1.Station.UI.StationView flexiLinkView)
         {
+        }
+
+        /// <summary>The FlexiLink network connects this station (its letter) through the comm DTM's FlexiLink operations.</summary>
+        private void FlexiLinkOperations_ConnectingStation(object sender, FlexiLinkStationEventArgs e)
+        {
+            if (e.Letter == _status.Letter && IsOperationPossible(SolsaTra.V1.Station.Fdt.Online.OnlineOperationType.Connect))
+            {
+                Connect();
+            }
+        }
+
+        private void FlexiLinkOperations_DisconnectingStation(object sender, FlexiLinkStationEventArgs e)
+        {
+            if (e.Letter == _status.Letter && IsOperationPossible(SolsaTra.V1.Station.Fdt.Online.OnlineOperationType.Disconnect))
+            {
+                Disconnect();
+            }
         }
 
         public event EventHandler<OnlineOperationInterceptorEventArgs> OnlineOperationInterception;

@@ -10,6 +10,7 @@ using SolsaTra.V1.Module.Faceplate;
 using SolsaTra.V1.Module.Module;
 using SolsaTra.V1.Station.Fdt;
 using SolsaTra.V1.Station.Fdt.FdtFunctions;
+using SolsaTra.V1.Station.Online;
 
 namespace Norvatec.SyteVo.FSStation.Station.UI
 {
@@ -44,6 +45,7 @@ namespace Norvatec.SyteVo.FSStation.Station.UI
             _chainList.MouseUp += ChainList_MouseUp;
             station.CmlChanged += Station_CmlChanged;
             station.IsDirtyChanged += Station_IsDirtyChanged;
+            station.QueryFdtInterface<IOnlineStation>().OnlineMonitorUITick += Monitor_UITick;
             Reload();
         }
 
@@ -66,9 +68,19 @@ namespace Norvatec.SyteVo.FSStation.Station.UI
         {
             _station.CmlChanged -= Station_CmlChanged;
             _station.IsDirtyChanged -= Station_IsDirtyChanged;
+            _station.QueryFdtInterface<IOnlineStation>().OnlineMonitorUITick -= Monitor_UITick;
             foreach (IFaceplateDrawable faceplate in _faceplates.Values)
             {
                 faceplate.NeedsRedraw -= Faceplate_NeedsRedraw;
+            }
+        }
+
+        /// <summary>While the station is online, its faceplates refresh their LEDs with each monitor tick.</summary>
+        private void Monitor_UITick(object sender, OnlineMonitorUITickEventArgs e)
+        {
+            foreach (IOnlineFaceplateDrawable faceplate in _faceplates.Values.OfType<IOnlineFaceplateDrawable>())
+            {
+                faceplate.RefreshOnlineStatus(e.Tick);
             }
         }
 
