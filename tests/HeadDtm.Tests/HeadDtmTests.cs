@@ -1,8 +1,10 @@
+using System.IO;
 using System.Linq;
 using FdtFrame;
 using FdtFrame.Tests;
 using SolsaTra.PrivateInterfaces.Fdt;
 using SolsaTra.V1.Dtm;
+using SolsaTra.V1.PI;
 using SolsaTra.V1.Station.Cml;
 using SolsaTra.V1.Station.Fdt;
 using SolsaTra.V1.Station.Fdt.ModuleList;
@@ -55,6 +57,32 @@ namespace HeadDtm.Tests
                 Assert.True(frame.Host.RemoveDtm(module));
                 Assert.Single(cml.Cml);
                 } finally { System.Console.WriteLine(string.Join("\n", frame.Log)); }
+            }
+        }
+
+        [Fact]
+        public void SavedProject_LoadsTheStationWithItsModulesAndTagNames()
+        {
+            using (Frame frame = new Frame())
+            {
+                DtmNode head = frame.Host.AddDtm(frame.Entry("CPU0"), frame.AddCommDtm(), "RK512");
+                frame.Host.SetTag(frame.Host.AddDtm(frame.Entry(ModuleType), head, "Backplane"), "Gateway 1");
+                frame.Host.SetTag(frame.Host.AddDtm(frame.Entry("S3000"), head, "EFI1"), "Scanner A");
+                IEditablePIByte piByte = StationOf(head).QueryFdtInterface<IProcessImage>().Groups.SelectMany(g => g.Bytes).OfType<IEditablePIByte>().First();
+                piByte.TagName = "Conveyor running"; // as the tag name manager edits it
+
+                string file = Path.GetTempFileName();
+                frame.Host.Save(file);
+                frame.Host.Load(file);
+                DtmNode loaded = frame.Host.Nodes.Single(n => n.DeviceType == "CPU0");
+                Assert.True(Frame.WaitFor(() => StationOf(loaded) != null)); // the head creates it once loaded, on the UI thread
+                IStation station = StationOf(loaded);
+                Assert.Equal(new[] { "CPU0", ModuleType }, station.QueryFdtInterface<IStationCml>().Cml.Select(m => m.Type.FdtCatalogInfo.FdtName));
+                ITagNameExchange tags = station.QueryFdtInterface<ITagNameExchange>();
+                Assert.Equal("Gateway 1", tags.GetTagName(DtmAddresses.GetModuleAddress(0)));
+                Assert.Equal("Scanner A", tags.GetTagName(new DtmAddress("EFI1", 0)));
+                Assert.Contains(station.QueryFdtInterface<IProcessImage>().Groups.SelectMany(g => g.Bytes).OfType<IEditablePIByte>(), b => b.TagName == "Conveyor running");
+                Assert.False(station.QueryFdtInterface<SolsaTra.V1_6_1.Station.Configuration.IStationProject>().IsDirty);
             }
         }
 

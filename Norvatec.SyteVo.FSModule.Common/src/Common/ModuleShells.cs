@@ -1,11 +1,20 @@
+using System.Collections.Generic;
 using SolsaTra.V1_4_0.Module.Diagnostics;
 using SolsaTra.V1_4_0.Module.Logic;
 
 namespace Norvatec.SyteVo.FSModule.Common.Diagnostics
 {
-    /// <summary>Reads a module's status bits (a later work item).</summary>
+    /// <summary>Reads a module's status bits from the device and tells their states.</summary>
     public interface IStatusBitReader
     {
+        /// <summary>Reads the status from the device; false if it did not answer (the last states stay).</summary>
+        bool ReadStatusBits();
+
+        /// <summary>The text of each status bit's current state.</summary>
+        IEnumerable<string> GetStatusTexts();
+
+        /// <summary>A status bit tells of an error.</summary>
+        bool HasErrors { get; }
     }
 }
 

@@ -14,6 +14,9 @@ namespace FdtFrame
         /// <summary>The device type of the safety station's head DTM.</summary>
         private const string HeadDeviceType = "CPU0";
 
+        /// <summary>The head DTM's function that reads the station from the controller.</summary>
+        private const int IdentifyFunctionId = 200;
+
         /// <summary>
         /// Starts the frame. With --demo [device type] it runs the frame's jobs once by itself
         /// (add the DTM, open its first UI, connect, scan, disconnect, save, load, export) and exits.
@@ -159,7 +162,57 @@ namespace FdtFrame
                 string invokeId = configuration == null ? null : host.OpenControl(device, configuration.CallXml);
                 ok &= invokeId != null && host.CloseActiveXControlRequest(invokeId);
             }
+            // Online: the bus master on the simulated line; the head's Identify reads the station from the controller (its
+            // module DTMs follow), then the station is downloaded and uploaded.
+            ok &= await SelectPort(host, comm, "SIM") && host.Connect(comm);
+            for (int i = 0; i < 50 && !comm.Online; i++) await Task.Delay(100);
+            ok &= host.Connect(head);
+            ok &= await Finished(host, "Function finished", () => host.RunFunction(head, FrameHost.GetFunctions(head.Dtm).First(f => f.Id == IdentifyFunctionId)));
+            ok &= await Finished(host, "Download finished", () => host.Download(head));
+            ok &= await Finished(host, "Upload finished", () => host.Upload(head));
+            host.WriteLog("Station: " + string.Join(", ", head.Children));
+            // The FlexiLink network of the second simulated bus: a scan creates a head DTM per station.
+            DtmNode network = host.AddDtm(master, null, null);
+            ok &= await SelectPort(host, network, "SIMFLEXILINK") && host.Connect(network);
+            for (int i = 0; i < 50 && !network.Online; i++) await Task.Delay(100);
+            await Task.Delay(1000);
+            ok &= await Finished(host, "Function finished", () => host.RunFunction(network, FrameHost.GetFunctions(network.Dtm).First(f => f.Label == "Scan")));
+            ok &= network.Children.Count(c => c.DeviceType == HeadDeviceType) == 2;
+            host.Disconnect(network);
+            host.Disconnect(comm);
             return ok;
+        }
+
+        /// <summary>Sets the port in the bus master's port settings, as the user does in its panel, and waits until it is online.</summary>
+        private static async Task<bool> SelectPort(FrameHost host, DtmNode master, string port)
+        {
+            await Task.Delay(500);
+            Control shown = null;
+            Action<string, Control> show = host.ShowControl;
+            host.ShowControl = (title, control) => { shown = control; show(title, control); };
+            string invokeId = host.OpenControl(master, FrameHost.GetFunctions(master.Dtm).First(f => f.HasUI).CallXml);
+            host.ShowControl = show;
+            Control box = shown == null ? null : Descendants(shown).FirstOrDefault(c => c is ComboBox || c is TextBox);
+            if (box == null)
+            {
+                return false;
+            }
+            box.Text = port;
+            host.CloseActiveXControlRequest(invokeId);
+            await Task.Delay(200);
+            return true;
+        }
+
+        /// <summary>Runs the request and waits for the log line that starts so; true when it ends with " ok".</summary>
+        private static async Task<bool> Finished(FrameHost host, string start, Func<bool> request)
+        {
+            string done = null;
+            Action<string> log = text => { if (text.StartsWith(start)) done = text; };
+            host.Log += log;
+            bool ok = request();
+            for (int i = 0; ok && i < 300 && done == null; i++) await Task.Delay(100);
+            host.Log -= log;
+            return done != null && done.EndsWith(" ok");
         }
 
         private static IEnumerable<Control> Descendants(Control control)

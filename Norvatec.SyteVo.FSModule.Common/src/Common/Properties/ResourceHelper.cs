@@ -13,5 +13,11 @@ namespace Norvatec.SyteVo.FSModule.Common.Properties
         public static FSResourcePackage ResourcePackage { get { return _resourcePackage; } }
 
         public static string cl1DirectOutByteTagName { get { return ResourcePackage.GetString("cl1DirectOutByteTagName"); } }
+
+        /// <summary>The text of a resource id of this package.</summary>
+        public static string GetString(string resourceId)
+        {
+            return ResourcePackage.GetString(resourceId);
+        }
     }
 }

@@ -1,4 +1,6 @@
+using System;
 using Microsoft.Practices.CompositeUI;
+using Norvatec.SyteVo.FSModule.Gateway.Common.Online;
 using Norvatec.SyteVo.FSModule.Common.Routing.CpuToNetwork;
 using Norvatec.SyteVo.FSModule.Common.Routing.NetworkToCpu;
 using Norvatec.SyteVo.Misc.ConfigDialog;
@@ -17,7 +19,8 @@ namespace Norvatec.SyteVo.FSModule.G485Module.ConfigPages
 
     /// <summary>
     /// Loads and saves a gateway's configuration page. The page is read-only while the station's
-    /// configuration cannot be edited; it reads the device status while the station is online.
+    /// configuration cannot be edited; while the gateway is online it shows the device status with each UI
+    /// tick of the gateway's online monitor.
     /// </summary>
     public abstract class GWConfigPagePresenter : StationComponent
     {
@@ -44,6 +47,18 @@ namespace Norvatec.SyteVo.FSModule.G485Module.ConfigPages
             }
         }
 
+        protected override void InitializeCore()
+        {
+            base.InitializeCore();
+            WI.GetService<GWOnlineMonitor>().UITick += OnlineMonitor_UITick;
+        }
+
+        public override void OnTearingDown()
+        {
+            WI.GetService<GWOnlineMonitor>().UITick -= OnlineMonitor_UITick;
+            base.OnTearingDown();
+        }
+
         public void LoadConfig()
         {
             LoadConfigCore();
@@ -63,6 +78,16 @@ namespace Norvatec.SyteVo.FSModule.G485Module.ConfigPages
         /// <summary>Called on each tick of the station's online monitor.</summary>
         protected virtual void OnOnlineMonitorTick()
         {
+        }
+
+        private void OnlineMonitor_UITick(object sender, EventArgs e)
+        {
+            var page = _control as System.Windows.Forms.Control;
+            if (page != null && !page.IsDisposed)
+            {
+                _control.IsReadEnabled = StationStatus.OnlineState.IsSystemOnline;
+                OnOnlineMonitorTick();
+            }
         }
     }
 }

@@ -1,16 +1,20 @@
+using Microsoft.Practices.CompositeUI;
 using SolsaTra.V1.Element;
+using SolsaTra.V1.Implementations.Station.Cab;
 using SolsaTra.V1.Implementations.TagName;
 using SolsaTra.V1.Module.Faceplate;
 using SolsaTra.V1.Module.Module;
 using SolsaTra.V1.Module.ModuleType;
 using SolsaTra.V1.Module.Versions;
+using SolsaTra.V1.PI;
+using SolsaTra.V1.Station.PI;
 using SolsaTra.V1.Report;
 using SolsaTra.V1.TagName;
 
 namespace Norvatec.SyteVo.FSStation.Module.Cpu
 {
-    /// <summary>The head (CPU) module of a station, always at module address 0.</summary>
-    public sealed class CpuModule : IModule
+    /// <summary>The head (CPU) module of a station, always at module address 0; it brings its process-image group.</summary>
+    public sealed class CpuModule : IModule, ICabModule
     {
         private readonly IModuleType _type;
         private readonly ModuleRevision _revision;
@@ -33,6 +37,15 @@ namespace Norvatec.SyteVo.FSStation.Module.Cpu
         public IDocumentation Documentation { get { return null; } }
         public IModuleUIInfo UIInfo { get { return _type.UIInfo; } }
         public IBomInfo BomInfo { get { return null; } }
+        public WorkItem WI { get; private set; }
+        public CpuProcessImage ProcessImage { get; private set; }
+
+        public void Initialize(WorkItem stationWorkItem)
+        {
+            WI = stationWorkItem.WorkItems.AddNew<WorkItem>();
+            ProcessImage = new CpuProcessImage(WI.Services.Get<IProcessImageEvents>(), this);
+            WI.Services.Get<IProcessImageExtensions>().RegisterExtension(ProcessImage);
+        }
 
         public IFaceplateDrawable CreateFaceplate()
         {
@@ -45,6 +58,11 @@ namespace Norvatec.SyteVo.FSStation.Module.Cpu
 
         public void Dispose()
         {
+            if (WI != null)
+            {
+                WI.Services.Get<IProcessImageExtensions>().UnregisterExtension(ProcessImage);
+                WI.Dispose();
+            }
         }
     }
 }

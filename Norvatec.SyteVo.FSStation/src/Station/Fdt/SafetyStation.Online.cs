@@ -302,7 +302,7 @@ namespace Norvatec.SyteVo.FSStation.Station.Fdt
             OnUi(() =>
             {
                 string[] invalid = _modules.Select(GetModuleService<IPlausibilityCheck>).Where(c => c != null)
-                    .SelectMany(c => c.CheckPlausibility(new PlausibilityOptions(false)).GetInvalidResults()).Select(r => r.Description).ToArray();
+                    .SelectMany(c => c.CheckPlausibility(new PlausibilityOptions(false)).GetInvalidResults()).Select(r => r.Description ?? r.ReportXml).ToArray();
                 if (invalid.Length > 0)
                 {
                     throw new OnlineOperationException("The configuration is not plausible: " + string.Join(" ", invalid));
@@ -372,7 +372,8 @@ namespace Norvatec.SyteVo.FSStation.Station.Fdt
 
         /// <summary>
         /// Replaces the modules (and the CPU, if the controller holds another) by the controller's; the head DTM's
-        /// children are removed first, the CPU's DTM address is set anew if the CPU changes.
+        /// backplane children are removed first, the CPU's DTM address is set anew if the CPU changes. The EFI chains
+        /// are not in the controller's module list and stay.
         /// </summary>
         private void RebuildCml(CpuRegisterInterface cpu, IList<KeyValuePair<IModuleType, FirmwareVersion>> found)
         {
@@ -383,23 +384,12 @@ namespace Norvatec.SyteVo.FSStation.Station.Fdt
                 {
                     moduleList.RemoveDtm(DtmAddresses.GetModuleAddress(slot));
                 }
-                foreach (KeyValuePair<string, List<SdlDevice>> chain in _chains)
-                {
-                    for (int depth = chain.Value.Count - 1; depth >= 0; depth--)
-                    {
-                        moduleList.RemoveDtm(new DtmAddress(chain.Key, depth));
-                    }
-                }
             }
             foreach (IModule module in _modules)
             {
                 module.Dispose();
             }
             _modules.Clear();
-            foreach (List<SdlDevice> chain in _chains.Values)
-            {
-                chain.Clear();
-            }
             if (_cpu == null || !cpu.TypeCode.Equals(_cpu.Type.TypeCode))
             {
                 IModuleType type = _moduleTypes.FindFirstModuleType(t => t.FdtCatalogInfo != null && t.FdtCatalogInfo.IsHead && t.TypeCode.Equals(cpu.TypeCode));

@@ -13,7 +13,9 @@ using SolsaTra.V1.Module.Configuration;
 using SolsaTra.V1.Module.Module;
 using SolsaTra.V1.Module.ModuleType;
 using SolsaTra.V1.Module.Online;
+using SolsaTra.V1.Implementations.PI;
 using SolsaTra.V1.Module.Versions;
+using SolsaTra.V1.PI;
 using SolsaTra.V1.PlausibilityCheck;
 using SolsaTra.V1.Station.Fdt;
 using SolsaTra.V1.Station.Fdt.ModuleList;
@@ -51,6 +53,8 @@ namespace Norvatec.SyteVo.FSStation.Station.Fdt
             public long? ConfigChecksum;
             public List<ModuleRecord> Modules = new List<ModuleRecord>();
             public Dictionary<string, List<SdlDevice>> Chains = new Dictionary<string, List<SdlDevice>>();
+            /// <summary>The process image's byte and bit tag names, by their location.</summary>
+            public Dictionary<string, string> PITagNames = new Dictionary<string, string>();
         }
 
         private sealed class LoadContext : ILoadContext
@@ -162,6 +166,7 @@ namespace Norvatec.SyteVo.FSStation.Station.Fdt
                 _chains[chain.Key] = chain.Value;
             }
             AssignModuleAddresses();
+            LoadPITagNames(stationData.PITagNames);
             _isDirty = false;
             var handler = StationLoaded;
             if (handler != null)
@@ -187,7 +192,8 @@ namespace Norvatec.SyteVo.FSStation.Station.Fdt
                 Baudrate = _status.Baudrate,
                 ConfigChecksum = _status.ConfigChecksum,
                 Modules = _modules.Select(SaveModule).ToList(),
-                Chains = _chains
+                Chains = _chains,
+                PITagNames = SavePITagNames()
             };
             stationData.Head.FirmwareVersion = _status.HeadFirmwareVersion;
             string data;
@@ -198,6 +204,41 @@ namespace Norvatec.SyteVo.FSStation.Station.Fdt
             }
             ResetDirty();
             return data;
+        }
+
+        private Dictionary<string, string> SavePITagNames()
+        {
+            var tagNames = new Dictionary<string, string>();
+            foreach (PIByte piByte in _processImage.Groups.SelectMany(g => g.Bytes).OfType<PIByte>())
+            {
+                var editableByte = piByte as IEditablePIByte;
+                if (editableByte != null)
+                {
+                    tagNames[piByte.Location.ToString()] = editableByte.TagName;
+                }
+                foreach (PIBit bit in piByte.Bits.Where(b => !string.IsNullOrEmpty(b.UserTagName)))
+                {
+                    tagNames[bit.Location.ToString()] = bit.UserTagName;
+                }
+            }
+            return tagNames;
+        }
+
+        private void LoadPITagNames(IDictionary<string, string> tagNames)
+        {
+            string tagName;
+            foreach (PIByte piByte in _processImage.Groups.SelectMany(g => g.Bytes).OfType<PIByte>())
+            {
+                var editableByte = piByte as IEditablePIByte;
+                if (editableByte != null && tagNames.TryGetValue(piByte.Location.ToString(), out tagName))
+                {
+                    editableByte.TagName = tagName;
+                }
+                foreach (PIBit bit in piByte.Bits.Where(b => tagNames.ContainsKey(b.Location.ToString())))
+                {
+                    bit.UserTagName = tagNames[bit.Location.ToString()];
+                }
+            }
         }
 
         /// <summary>The topology is complete: the DTMs that the station holds but the frame lacks are inserted.</summary>

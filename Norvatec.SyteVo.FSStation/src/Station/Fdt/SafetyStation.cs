@@ -64,8 +64,10 @@ namespace Norvatec.SyteVo.FSStation.Station.Fdt
             _wi.Services.Add(typeof(IStationProject), this);
             _wi.Services.Add(typeof(IOnlineOperationInterceptor), this);
             _wi.Services.Add(typeof(IOnlineStation), _monitor);
+            _wi.Services.Add(typeof(SolsaTra.V1.Module.Gateway.IGatewaySupportingHead), this);
             _wi.Services.Add(typeof(SolsaTra.V1.Station.UI.IStationUI), _stationUI);
             _status.Changed += Status_Changed;
+            _processImage.Changed += delegate { SetDirty(); };
             _flexiLinkOperations = info.FlexiLinkOperations;
             if (_flexiLinkOperations != null)
             {

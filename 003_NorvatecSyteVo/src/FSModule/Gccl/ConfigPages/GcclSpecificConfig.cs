@@ -163,9 +163,9 @@ namespace Norvatec.SyteVo.FSModule.Gccl.ConfigPages
 
         public void LoadDeviceStatus()
         {
-            StatusStationNumber = RI.StatusDeviceAddress;
-            StatusTransmissionSpeed = RI.StatusTransmissionSpeed;
-            StatusNumberOfOccupiedStations = RI.StatusNumberOfOccupiedStations;
+            StatusStationNumber = State.Connected ? RI.StatusDeviceAddress : (int?)null;
+            StatusTransmissionSpeed = State.Connected ? RI.StatusTransmissionSpeed : (int?)null;
+            StatusNumberOfOccupiedStations = State.Connected ? RI.StatusNumberOfOccupiedStations : (int?)null;
         }
 
         #endregion

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Norvatec.SyteVo.Misc.ConfigDialog;
@@ -5,22 +6,26 @@ using Norvatec.SyteVo.Misc.ConfigDialog;
 namespace Norvatec.SyteVo.FSRouting.UI.Common
 {
     /// <summary>
-    /// A gateway's routing pages (CPU to network, network to CPU; their grids come with the routing view)
-    /// and the pages the gateway adds, one tab per navigation item; the last one added is shown.
+    /// A gateway's routing pages (CPU to network, network to CPU) and the pages the gateway adds, one tab
+    /// per navigation item; the last one added is shown.
     /// </summary>
     public class RoutingControl : UserControl
     {
         private readonly TabControl _tabs = new TabControl { Dock = DockStyle.Fill };
         private readonly Dictionary<TabPage, ConfigPageItem> _items = new Dictionary<TabPage, ConfigPageItem>();
 
-        public RoutingControl()
+        public RoutingControl(ConfigPage cpuToNetworkPage, ConfigPage networkToCpuPage)
         {
             Controls.Add(_tabs);
-            CpuToNetworkItem = new ConfigPageItem(new ConfigPage(), null);
-            NetworkToCpuItem = new ConfigPageItem(new ConfigPage(), null);
+            CpuToNetworkItem = new ConfigPageItem(cpuToNetworkPage, null);
+            NetworkToCpuItem = new ConfigPageItem(networkToCpuPage, null);
             AddNavigationItem(CpuToNetworkItem);
             AddNavigationItem(NetworkToCpuItem);
+            _tabs.Deselected += (sender, e) => OnPageLeft();
         }
+
+        /// <summary>A page was left: another tab was chosen, or the control was taken out of its view.</summary>
+        public event EventHandler PageLeft;
 
         public ConfigPageItem CpuToNetworkItem { get; }
         public ConfigPageItem NetworkToCpuItem { get; }
@@ -36,13 +41,27 @@ namespace Norvatec.SyteVo.FSRouting.UI.Common
         }
 
         /// <summary>The items get their titles (localised) after they are added: the tabs take them when shown.</summary>
-        protected override void OnLoad(System.EventArgs e)
+        protected override void OnLoad(EventArgs e)
         {
             foreach (KeyValuePair<TabPage, ConfigPageItem> item in _items)
             {
                 item.Key.Text = item.Value.Title;
             }
             base.OnLoad(e);
+        }
+
+        protected override void OnParentChanged(EventArgs e)
+        {
+            if (Parent == null)
+            {
+                OnPageLeft();
+            }
+            base.OnParentChanged(e);
+        }
+
+        private void OnPageLeft()
+        {
+            Misc.Utils.EventHelper.Fire(PageLeft, this, EventArgs.Empty);
         }
     }
 }

@@ -4,6 +4,7 @@ using Microsoft.Practices.CompositeUI;
 using Microsoft.Practices.ObjectBuilder;
 using Norvatec.SyteVo.FSModule.Common.Module;
 using Norvatec.SyteVo.FSModule.Common.PlausibilityChecks;
+using Norvatec.SyteVo.FSModule.Common.Routing.CpuToNetwork;
 using Norvatec.SyteVo.FSModule.Gateway.Common.RI;
 using SolsaTra.V1.Implementations.Module.Online;
 using SolsaTra.V1.Module.Configuration;
@@ -27,6 +28,9 @@ namespace Norvatec.SyteVo.FSModule.Gateway.Common.Configuration
 
         [ServiceDependency]
         public IGatewayModule Gateway { get; set; }
+
+        [ServiceDependency]
+        public CpuToNetworkContext CpuToNetworkContext { get; set; }
 
         public AssemblyFileVersion CurrentAssemblyFileVersion
         {
@@ -77,6 +81,9 @@ namespace Norvatec.SyteVo.FSModule.Gateway.Common.Configuration
             ModuleConfigurationHelper.LoadDeviceConfiguration(RI.GWPart1ConfigurationBlocks, configuration.Configuration.GatewayPart1Configuration);
             ModuleConfigurationHelper.LoadDeviceConfiguration(RI.GWPart2ConfigurationBlocks, configuration.Configuration.GatewayPart2Configuration);
             AfterLoadingConfiguration();
+            // an empty batch brings the device routing (and the head's copy) up to date with the loaded routings
+            CpuToNetworkContext.Batch.StartBatch();
+            CpuToNetworkContext.Batch.EndBatch();
             _savedState = GetState();
         }
 

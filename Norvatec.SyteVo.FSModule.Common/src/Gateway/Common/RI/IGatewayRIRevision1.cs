@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Norvatec.SyteVo.FSRegisterInterface.RegisterInterface;
 using SolsaTra.V1.Module.Faceplate;
 using SolsaTra.V1.Module.Versions;
+using SolsaTra.V1.RK512;
 using SolsaTra.V1_6_1.Module.Online;
 
 namespace Norvatec.SyteVo.FSModule.Gateway.Common.RI
@@ -43,6 +44,19 @@ namespace Norvatec.SyteVo.FSModule.Gateway.Common.RI
         SerialNumber DefaultSerialNumberValue { get; }
 
         bool ReadSerialNumber();
+
+        /// <summary>The proxy to the device while online; null offline.</summary>
+        IRK512CommunicationProxy CommunicationProxy { get; set; }
+
+        /// <summary>The device answers at the bus address under the sub-address.</summary>
+        void SetDeviceAddress(int deviceAddress, int subAddress);
+
+        void SetCommunicationState(CommunicationState newCommState);
+
+        FirmwareVersionClass GetFirmwareVersion();
+
+        /// <summary>All LEDs off (offline).</summary>
+        void ClearLeds();
 
         /// <summary>Reads the LED monitor block from the device.</summary>
         void ReadLeds();

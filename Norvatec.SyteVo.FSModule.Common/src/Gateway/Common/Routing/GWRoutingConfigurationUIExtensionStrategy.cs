@@ -3,6 +3,8 @@ using System.Drawing;
 using System.Windows.Forms;
 using Microsoft.Practices.CompositeUI;
 using Microsoft.Practices.ObjectBuilder;
+using Norvatec.SyteVo.FSModule.Common.Routing.CpuToNetwork;
+using Norvatec.SyteVo.FSModule.Common.Routing.NetworkToCpu;
 using Norvatec.SyteVo.FSModule.G485Module.Properties;
 using Norvatec.SyteVo.FSRouting.UI.Common;
 using Norvatec.SyteVo.Misc.ConfigDialog;
@@ -25,6 +27,12 @@ namespace Norvatec.SyteVo.FSModule.Gateway.Common.Routing
         [ServiceDependency]
         public ResourceHelper Resources { get; set; }
 
+        [ServiceDependency]
+        public CpuToNetworkContext CpuToNetworkContext { get; set; }
+
+        [ServiceDependency]
+        public NetworkToCpuContext NetworkToCpuContext { get; set; }
+
         public virtual void OnBuiltUp(string id)
         {
         }
@@ -44,6 +52,15 @@ namespace Norvatec.SyteVo.FSModule.Gateway.Common.Routing
         public void ActivateRoutingItem()
         {
             ActivateRoutingItemCore();
+        }
+
+        /// <summary>The routing control for the station's routing view; the gateway's page is saved whenever a page is left.</summary>
+        public Control CreateRoutingUI()
+        {
+            _routingControl = OnCreateRoutingControl();
+            LoadGatewayConfigPage();
+            _routingControl.PageLeft += (sender, e) => SaveGatewayConfigPage(true, new SaveConfigurationContext());
+            return _routingControl;
         }
 
         /// <summary>Shows the routing control in a dialog; OK saves the gateway's configuration page.</summary>
@@ -95,7 +112,10 @@ namespace Norvatec.SyteVo.FSModule.Gateway.Common.Routing
 
         protected virtual RoutingControl OnCreateRoutingControl()
         {
-            return new RoutingControl();
+            CpuToNetworkFBByteProvider cpuToNetworkBytes = CpuToNetworkContext.ByteProvider;
+            return new RoutingControl(
+                new RoutingPage(cpuToNetworkBytes, CpuToNetworkContext.BitProvider, cpuToNetworkBytes.GetRoutableBytes()),
+                new RoutingPage(NetworkToCpuContext.ByteProvider, NetworkToCpuContext.BitProvider, null));
         }
 
         protected abstract void SaveGatewayConfigPage(bool updateProcessImage, SaveConfigurationContext context);

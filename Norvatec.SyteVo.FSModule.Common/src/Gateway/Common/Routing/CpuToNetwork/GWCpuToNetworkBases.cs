@@ -1,5 +1,7 @@
+using Microsoft.Practices.CompositeUI;
 using Norvatec.SyteVo.FSModule.Common.Routing;
 using Norvatec.SyteVo.FSModule.Common.Routing.CpuToNetwork;
+using SolsaTra.V1.Module.Gateway;
 
 namespace Norvatec.SyteVo.FSModule.Gateway.Common.Routing.CpuToNetwork
 {
@@ -15,7 +17,22 @@ namespace Norvatec.SyteVo.FSModule.Gateway.Common.Routing.CpuToNetwork
     {
     }
 
+    /// <summary>The interval of the data the gateway sends (Tx).</summary>
     public class GWCpuToNetworkUpdateIntervalInfo : UpdateIntervalInfo
     {
+        [ServiceDependency]
+        public ICpuToNetworkRI RI { get; set; }
+
+        [ServiceDependency]
+        public IGatewaySupportingHead Head { get; set; }
+
+        [ServiceDependency]
+        public IGatewayModule Gateway { get; set; }
+
+        protected override void OnUpdateIntervalChanged(int updateInterval)
+        {
+            RI.SetTxUpdateInterval(updateInterval);
+            Head.WriteUpdateIntervals(Gateway, null, updateInterval);
+        }
     }
 }

@@ -14,7 +14,8 @@ namespace Norvatec.SyteVo.FSModule.Gateway.Common.Routing.CpuToNetwork
     /// <summary>
     /// The CPU to network routings of a gateway: which CPU byte is sent in a field block byte. They are
     /// kept in the gateway's routing registers; the device's routing list (the routed field block bytes
-    /// in offset order) is rewritten after each change, or once at the end of a batch.
+    /// in offset order, without gaps) is rewritten after each change, or once at the end of a batch, and
+    /// written to the head.
     /// </summary>
     public class GWCpuToNetworkRouter : CpuToNetworkRouter, IBuilderAware
     {
@@ -30,14 +31,17 @@ namespace Norvatec.SyteVo.FSModule.Gateway.Common.Routing.CpuToNetwork
         [ServiceDependency]
         public IGatewayModule Gateway { get; set; }
 
-        public event EventHandler RoutingsChanged;
+        [ServiceDependency]
+        public IGatewaySupportingHead Head { get; set; }
+
+        public override event EventHandler RoutingsChanged;
 
         public IEnumerable<FBByteLocation> AllFieldBlockBytes
         {
             get { return Context.FieldBlockProvider.AllFieldBlockBytes; }
         }
 
-        public ByteLocation? GetRouting(FBByteLocation fbByte)
+        public override ByteLocation? GetRouting(FBByteLocation fbByte)
         {
             return RI.GetRoutedPIByte(fbByte.Offset);
         }
@@ -61,6 +65,12 @@ namespace Norvatec.SyteVo.FSModule.Gateway.Common.Routing.CpuToNetwork
                     RI.RouteByte(routing.Value, routing.Key.Offset, Gateway.OutputSourceType);
                 }
             }
+            OnRoutingsChanged();
+        }
+
+        public override void AddRouting(FBByteLocation fbByte, ByteLocation piByte)
+        {
+            RI.RouteByte(piByte, fbByte.Offset, Gateway.OutputSourceType);
             OnRoutingsChanged();
         }
 
@@ -104,6 +114,7 @@ namespace Norvatec.SyteVo.FSModule.Gateway.Common.Routing.CpuToNetwork
                 }
             }
             RI.RemoveRemainingDeviceRoutings(index);
+            Head.WriteRoutings(Gateway, RI.DeviceRoutings);
             EventHelper.Fire(RoutingsChanged, this, EventArgs.Empty);
         }
     }

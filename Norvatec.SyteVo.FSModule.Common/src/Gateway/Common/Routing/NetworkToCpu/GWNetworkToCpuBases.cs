@@ -1,5 +1,7 @@
+using Microsoft.Practices.CompositeUI;
 using Norvatec.SyteVo.FSModule.Common.Routing;
 using Norvatec.SyteVo.FSModule.Common.Routing.NetworkToCpu;
+using SolsaTra.V1.Module.Gateway;
 
 namespace Norvatec.SyteVo.FSModule.Gateway.Common.Routing.NetworkToCpu
 {
@@ -15,7 +17,22 @@ namespace Norvatec.SyteVo.FSModule.Gateway.Common.Routing.NetworkToCpu
     {
     }
 
+    /// <summary>The interval of the data the gateway receives (Rx).</summary>
     public class GWNetworkToCpuUpdateIntervalInfo : UpdateIntervalInfo
     {
+        [ServiceDependency]
+        public INetworkToCpuRI RI { get; set; }
+
+        [ServiceDependency]
+        public IGatewaySupportingHead Head { get; set; }
+
+        [ServiceDependency]
+        public IGatewayModule Gateway { get; set; }
+
+        protected override void OnUpdateIntervalChanged(int updateInterval)
+        {
+            RI.SetRxUpdateInterval(updateInterval);
+            Head.WriteUpdateIntervals(Gateway, updateInterval, null);
+        }
     }
 }

@@ -3,6 +3,9 @@ using Microsoft.Practices.CompositeUI;
 using Microsoft.Practices.ObjectBuilder;
 using Norvatec.SyteVo.FSModule.Common.Routing.NetworkToCpu;
 using Norvatec.SyteVo.FSRouting.Interfaces.Common;
+using Norvatec.SyteVo.Misc.Utils;
+using SolsaTra.V1.Module.Gateway;
+using SolsaTra.V1.PI;
 
 namespace Norvatec.SyteVo.FSModule.Gateway.Common.Routing.NetworkToCpu
 {
@@ -17,6 +20,17 @@ namespace Norvatec.SyteVo.FSModule.Gateway.Common.Routing.NetworkToCpu
 
         [ServiceDependency]
         public NetworkToCpuContext Context { get; set; }
+
+        [ServiceDependency]
+        public IGatewayModule Gateway { get; set; }
+
+        public override event EventHandler RoutingsChanged;
+
+        /// <summary>The gateway's input byte of the same offset, for a visible byte.</summary>
+        public override ByteLocation? GetRouting(FBByteLocation fbByte)
+        {
+            return Context.FieldBlockProvider.IsVisible(fbByte) ? new ByteLocation(Gateway.InputSourceType, fbByte.Offset, true) : (ByteLocation?)null;
+        }
 
         public override void LoadDefaultRoutings()
         {
@@ -55,6 +69,7 @@ namespace Norvatec.SyteVo.FSModule.Gateway.Common.Routing.NetworkToCpu
                 }
             }
             RI.RemoveRemainingNetworkToCpuRoutings(index);
+            EventHelper.Fire(RoutingsChanged, this, EventArgs.Empty);
         }
     }
 }

@@ -1,0 +1,30 @@
+using System;
+
+namespace Norvatec.SyteVo.FSModule.Common.Routing
+{
+    /// <summary>
+    /// The update interval of a routing direction in ms: the device sends its data in packages of
+    /// <see cref="Step"/> ms, at most <see cref="MaxUpdateInterval"/> ms; 0 sends with every cycle. A value
+    /// in between is rounded up to the next step, a larger one taken as the maximum.
+    /// </summary>
+    public abstract class UpdateIntervalInfo
+    {
+        public const int Step = 10;
+        public const int MaxUpdateInterval = 50;
+
+        private int _updateInterval;
+
+        public int UpdateInterval
+        {
+            get { return _updateInterval; }
+            set
+            {
+                _updateInterval = Math.Min(MaxUpdateInterval, (value + Step - 1) / Step * Step);
+                OnUpdateIntervalChanged(_updateInterval);
+            }
+        }
+
+        /// <summary>Writes the interval to the device's configuration and the head.</summary>
+        protected abstract void OnUpdateIntervalChanged(int updateInterval);
+    }
+}

@@ -1,0 +1,37 @@
+using SolsaTra.V1.Implementations.PI;
+using SolsaTra.V1.Module.Module;
+using SolsaTra.V1.PI;
+
+namespace Norvatec.SyteVo.FSStation.Module.Cpu
+{
+    /// <summary>
+    /// The CPU's group in the station's process image: its output bytes of the local application data that
+    /// the gateways route to their networks, 4 alarm, 12 measurement and 12 evaluation bytes.
+    /// </summary>
+    public sealed class CpuProcessImage : PIGroup
+    {
+        public CpuProcessImage(IProcessImageEvents events, IModule cpu)
+            : base(events, cpu)
+        {
+            Title = (string)cpu.UIInfo.Title;
+            CanEditTagName = true;
+            AddBytes(events, SourceType.Alarms, "Alarms", 4);
+            AddBytes(events, SourceType.Measurement, "Measurement", 12);
+            AddBytes(events, SourceType.Evaluation, "Evaluation", 12);
+        }
+
+        private void AddBytes(IProcessImageEvents events, SourceType area, string name, int count)
+        {
+            for (int offset = 0; offset < count; offset++)
+            {
+                var location = new ByteLocation(area, offset, false);
+                var piByte = new EditablePIByte(events, location, name + " " + offset);
+                for (int bit = 0; bit < 8; bit++)
+                {
+                    piByte.Bits.Add(new PIBit(events, ((int)area << 12) | (offset << 3) | bit, new BitLocation(location, bit), name + " " + offset + "." + bit));
+                }
+                Bytes.Add(piByte);
+            }
+        }
+    }
+}
