@@ -10,7 +10,7 @@ namespace Norvatec.SyteVo.FSModule.Gateway.Common.RI
     /// <summary>
     /// Register interface of a gateway module (revision 1).
     /// </summary>
-    public interface IGatewayRIRevision1
+    public interface IGatewayRIRevision1 : IDeviceRegisterInterface
     {
         /// <summary>Blocks of configuration part 1 sent to the device.</summary>
         IEnumerable<BlockClass> GWPart1ConfigurationBlocks { get; }
@@ -52,8 +52,6 @@ namespace Norvatec.SyteVo.FSModule.Gateway.Common.RI
         void SetDeviceAddress(int deviceAddress, int subAddress);
 
         void SetCommunicationState(CommunicationState newCommState);
-
-        FirmwareVersionClass GetFirmwareVersion();
 
         /// <summary>All LEDs off (offline).</summary>
         void ClearLeds();
