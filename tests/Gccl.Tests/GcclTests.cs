@@ -3,17 +3,23 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using FSModuleManager;
 using Norvatec.SyteVo.FSModule.Common.Module;
 using Norvatec.SyteVo.FSModule.Common.PlausibilityChecks;
 using Norvatec.SyteVo.FSModule.Common.RI;
+using Norvatec.SyteVo.FSModule.Common.Routing;
+using Norvatec.SyteVo.FSModule.Common.Routing.CpuToNetwork;
+using Norvatec.SyteVo.FSRouting.Interfaces.Common;
+using Norvatec.SyteVo.FSRouting.UI.Common;
 using Norvatec.SyteVo.FSModule.G485Module.Module;
 using Norvatec.SyteVo.FSModule.Gateway.Common.Faceplate;
 using Norvatec.SyteVo.FSModule.Gccl.ConfigPages;
 using Norvatec.SyteVo.FSModule.Gccl.RI;
 using Norvatec.SyteVo.FSStation.Station.Fdt;
+using Norvatec.SyteVo.FSStation.Station.UI;
 using Norvatec.SyteVo.Misc.ConfigDialog;
 using SolsaTra.PrivateInterfaces.Fdt;
 using SolsaTra.V1.Implementations.ModuleManager;
@@ -25,6 +31,8 @@ using SolsaTra.V1.Module.Faceplate;
 using SolsaTra.V1.Module.Gateway;
 using SolsaTra.V1.Module.ModuleType;
 using SolsaTra.V1.Module.Online;
+using SolsaTra.V1.Module.Report;
+using SolsaTra.V1.Station.Online;
 using SolsaTra.V1.PI;
 using SolsaTra.V1.PlausibilityCheck;
 using SolsaTra.V1.Station.Fdt.ModuleList;
@@ -253,6 +261,149 @@ namespace Gccl.Tests
             Assert.Equal(PlausibilityState.Invalid, refusal.State);
             Assert.Equal("GCC1[13] (address 13)", refusal.Description);
             Assert.Equal(4, RI(gateway).ConfigNumberOfOccupiedStations);
+        }
+
+        private static CpuToNetworkContext Tx(G485BackplaneModule gateway) => gateway.WI.Services.Get<CpuToNetworkContext>();
+
+        /// <summary>The field block bytes of the routings the head got from the gateway.</summary>
+        private static int[] Routed(SafetyStation station, G485BackplaneModule gateway) =>
+            station.QueryFdtInterface<IGatewaySupportingHead>().ReadRoutings(gateway).Select(r => r.NetworkByte.Offset).ToArray();
+
+        private static PlausibilityResult Implausible(G485BackplaneModule gateway) =>
+            gateway.WI.Services.Get<IPlausibilityCheck>().CheckPlausibility(new PlausibilityOptions(true)).SingleOrDefault();
+
+        [Fact]
+        public void DefaultRoutingsOfEachStationCountFillTheVisibleBytesAndReachTheHead()
+        {
+            SafetyStation station = NewStation();
+            G485BackplaneModule gateway = AddGateway(station);
+            var config = gateway.WI.Items.AddNew<GcclSpecificConfig>();
+            var routed = new List<int>();
+            for (int stations = 1; stations <= 4; stations++)
+            {
+                config.Load();
+                config.NumberOfOccupiedStations = stations;
+                config.Save();
+                Tx(gateway).Router.LoadDefaultRoutings();
+                routed.Add(Routed(station, gateway).Length);
+            }
+            Assert.Equal(new[] { 6, 16, 24, 28 }, routed);
+            Assert.Equal(RI(gateway).DeviceRoutings, station.QueryFdtInterface<IGatewaySupportingHead>().ReadRoutings(gateway));
+        }
+
+        [Fact]
+        public void RoutingsChangedInABatchAreWrittenOptimisedAtItsEnd()
+        {
+            SafetyStation station = NewStation();
+            G485BackplaneModule gateway = AddGateway(station);
+            var router = (CpuToNetworkRouter)Tx(gateway).Router;
+            Tx(gateway).Batch.StartBatch();
+            router.RemoveRouting((FBByteLocation)1);
+            router.AddRouting((FBByteLocation)20, new ByteLocation(SourceType.Measurement, 7, false));
+            Assert.Equal(new[] { 0, 1, 14, 15, 16, 17 }, Routed(station, gateway));
+            Tx(gateway).Batch.EndBatch();
+            Assert.Equal(new[] { 0, 14, 15, 16, 17, 20 }, Routed(station, gateway));
+            ExtendedFX0GCC1RegisterInterface_V0_01 ri = RI(gateway);
+            Assert.Equal(new long[] { 1, 15, 16, 17, 18, 21, 0 }, ri.ConfigPart1.RtgNetOut.Take(7).Select(r => r.Network_Dest.Value));
+            Assert.Equal(5, ri.CloneOfRoutingBlock.RtgReg[20].Dst_Offset.Value);
+            Assert.Equal(new ByteLocation(SourceType.Measurement, 7, false), ri.GetRoutedPIByte(20));
+        }
+
+        [Fact]
+        public void UpdateIntervalIsRoundedUpToTenMsStepsOfAtMostFifty()
+        {
+            SafetyStation station = NewStation();
+            G485BackplaneModule gateway = AddGateway(station);
+            UpdateIntervalInfo interval = Tx(gateway).UpdateIntervalInfo;
+            interval.UpdateInterval = 25;
+            Assert.Equal(30, interval.UpdateInterval);
+            Assert.Equal(3, RI(gateway).ConfigPart1.SbusPlusCfg.Packages_FromMu.Value);
+            interval.UpdateInterval = 80;
+            Assert.Equal(5, RI(gateway).ConfigPart1.SbusPlusCfg.Packages_FromMu.Value);
+            Assert.Equal(50, station.QueryFdtInterface<IGatewaySupportingHead>().ReadUpdateTXUpdateInterval(13));
+        }
+
+        [Fact]
+        public void ReportViewShowsTheGatewayChaptersWithoutDeviceDataOffline()
+        {
+            SafetyStation station = NewStation();
+            AddGateway(station);
+            var report = new ReportView(station);
+            report.Reload();
+            string text = report.ReportText;
+            foreach (string part in new[] { "General information", "Hardware version | -", "CC-Link configuration", "Number of occupied stations | 1", "SyteVo to CC-Link", "| Alarms 1", "CC-Link to SyteVo" })
+            {
+                Assert.Contains(part, text);
+            }
+            Assert.DoesNotContain("Device status", text);
+        }
+
+        [Fact]
+        public void RoutedCpuByteTheStationLacksIsImplausible()
+        {
+            G485BackplaneModule gateway = AddGateway(NewStation());
+            Assert.Null(Implausible(gateway));
+            ((CpuToNetworkRouter)Tx(gateway).Router).AddRouting((FBByteLocation)14, new ByteLocation(SourceType.Measurement, 12, false));
+            PlausibilityResult result = Implausible(gateway);
+            Assert.Equal(PlausibilityState.Invalid, result.State);
+            Assert.Contains("The CPU byte Measurement 12 routed to gateway byte 14", result.ReportXml);
+        }
+
+        [Fact]
+        public void RoutedByteBeyondTheOccupiedStationsIsImplausible()
+        {
+            G485BackplaneModule gateway = AddGateway(NewStation());
+            ((CpuToNetworkRouter)Tx(gateway).Router).AddRouting((FBByteLocation)2, new ByteLocation(SourceType.Alarms, 2, false));
+            Assert.Contains("is routed but not used", Implausible(gateway).ReportXml);
+            var config = gateway.WI.Items.AddNew<GcclSpecificConfig>();
+            config.Load();
+            config.NumberOfOccupiedStations = 2;
+            config.Save();
+            Assert.Null(Implausible(gateway));
+        }
+
+        [Fact]
+        public void OnlineTheStatusFollowsTheDeviceStatusBlocks()
+        {
+            SafetyStation station = NewStation();
+            G485BackplaneModule gateway = AddGateway(station);
+            var proxy = new FSRegisterInterface.Tests.FakeProxy();
+            proxy.Blocks[14] = new byte[] { 0, 0x75, 0, 0 };
+            proxy.Blocks[23] = new byte[] { 0x03, 0xC3 };
+            proxy.Blocks[103] = new byte[] { 0, 2, 0, 9, 0, 4 };
+            gateway.WI.Services.Get<IBackplaneOnlineOperations>().Connect(proxy, 0);
+            var monitor = station.QueryFdtInterface<IOnlineStation>();
+            var tick = (EventHandler<OnlineMonitorTickEventArgs>)monitor.GetType().GetField("OnlineMonitorTick", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(monitor);
+            tick(monitor, new OnlineMonitorTickEventArgs(1, 250, new SourceType[0]));
+            var config = gateway.WI.Items.AddNew<GcclSpecificConfig>();
+            config.Load();
+            Assert.Equal(new int?[] { 2, 9, 4 }, new[] { config.StatusNumberOfOccupiedStations, config.StatusStationNumber, config.StatusTransmissionSpeed });
+            OnlineSummaryDocumentationData summary = ((IOnlineSummaryDocumentation)gateway.Documentation).GetOnlineSummaryDocumentation(OnlineSummaryDocumentationFormats.Xml);
+            Assert.True(summary.ContainsErrors);
+            Assert.Contains("Internal error", summary.XmlDocumentation);
+            var faceplate = (GWFaceplateDrawable)gateway.CreateFaceplate();
+            faceplate.RefreshOnlineStatus(null);
+            Assert.Equal(new[] { LedStyle.On, LedStyle.On, LedStyle.On }, faceplate.Leds.Select(l => l.LedStyle).ToArray());
+            gateway.WI.Services.Get<IBackplaneOnlineOperations>().Disconnect();
+            config.Load();
+            Assert.Null(config.StatusStationNumber);
+        }
+
+        [Fact]
+        public void RoutingViewShowsTheGatewayItemWhosePagesEditTheRoutings()
+        {
+            SafetyStation station = NewStation();
+            G485BackplaneModule gateway = AddGateway(station);
+            var window = (StationWindow)station.CreatePresentationObject(100);
+            ToolStripItem item = window.Routing.Controls.OfType<ToolStrip>().Single().Items.OfType<ToolStripDropDownButton>().Single().DropDownItems.Cast<ToolStripItem>().Single();
+            window.Routing.ShowItem(item);
+            var control = (RoutingControl)window.Routing.ShownUI;
+            DataGridView grid = control.CpuToNetworkItem.ConfigPage.Controls.OfType<DataGridView>().Single();
+            Assert.Equal(10, grid.Rows.Count);
+            grid.Rows[1].Cells[2].Value = "Measurement 3";
+            Assert.Equal(new ByteLocation(SourceType.Measurement, 3, false), RI(gateway).GetRoutedPIByte(1));
+            station.ReleasePresentationObject(window);
+            Assert.Null(item.Owner);
         }
     }
 }

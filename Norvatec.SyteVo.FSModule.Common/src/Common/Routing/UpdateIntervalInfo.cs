@@ -12,17 +12,14 @@ namespace Norvatec.SyteVo.FSModule.Common.Routing
         public const int Step = 10;
         public const int MaxUpdateInterval = 50;
 
-        private int _updateInterval;
-
+        /// <summary>The interval the device's configuration holds.</summary>
         public int UpdateInterval
         {
-            get { return _updateInterval; }
-            set
-            {
-                _updateInterval = Math.Min(MaxUpdateInterval, (value + Step - 1) / Step * Step);
-                OnUpdateIntervalChanged(_updateInterval);
-            }
+            get { return ReadUpdateInterval(); }
+            set { OnUpdateIntervalChanged(Math.Min(MaxUpdateInterval, (value + Step - 1) / Step * Step)); }
         }
+
+        protected abstract int ReadUpdateInterval();
 
         /// <summary>Writes the interval to the device's configuration and the head.</summary>
         protected abstract void OnUpdateIntervalChanged(int updateInterval);

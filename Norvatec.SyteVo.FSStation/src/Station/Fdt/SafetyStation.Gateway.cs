@@ -12,12 +12,12 @@ namespace Norvatec.SyteVo.FSStation.Station.Fdt
 {
     /// <summary>
     /// The head's part of gateway routing: the CPU bytes a gateway may route (the CPU's process-image group),
-    /// and per gateway (by module address) the optimised routing table and the update intervals it wrote last,
-    /// which the head checks before a download.
+    /// and the optimised routing table each gateway wrote last (which the head checks before a download) and
+    /// the update intervals by module address.
     /// </summary>
     public sealed partial class SafetyStation : IGatewaySupportingHead
     {
-        private readonly Dictionary<int, RoutingInfo[]> _gatewayRoutings = new Dictionary<int, RoutingInfo[]>();
+        private readonly Dictionary<IGatewayModule, RoutingInfo[]> _gatewayRoutings = new Dictionary<IGatewayModule, RoutingInfo[]>();
         private readonly Dictionary<int, int> _rxUpdateIntervals = new Dictionary<int, int>();
         private readonly Dictionary<int, int> _txUpdateIntervals = new Dictionary<int, int>();
 
@@ -43,12 +43,12 @@ namespace Norvatec.SyteVo.FSStation.Station.Fdt
         public IEnumerable<RoutingInfo> ReadRoutings(IGatewayModule module)
         {
             RoutingInfo[] routings;
-            return _gatewayRoutings.TryGetValue(module.ModuleAddress, out routings) ? routings : new RoutingInfo[0];
+            return _gatewayRoutings.TryGetValue(module, out routings) ? routings : new RoutingInfo[0];
         }
 
         public void WriteRoutings(IGatewayModule module, IEnumerable<RoutingInfo> optimizedRoutings)
         {
-            _gatewayRoutings[module.ModuleAddress] = optimizedRoutings.ToArray();
+            _gatewayRoutings[module] = optimizedRoutings.ToArray();
         }
 
         public void WriteUpdateIntervals(IGatewayModule module, int? rxUpdateInterval, int? txUpdateInterval)
@@ -81,7 +81,7 @@ namespace Norvatec.SyteVo.FSStation.Station.Fdt
             var routable = new HashSet<ByteLocation>(GetAllRoutableBytes().Select(b => b.PIBasedLocation));
             string text = Resources.ResourceHelper.ResourcePackage.GetString("cl2RoutedByteIsNoCpuByte");
             return string.Join(Environment.NewLine, ReadRoutings(module).Where(r => !routable.Contains(r.PIByte))
-                .Select(r => string.Format(text, r.PIByte, r.NetworkByte.Offset)));
+                .Select(r => string.Format(text, CpuProcessImage.GetTitle(r.PIByte), r.NetworkByte.Offset)));
         }
 
         public bool SupportsDirectOuts(IGatewayModule module)

@@ -80,6 +80,7 @@ namespace Norvatec.SyteVo.FSStation.Station.Fdt
                 _cpu.Dispose();
             }
             _cpu = cpu;
+            if (cpu is ICabModule cabCpu && cabCpu.WI == null) cabCpu.Initialize(_wi);
             _chains.Clear();
             foreach (IFdtCatalogChannel channel in cpu.Type.FdtCatalogInfo.Channels.Where(c => !c.IsBackplane))
             {

@@ -283,6 +283,8 @@ namespace Norvatec.SyteVo.FSModule.Gccl.RI
             }
         }
 
+        public int GetRxUpdateInterval() => (int)ConfigPart1.SbusPlusCfg.Packages_ToMu.Value * 10;
+
         public void RouteByte(ByteLocation cpuByte, int gatewayBasedOffset, SourceType gatewaySourceType)
         {
             var routingRegister = CloneOfRoutingBlock.RtgReg[gatewayBasedOffset];
@@ -393,6 +395,8 @@ namespace Norvatec.SyteVo.FSModule.Gccl.RI
                 configPackages.Value = 5;
             }
         }
+
+        public int GetTxUpdateInterval() => (int)ConfigPart1.SbusPlusCfg.Packages_FromMu.Value * 10;
 
         public void MoveSourceOffset(int currentSrcOffset, int newSrcOffset)
         {

@@ -1,6 +1,8 @@
 using System;
+using System.Linq;
 using Microsoft.Practices.CompositeUI;
 using Norvatec.SyteVo.FSRouting.Interfaces.Common;
+using SolsaTra.V1.Implementations.PI;
 using SolsaTra.V1.PI;
 
 namespace Norvatec.SyteVo.FSModule.Common.Routing.NetworkToCpu
@@ -37,7 +39,7 @@ namespace Norvatec.SyteVo.FSModule.Common.Routing.NetworkToCpu
         }
     }
 
-    /// <summary>The field block bytes received from the network; each goes to the gateway's input byte of its name.</summary>
+    /// <summary>The field block bytes received from the network; each goes to the gateway's input byte of its offset, shown by its tag name.</summary>
     public class NetworkToCpuFBByteProvider : FBByteProvider
     {
         [ServiceDependency]
@@ -55,7 +57,13 @@ namespace Norvatec.SyteVo.FSModule.Common.Routing.NetworkToCpu
 
         public override string GetRoutingTitle(FBByteLocation fbByte)
         {
-            return Context.Router.GetRouting(fbByte) == null ? null : Context.OffsetProvider.GetNetworkToCpuFixedName(fbByte);
+            ByteLocation? location = Context.Router.GetRouting(fbByte);
+            if (location == null)
+            {
+                return null;
+            }
+            EditablePIByte piByte = Context.WorkItem.Services.Get<IProcessImage>().GetBytes(location.Value.SourceType).OfType<EditablePIByte>().FirstOrDefault(b => b.Location == location.Value);
+            return piByte == null || string.IsNullOrEmpty(piByte.TagName) ? Context.OffsetProvider.GetNetworkToCpuFixedName(fbByte) : piByte.TagName;
         }
     }
 }

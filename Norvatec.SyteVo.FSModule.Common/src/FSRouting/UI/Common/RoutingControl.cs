@@ -21,7 +21,7 @@ namespace Norvatec.SyteVo.FSRouting.UI.Common
             NetworkToCpuItem = new ConfigPageItem(networkToCpuPage, null);
             AddNavigationItem(CpuToNetworkItem);
             AddNavigationItem(NetworkToCpuItem);
-            _tabs.Deselected += (sender, e) => OnPageLeft();
+            _tabs.SelectedIndexChanged += (sender, e) => OnPageLeft();
         }
 
         /// <summary>A page was left: another tab was chosen, or the control was taken out of its view.</summary>

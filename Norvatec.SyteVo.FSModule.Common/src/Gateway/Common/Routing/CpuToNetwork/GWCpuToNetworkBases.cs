@@ -29,6 +29,11 @@ namespace Norvatec.SyteVo.FSModule.Gateway.Common.Routing.CpuToNetwork
         [ServiceDependency]
         public IGatewayModule Gateway { get; set; }
 
+        protected override int ReadUpdateInterval()
+        {
+            return RI.GetTxUpdateInterval();
+        }
+
         protected override void OnUpdateIntervalChanged(int updateInterval)
         {
             RI.SetTxUpdateInterval(updateInterval);

@@ -27,6 +27,8 @@ namespace Norvatec.SyteVo.FSModule.Gateway.Common.Routing.CpuToNetwork
 
         void SetTxUpdateInterval(int updateInterval);
 
+        int GetTxUpdateInterval();
+
         void MoveSourceOffset(int currentSrcOffset, int newSrcOffset);
 
         void OnSourceTypeChanged(SourceType newSourceType);

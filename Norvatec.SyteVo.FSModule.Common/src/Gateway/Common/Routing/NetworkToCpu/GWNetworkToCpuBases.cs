@@ -29,6 +29,11 @@ namespace Norvatec.SyteVo.FSModule.Gateway.Common.Routing.NetworkToCpu
         [ServiceDependency]
         public IGatewayModule Gateway { get; set; }
 
+        protected override int ReadUpdateInterval()
+        {
+            return RI.GetRxUpdateInterval();
+        }
+
         protected override void OnUpdateIntervalChanged(int updateInterval)
         {
             RI.SetRxUpdateInterval(updateInterval);

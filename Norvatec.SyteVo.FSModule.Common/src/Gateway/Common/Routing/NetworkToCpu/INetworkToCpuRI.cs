@@ -10,5 +10,7 @@ namespace Norvatec.SyteVo.FSModule.Gateway.Common.Routing.NetworkToCpu
         void RemoveRemainingNetworkToCpuRoutings(int startOptimizationBasedOffset);
 
         void SetRxUpdateInterval(int updateInterval);
+
+        int GetRxUpdateInterval();
     }
 }
