@@ -5,7 +5,11 @@ using System.Reflection;
 using System.Windows.Forms;
 using FdtFrame;
 using FdtFrame.Tests;
+using Norvatec.SyteVo.FSModule.Common.Routing.CpuToNetwork;
+using Norvatec.SyteVo.FSModule.G485Module.Module;
+using Norvatec.SyteVo.FSRouting.Interfaces.Common;
 using Norvatec.SyteVo.FSStation.Station.Fdt;
+using SolsaTra.V1.PI;
 using Norvatec.CommDtm.RK512CommServer.FlexiLink;
 using SolsaTra.V1.Station.Fdt.Online;
 using SolsaTra.V1.Station.Online;
@@ -76,7 +80,7 @@ namespace FSStationOnline.Tests
         }
 
         [Fact]
-        public void ConnectUploadDownload_RoundTripTheModulesAndTheChecksumWhileTheMonitorTicks()
+        public void ConnectUploadDownload_RoundTripTheModulesAndTheChecksumWhileTheMonitorTicks_AndAnImplausibleRoutingRefusesTheDownload()
         {
             using (Frame frame = new Frame())
             {
@@ -102,6 +106,12 @@ namespace FSStationOnline.Tests
                 Assert.Equal(status.ConfigChecksum, status.DeviceChecksum);
                 Assert.True(status.IsConfigCrcValid);
                 Assert.True(status.OnlineState.IsSystemOnline);
+
+                // A routed CPU byte the station lacks fails the gateway's plausibility check: the download is refused.
+                var gateway = (G485BackplaneModule)Station(head).Cml[1];
+                ((CpuToNetworkRouter)gateway.WI.Services.Get<CpuToNetworkContext>().Router).AddRouting((FBByteLocation)14, new ByteLocation(SourceType.Measurement, 12, false));
+                Assert.True(frame.Host.Download(head));
+                Assert.EndsWith(" failed", frame.WaitForLog("Download finished"));
             }
         }
 
