@@ -27,7 +27,6 @@ namespace HeadDtm.Tests
         {
             using (Frame frame = new Frame())
             {
-                try {
                 DtmNode head = frame.Host.AddDtm(frame.Entry("CPU0"), frame.AddCommDtm(), "RK512");
                 Assert.Equal(new[] { "Backplane", "EFI1", "EFI2" }, FrameHost.GetChannels(head.Dtm).Keys);
                 IStation station = StationOf(head);
@@ -56,7 +55,6 @@ namespace HeadDtm.Tests
 
                 Assert.True(frame.Host.RemoveDtm(module));
                 Assert.Single(cml.Cml);
-                } finally { System.Console.WriteLine(string.Join("\n", frame.Log)); }
             }
         }
 
