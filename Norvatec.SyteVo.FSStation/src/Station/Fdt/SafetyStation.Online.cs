@@ -218,7 +218,7 @@ namespace Norvatec.SyteVo.FSStation.Station.Fdt
                     _headCommunicationAddress = address;
                     DisconnectModules();
                     RebuildCml(cpu, found);
-                    InsertModuleDtms();
+                    SyncTopology();
                     ConnectModules();
                 });
             }
@@ -273,7 +273,7 @@ namespace Norvatec.SyteVo.FSStation.Station.Fdt
                     {
                         GetModuleService<IModuleConfiguration<IModuleData>>(module.Key).LoadConfiguration(context, module.Value);
                     }
-                    InsertModuleDtms();
+                    SyncTopology();
                     using (_status.BeginChangeTransaction())
                     {
                         _connectedCpu = cpu;
@@ -407,20 +407,6 @@ namespace Norvatec.SyteVo.FSStation.Station.Fdt
             SetHeadStatus(cpu);
             _modules.AddRange(found.Select(m => CreateModule(m.Key, m.Value)));
             OnCmlChanged();
-        }
-
-        /// <summary>Inserts the DTM of each module into the head DTM and tells it the modules' tag names.</summary>
-        private void InsertModuleDtms()
-        {
-            var moduleList = GetDtmInterface<IDtmModuleList>();
-            var tagNames = new Dictionary<DtmAddress, string>();
-            for (int slot = 0; moduleList != null && slot < _modules.Count; slot++)
-            {
-                DtmAddress address = DtmAddresses.GetModuleAddress(slot + 1);
-                moduleList.InsertDtm(new InsertDtmInfo(address, _modules[slot].Type.FdtCatalogInfo.FdtName));
-                tagNames[address] = _modules[slot].TagName.UserTagName;
-            }
-            OnTagNamesChanged(tagNames);
         }
 
         private void SetHeadStatus(CpuRegisterInterface cpu)

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
-using System.Text;
 using System.Runtime.Serialization.Formatters.Binary;
 using SolsaTra.PrivateInterfaces.Fdt;
 using SolsaTra.PrivateInterfaces.Fdt.Persistence;
