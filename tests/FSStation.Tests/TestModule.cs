@@ -47,7 +47,7 @@ namespace FSStation.Tests
         {
             var loader = new FdtCatalogLoader();
             loader.TryLoadConfig(GetType().Assembly, new System.Globalization.CultureInfo[0]);
-            FdtCatalogInfo = loader.FindCatalogInfo("Test");
+            FdtCatalogInfo = loader.FindCatalogInfo("TEST0");
             UIInfo = new ModuleUIInfo { Title = new ResourceLocalizable(ResourceHelper.ResourcePackage, "TestTitle") };
         }
     }

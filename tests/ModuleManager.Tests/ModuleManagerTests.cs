@@ -1,8 +1,12 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Xml.Schema;
 using FSModuleManager;
 using Norvatec.SyteVo.FSStation.Module.Cpu;
+using SolsaTra.V1.Implementations.Module.FdtCatalog;
 using SolsaTra.V1.Implementations.ModuleManager;
 using SolsaTra.V1.Module.FdtCatalog;
 using Xunit;
@@ -24,7 +28,7 @@ namespace ModuleManagerTests
 
         private static List<IFdtModuleType> Cpu(IModuleTypeFilter filter)
         {
-            return ModuleManager.GetModuleTypes(filter).Where(t => t.RegistrationKey == "Cpu").ToList();
+            return ModuleManager.GetModuleTypes(filter).Where(t => t.RegistrationKey == "CPU0").ToList();
         }
 
         [Fact]
@@ -69,6 +73,30 @@ namespace ModuleManagerTests
         {
             ModuleManager.RegisterModuleTypes(Strategy(Efi));
             Assert.Empty(Cpu(new DirectoryModuleTypeFilter { Directory = Folder }));
+        }
+    
+        [Fact]
+        public void CatalogueWithAnAttributeOutsideItsSchemaIsRefused()
+        {
+            var assembly = new CatalogAssembly(
+                "<FdtModuleCatalog xmlns='http://www.norvatec.de/sytevo/1.0/fdtmodulecatalog'><Devices>"
+                + "<Device Name='CPU0' IsHead='true' /></Devices></FdtModuleCatalog>");
+            Assert.Throws<XmlSchemaValidationException>(() => new FdtCatalogLoader().TryLoadConfig(assembly, new System.Globalization.CultureInfo[0]));
+        }
+
+        /// <summary>An assembly whose one resource is a catalogue.</summary>
+        private sealed class CatalogAssembly : Assembly
+        {
+            private readonly string _catalog;
+
+            public CatalogAssembly(string catalog)
+            {
+                _catalog = catalog;
+            }
+
+            public override string[] GetManifestResourceNames() => new[] { "Test.FdtCatalog.xml" };
+
+            public override Stream GetManifestResourceStream(string name) => new MemoryStream(Encoding.UTF8.GetBytes(_catalog));
         }
     }
 }

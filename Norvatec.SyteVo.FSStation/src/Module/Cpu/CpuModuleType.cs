@@ -9,7 +9,8 @@ using SolsaTra.V1.Module.Versions;
 
 namespace Norvatec.SyteVo.FSStation.Module.Cpu
 {
-    /// <summary>The head (CPU) module type; its catalogue entry "Cpu" is the embedded FdtCatalog.xml.</summary>
+    /// <summary>The head (CPU) module type; its catalogue entry "CPU0" is the embedded FdtCatalog.xml;
+    /// what the catalogue does not hold (head, uninitialised, the type key) the type sets.</summary>
     public sealed class CpuModuleType : ModuleType
     {
         public static readonly CpuModuleType Instance = new CpuModuleType();
@@ -20,13 +21,16 @@ namespace Norvatec.SyteVo.FSStation.Module.Cpu
             Assembly assembly = Assembly.GetExecutingAssembly();
             Classification = ModuleClassification.Head;
             TypeCode.ModuleType = ModuleTypeValue.Cpu0;
-            TypeCode.Version = ModuleTypeXmlLoader.GetTypeKeyVersion(assembly, ModuleTypeValue.Cpu0);
+            TypeCode.Version = VersionValue.Melvirix;
             ToolVersion = new ToolVersion(assembly);
 
             var loader = new FdtCatalogLoader();
             if (loader.TryLoadConfig(assembly, ResourceHelper.ResourcePackage.Cultures))
             {
-                FdtCatalogInfo = loader.FindCatalogInfo("Cpu");
+                var info = (FdtCatalogInfo)loader.FindCatalogInfo("CPU0");
+                info.IsHead = true;
+                info.AsUninitialized = true;
+                FdtCatalogInfo = info;
             }
 
             UIInfo = new ModuleUIInfo

@@ -1,56 +1,62 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Xml.Linq;
 using SolsaTra.V1.Module.FdtCatalog;
 using SolsaTra.V1.Module.ModuleType;
+using SolsaTra.V1.XmlObjects;
 
 namespace SolsaTra.V1.Implementations.Module.FdtCatalog
 {
-    /// <summary>One catalogue entry (a Module element of the catalogue).</summary>
-    internal sealed class FdtCatalogInfo : IFdtCatalogInfo
+    /// <summary>
+    /// One catalogue entry (a Device of the catalogue). What the file does not hold, head or not, supported and
+    /// uninitialised, the module type that loads the entry sets.
+    /// </summary>
+    public sealed class FdtCatalogInfo : IFdtCatalogInfo
     {
-        private readonly XElement _module;
+        private const string BackplaneBusCategoryName = "Backplane";
 
-        public FdtCatalogInfo(XElement module, IList<int> supportedLanguages)
+        public FdtCatalogInfo(FdtModuleCatalogDevice device, IList<int> cultureLanguages)
         {
-            _module = module;
-            Id = (string)module.Attribute("Id");
-            FdtName = (string)module.Attribute("FdtName");
-            Version = (string)module.Attribute("Version");
-            Icon = (string)module.Attribute("Icon");
-            IsHead = (bool?)module.Attribute("IsHead") ?? false;
-            AsUninitialized = (bool?)module.Attribute("AsUninitialized") ?? false;
-            IsSupported = (bool?)module.Attribute("IsSupported") ?? true;
-            BusCategories = module.Elements("BusCategory").Select(e => (IFdtCatalogBusCategory)new FdtCatalogBusCategory(e)).ToList();
-            Channels = module.Elements("Channel").Select(e => (IFdtCatalogChannel)new FdtCatalogChannel(e)).ToList();
-            SupportedLanguages = supportedLanguages;
+            Id = device.Name;
+            FdtName = device.Name;
+            Version = device.Version;
+            Icon = device.Icon;
+            IsSupported = true;
+            var busCategories = device.BusCategories ?? new FdtModuleCatalogDeviceBusCategory[0];
+            BusCategories = busCategories.Select(b => (IFdtCatalogBusCategory)new FdtCatalogBusCategory(b)).ToList();
+            Channels = (device.FdtChannels ?? new FdtModuleCatalogDeviceFdtChannel[0])
+                .Select(c => (IFdtCatalogChannel)new FdtCatalogChannel(c, busCategories.Any(b => b.Guid == c.BusCategory && b.Name == BackplaneBusCategoryName)))
+                .ToList();
+            SupportedLanguages = device.SupportedLanguages != null && device.SupportedLanguages.Length > 0
+                ? device.SupportedLanguages.Select(l => l.Lcid).ToList()
+                : cultureLanguages;
         }
 
-        public bool AsUninitialized { get; }
+        public bool AsUninitialized { get; set; }
         public IList<IFdtCatalogBusCategory> BusCategories { get; }
         public IList<IFdtCatalogChannel> Channels { get; }
         public string FdtName { get; }
         public string Icon { get; }
         public string Id { get; }
-        public bool IsHead { get; }
-        public bool IsSupported { get; }
+        public bool IsHead { get; set; }
+        public bool IsSupported { get; set; }
         public IList<int> SupportedLanguages { get; }
         public string Version { get; }
 
+        /// <summary>The catalogue names no revisions: every revision of the module type is meant.</summary>
         public bool SupportsRevision(ModuleRevision revision)
         {
-            return FdtCatalogLoader.SupportsRevision(_module, revision);
+            return true;
         }
     }
 
     internal sealed class FdtCatalogBusCategory : IFdtCatalogBusCategory
     {
-        public FdtCatalogBusCategory(XElement busCategory)
+        public FdtCatalogBusCategory(FdtModuleCatalogDeviceBusCategory busCategory)
         {
-            Guid = (string)busCategory.Attribute("Guid");
-            Name = (string)busCategory.Attribute("Name");
-            CommunicationType = (CommunicationType)Enum.Parse(typeof(CommunicationType), (string)busCategory.Attribute("CommunicationType"));
+            Guid = busCategory.Guid;
+            Name = busCategory.Name;
+            CommunicationType = (CommunicationType)Enum.Parse(typeof(CommunicationType), busCategory.CommunicationType);
         }
 
         public CommunicationType CommunicationType { get; }
@@ -58,13 +64,14 @@ namespace SolsaTra.V1.Implementations.Module.FdtCatalog
         public string Name { get; }
     }
 
+    /// <summary>A channel is the backplane when its bus category is the device's "Backplane" category.</summary>
     internal sealed class FdtCatalogChannel : IFdtCatalogChannel
     {
-        public FdtCatalogChannel(XElement channel)
+        public FdtCatalogChannel(FdtModuleCatalogDeviceFdtChannel channel, bool isBackplane)
         {
-            Name = (string)channel.Attribute("Name");
-            BusCategory = (string)channel.Attribute("BusCategory");
-            IsBackplane = (bool?)channel.Attribute("IsBackplane") ?? false;
+            Name = channel.Name;
+            BusCategory = channel.BusCategory;
+            IsBackplane = isBackplane;
         }
 
         public string BusCategory { get; }

@@ -1,28 +1,36 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Xml.Linq;
-using SolsaTra.V1.Implementations.Module.FdtCatalog;
 using SolsaTra.V1.Module.Atab;
 
 namespace SolsaTra.V1.Implementations.Module.ModuleType
 {
-    /// <summary>Reads module type data from the catalogue of a module assembly (see <see cref="FdtCatalogLoader"/>).</summary>
+    /// <summary>
+    /// Reads the type key data of the module types of a module assembly, its embedded resource "ModuleTypes.xml":
+    /// <c>ModuleTypes/ModuleType</c> elements with the module type value (Value) and its type key version
+    /// (TypeKeyVersion, the brand line).
+    /// </summary>
     public static class ModuleTypeXmlLoader
     {
-        /// <summary>The TypeKeyVersion of the catalogue's Module element with the module type.</summary>
-        /// <exception cref="InvalidOperationException">The assembly has no catalogue or no such entry.</exception>
+        /// <summary>The TypeKeyVersion of the module type.</summary>
+        /// <exception cref="InvalidOperationException">The assembly has no module type file or no such entry.</exception>
         public static VersionValue GetTypeKeyVersion(Assembly assembly, ModuleTypeValue moduleType)
         {
-            XDocument catalog = FdtCatalogLoader.LoadCatalog(assembly);
-            if (catalog == null)
+            string name = assembly.GetManifestResourceNames().FirstOrDefault(n => n.EndsWith("ModuleTypes.xml"));
+            if (name == null)
             {
-                throw new InvalidOperationException("No module type catalogue in " + assembly.FullName);
+                throw new InvalidOperationException("No module type file in " + assembly.FullName);
             }
-            XElement module = catalog.Root.Elements("Module").First(m =>
-                m.Attribute("ModuleType") != null
-                && (ModuleTypeValue)Enum.Parse(typeof(ModuleTypeValue), (string)m.Attribute("ModuleType")) == moduleType);
-            return (VersionValue)Enum.Parse(typeof(VersionValue), (string)module.Attribute("TypeKeyVersion"));
+            XDocument types;
+            using (Stream stream = assembly.GetManifestResourceStream(name))
+            {
+                types = XDocument.Load(stream);
+            }
+            XElement type = types.Root.Elements("ModuleType").First(t =>
+                (ModuleTypeValue)Enum.Parse(typeof(ModuleTypeValue), (string)t.Attribute("Value")) == moduleType);
+            return (VersionValue)Enum.Parse(typeof(VersionValue), (string)type.Attribute("TypeKeyVersion"));
         }
     }
 }

@@ -25,6 +25,14 @@ namespace Norvatec.SyteVo.Misc.Utils
             return Deserialize(xml);
         }
 
+        /// <summary>Reads the document from a stream (an embedded resource), checked as <see cref="Load(string)"/> does.</summary>
+        public T Load(Stream stream)
+        {
+            string xml = new StreamReader(stream).ReadToEnd();
+            Validate(xml);
+            return Deserialize(xml);
+        }
+
         /// <summary>Writes the object; the text that Serialize gives declares UTF-16, so it is written so.</summary>
         public void Save(T data, string fileName)
         {
