@@ -92,11 +92,11 @@ namespace Gccl.Tests
             station.QueryFdtInterface<IProcessImage>().Groups.SelectMany(g => g.GetBytes(area)).Count(b => b.InformationBits.Any());
 
         /// <summary>Answers the message box that the action shows.</summary>
-        private static void Answer(DialogResult answer, Action action)
+        private static void Answer(DialogResult answer, Action action, Form except = null)
         {
             using (var timer = new System.Windows.Forms.Timer { Interval = 50 })
             {
-                timer.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().ToArray()) f.DialogResult = answer; };
+                timer.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f != except).ToArray()) f.DialogResult = answer; };
                 timer.Start();
                 action();
             }
@@ -404,6 +404,48 @@ namespace Gccl.Tests
             Assert.Equal(new ByteLocation(SourceType.Measurement, 3, false), RI(gateway).GetRoutedPIByte(1));
             station.ReleasePresentationObject(window);
             Assert.Null(item.Owner);
+        }
+
+        [Fact]
+        public void ConfigDialogRoutingPagesFollowTheStationsAndKeepTheirEditsAfterOk()
+        {
+            SafetyStation station = NewStation();
+            G485BackplaneModule gateway = AddGateway(station);
+            var window = (StationWindow)station.CreatePresentationObject(100);
+            window.Routing.ShowItem(window.Routing.Controls.OfType<ToolStrip>().Single().Items.OfType<ToolStripDropDownButton>().Single().DropDownItems.Cast<ToolStripItem>().Single());
+            var view = (RoutingControl)window.Routing.ShownUI;
+            int rows = 0;
+            using (var timer = new System.Windows.Forms.Timer { Interval = 50 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Controls.OfType<RoutingControl>().Any());
+                    if (dialog == null) return;
+                    timer.Stop();
+                    var control = dialog.Controls.OfType<RoutingControl>().Single();
+                    TabControl tabs = control.Controls.OfType<TabControl>().Single();
+                    try
+                    {
+                        Answer(DialogResult.Yes, () => Check((GcclConfigPage)tabs.TabPages[2].Controls[0], 3), dialog);
+                        tabs.SelectedIndex = 0;
+                        DataGridView grid = control.CpuToNetworkItem.ConfigPage.Controls.OfType<DataGridView>().Single();
+                        rows = grid.Rows.Count;
+                        grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[0].Value == "RWr02 low").Cells[2].Value = "Alarms 3";
+                        control.CpuToNetworkItem.ConfigPage.Controls.OfType<NumericUpDown>().Single().Value = 7;
+                    }
+                    finally
+                    {
+                        dialog.AcceptButton.PerformClick();
+                    }
+                };
+                timer.Start();
+                gateway.WI.Services.Get<IModuleConfigPageFactory>().ShowConfigDialog(new ShowConfigDialogOptions());
+            }
+            Assert.Equal(10 + 24, rows);
+            Assert.Equal(new ByteLocation(SourceType.Alarms, 3, false), RI(gateway).GetRoutedPIByte(18));
+            Assert.Equal(10, Tx(gateway).UpdateIntervalInfo.UpdateInterval);
+            Assert.Equal(10, view.CpuToNetworkItem.ConfigPage.Controls.OfType<NumericUpDown>().Single().Value);
+            station.ReleasePresentationObject(window);
         }
     }
 }

@@ -45,10 +45,13 @@ namespace HeadDtm.Tests
                 ITagNameExchange tags = station.QueryFdtInterface<ITagNameExchange>();
                 Assert.Equal("Gateway 1", tags.GetTagName(DtmAddresses.GetModuleAddress(0)));
                 Assert.Equal("Scanner A", tags.GetTagName(new DtmAddress("EFI1", 0)));
+                int treeChanges = 0;
+                frame.Host.TreeChanged += () => treeChanges++;
                 cml.Cml[0].TagName.UserTagName = "Head A";
                 cml.Cml[1].TagName.UserTagName = "Gateway B";
                 Assert.Equal("Head A", FrameHost.GetTag(head.Dtm));
                 Assert.Equal("Gateway B", FrameHost.GetTag(module.Dtm));
+                Assert.True(treeChanges >= 2); // the tree shows the new tags
 
                 // The module DTM offers its station's configuration function.
                 Assert.Contains(FrameHost.GetFunctions(module.Dtm), f => f.Label == "fdtConfiguration" && f.HasUI && f.Enabled);

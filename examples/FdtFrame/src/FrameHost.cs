@@ -604,10 +604,11 @@ namespace FdtFrame
             return (XmlAttribute)doc.SelectSingleNode("//*[local-name()='DtmDevice']/@*[local-name()='tag']");
         }
 
-        /// <summary>Logs the change and tells the parent DTM of it (its child's tag name may have changed).</summary>
+        /// <summary>Logs the change, shows it in the tree (the DTM's tag may have changed) and tells the parent DTM of it (its child's tag name may have changed).</summary>
         public void OnParameterChanged(string systemTag, string parameter)
         {
             WriteLog(systemTag + ": parameters changed");
+            OnTreeChanged();
             DtmNode node = Find(systemTag);
             IFdtEvents parent = node != null && node.Parent != null ? node.Parent.Dtm as IFdtEvents : null;
             if (parent != null)

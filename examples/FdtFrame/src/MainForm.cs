@@ -149,6 +149,9 @@ namespace FdtFrame
 
         private void RebuildTree()
         {
+            // A selection in a DTM that left the project (removed, new or opened project) is no place to add under.
+            DtmNode selected = Selected ?? SelectedChannelOwner;
+            if (selected != null && !_host.Nodes.Contains(selected)) _tree.SelectedNode = null;
             _tree.BeginUpdate();
             _tree.Nodes.Clear();
             foreach (DtmNode node in _host.Nodes.Where(n => n.Parent == null))

@@ -28,6 +28,8 @@ namespace FdtFrame
             SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             FrameHost host = new FrameHost();
             host.Log += text => Console.WriteLine(text);
+            // The host's part for the DTMs' log4net messages: warnings and errors go to the log pane.
+            log4net.Config.BasicConfigurator.Configure(new LogPaneAppender(host) { Threshold = log4net.Core.Level.Warn });
             MainForm form = new MainForm(host);
             host.Catalog.Load(AppDomain.CurrentDomain.BaseDirectory, host);
             host.WriteLog("Catalogue: " + string.Join(", ", host.Catalog.Entries.Select(e => e.ToString())));
@@ -218,6 +220,22 @@ namespace FdtFrame
         private static IEnumerable<Control> Descendants(Control control)
         {
             return control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
+        }
+    }
+    /// <summary>Writes the log4net messages of the DTMs and the station to the frame's log pane.</summary>
+    internal sealed class LogPaneAppender : log4net.Appender.AppenderSkeleton
+    {
+        private readonly FrameHost _host;
+
+        public LogPaneAppender(FrameHost host)
+        {
+            _host = host;
+        }
+
+        protected override void Append(log4net.Core.LoggingEvent loggingEvent)
+        {
+            _host.WriteLog(loggingEvent.Level + ": " + loggingEvent.RenderedMessage
+                + (loggingEvent.ExceptionObject == null ? "" : " (" + loggingEvent.ExceptionObject.Message + ")"));
         }
     }
 }

@@ -371,25 +371,32 @@ namespace Norvatec.SyteVo.FSStation.Station.Fdt
         }
 
         /// <summary>
-        /// Replaces the modules (and the CPU, if the controller holds another) by the controller's; the head DTM's
-        /// backplane children are removed first, the CPU's DTM address is set anew if the CPU changes. The EFI chains
-        /// are not in the controller's module list and stay.
+        /// Makes the modules (and the CPU, if the controller holds another) the controller's. The modules from the
+        /// first slot whose type differs from the controller's on are replaced, their DTMs removed from the head DTM
+        /// first; the modules before it (the same types, so at the same module addresses) stay with their DTMs and
+        /// data. The CPU's DTM address is set anew if the CPU changes. The EFI chains are not in the controller's
+        /// module list and stay.
         /// </summary>
         private void RebuildCml(CpuRegisterInterface cpu, IList<KeyValuePair<IModuleType, FirmwareVersion>> found)
         {
+            int kept = 0;
+            while (kept < _modules.Count && kept < found.Count && _modules[kept].Type == found[kept].Key)
+            {
+                kept++;
+            }
             var moduleList = GetDtmInterface<IDtmModuleList>();
             if (moduleList != null)
             {
-                for (int slot = _modules.Count; slot > 0; slot--)
+                for (int slot = _modules.Count; slot > kept; slot--)
                 {
                     moduleList.RemoveDtm(DtmAddresses.GetModuleAddress(slot));
                 }
             }
-            foreach (IModule module in _modules)
+            foreach (IModule module in _modules.Skip(kept))
             {
                 module.Dispose();
             }
-            _modules.Clear();
+            _modules.RemoveRange(kept, _modules.Count - kept);
             if (_cpu == null || !cpu.TypeCode.Equals(_cpu.Type.TypeCode))
             {
                 IModuleType type = _moduleTypes.FindFirstModuleType(t => t.FdtCatalogInfo != null && t.FdtCatalogInfo.IsHead && t.TypeCode.Equals(cpu.TypeCode));
@@ -405,7 +412,7 @@ namespace Norvatec.SyteVo.FSStation.Station.Fdt
                 }
             }
             SetHeadStatus(cpu);
-            _modules.AddRange(found.Select(m => CreateModule(m.Key, m.Value)));
+            _modules.AddRange(found.Skip(kept).Select(m => CreateModule(m.Key, m.Value)));
             OnCmlChanged();
         }
 

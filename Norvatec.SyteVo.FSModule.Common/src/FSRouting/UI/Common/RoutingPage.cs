@@ -49,7 +49,6 @@ namespace Norvatec.SyteVo.FSRouting.UI.Common
             _grid.Columns.Add(routing);
             _grid.CurrentCellDirtyStateChanged += (sender, e) => _grid.CommitEdit(DataGridViewDataErrorContexts.Commit);
             _grid.CellValueChanged += Grid_CellValueChanged;
-            _interval.Value = bytes.RoutingContext.UpdateIntervalInfo.UpdateInterval;
             _interval.ValueChanged += Interval_ValueChanged;
             bytes.RoutingContext.Router.RoutingsChanged += Routings_Changed;
             bytes.RoutingContext.FieldBlockProvider.NumberOfVisibleBytesChanged += Routings_Changed;
@@ -72,6 +71,7 @@ namespace Norvatec.SyteVo.FSRouting.UI.Common
         private void Reload()
         {
             _updating = true;
+            _interval.Value = _bytes.RoutingContext.UpdateIntervalInfo.UpdateInterval;
             _grid.Rows.Clear();
             FBProvider fieldBlocks = _bytes.RoutingContext.FieldBlockProvider;
             foreach (FBByteLocation fbByte in _bytes.VisibleBytes)
@@ -114,6 +114,10 @@ namespace Norvatec.SyteVo.FSRouting.UI.Common
 
         private void Interval_ValueChanged(object sender, EventArgs e)
         {
+            if (_updating)
+            {
+                return;
+            }
             UpdateIntervalInfo info = _bytes.RoutingContext.UpdateIntervalInfo;
             info.UpdateInterval = (int)_interval.Value;
             _interval.Value = info.UpdateInterval;

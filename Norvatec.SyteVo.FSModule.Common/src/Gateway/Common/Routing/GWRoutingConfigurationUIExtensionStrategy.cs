@@ -63,13 +63,18 @@ namespace Norvatec.SyteVo.FSModule.Gateway.Common.Routing
             return _routingControl;
         }
 
-        /// <summary>Shows the routing control in a dialog; OK saves the gateway's configuration page.</summary>
+        /// <summary>
+        /// Shows the routing control in a dialog; the gateway's configuration page is saved when it is left (so the
+        /// routing pages follow it, as in the routing view) and on OK.
+        /// </summary>
         public DialogResult ShowConfigDialog(IWin32Window owner)
         {
             _routingControl = OnCreateRoutingControl();
             try
             {
                 LoadGatewayConfigPage();
+                EventHandler pageLeft = (sender, e) => SaveGatewayConfigPage(true, new SaveConfigurationContext());
+                _routingControl.PageLeft += pageLeft;
                 using (var dialog = new Form { Text = (string)Gateway.UIInfo.Title, ClientSize = new Size(900, 480), StartPosition = FormStartPosition.CenterParent })
                 {
                     var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 32, FlowDirection = FlowDirection.RightToLeft };
@@ -81,6 +86,7 @@ namespace Norvatec.SyteVo.FSModule.Gateway.Common.Routing
                     dialog.AcceptButton = ok;
                     dialog.CancelButton = cancel;
                     DialogResult result = dialog.ShowDialog(owner);
+                    _routingControl.PageLeft -= pageLeft;
                     if (result == DialogResult.OK)
                     {
                         SaveGatewayConfigPage(true, new SaveConfigurationContext());
