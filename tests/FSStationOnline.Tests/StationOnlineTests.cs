@@ -34,16 +34,26 @@ namespace FSStationOnline.Tests
             return Station(head).QueryFdtInterface<IStationStatus>();
         }
 
-        /// <summary>The comm DTM (online at the simulated controller, or offline), a head DTM added under its RK512 channel with communication.</summary>
-        private DtmNode Head(Frame frame, bool online = true)
+        /// <summary>
+        /// The comm DTM (online at the simulated controller, or offline), a head DTM added under its RK512 channel (with a
+        /// Gccl module DTM tagged "Gateway West" on its backplane, if asked) and given communication by the frame's Connect,
+        /// which takes the station online (or fails to, with the comm DTM offline).
+        /// </summary>
+        private DtmNode Head(Frame frame, bool online = true, bool withGateway = false)
         {
             DtmNode comm = online ? frame.OnlineCommDtm() : frame.AddCommDtm();
             DtmNode head = frame.Host.AddDtm(frame.Entry("CPU0"), comm, "RK512");
             Assert.True(head != null, string.Join("\n", frame.Log));
-            Assert.True(frame.Host.Connect(head));
+            if (withGateway)
+            {
+                Assert.True(frame.Host.SetTag(frame.Host.AddDtm(frame.Entry("Gccl"), head, "Backplane"), "Gateway West"));
+            }
             SafetyStation station = Station(head);
             station.OnlineOperationFinished += (s, e) => { lock (_events) _events.Add(e.Type + (e.Successfull ? " ok" : " failed")); };
             station.OnlineOperationInterception += (s, e) => { lock (_events) _events.Add(e.OnlineOperation + " " + e.Kind + (e.Failed ? " failed" : "")); };
+            Run(head, o => Assert.True(frame.Host.Connect(head)), online ? "Connect ok" : "Connect failed");
+            Assert.Equal(online, Frame.WaitFor(() => head.Online));
+            lock (_events) _events.Clear();
             return head;
         }
 
@@ -73,7 +83,6 @@ namespace FSStationOnline.Tests
                 IStationStatus status = Status(head);
                 Assert.Equal("V 2.01.0", status.HeadFirmwareVersion.ToString());
                 Assert.Equal("1833 1234", status.HeadSerialNumber.ToString());
-                Assert.True(status.OnlineState.IsOffline);
                 Assert.Equal(new[] { "CPU0", "Gccl" }, Station(head).Cml.Select(m => m.Type.FdtCatalogInfo.FdtName));
                 Assert.Equal("Gccl", head.Children.Single().DeviceType);
             }
@@ -84,24 +93,26 @@ namespace FSStationOnline.Tests
         {
             using (Frame frame = new Frame())
             {
-                DtmNode head = Head(frame);
+                DtmNode head = Head(frame, withGateway: true);
+                DtmNode module = head.Children.Single();
                 IStationStatus status = Status(head);
                 var ticks = 0;
                 Station(head).QueryFdtInterface<IOnlineStation>().OnlineMonitorUITick += (s, e) => ticks++;
 
-                Run(head, o => o.Connect(), "Connect ok");
-                Assert.True(status.OnlineState.IsHeadOnline); // the controller holds a Gccl the project lacks
+                Assert.True(status.OnlineState.IsSystemOnline); // the controller holds the project's Gccl
                 Assert.True(frame.Host.Upload(head));
                 Assert.EndsWith(" ok", frame.WaitForLog("Upload finished"));
                 Assert.True(status.OnlineState.IsSystemOnline);
-                Assert.Equal("Gccl", head.Children.Single().DeviceType);
+                Assert.Same(module, head.Children.Single()); // the matching module keeps its DTM and its tag
+                Assert.Equal("Gateway West", FrameHost.GetTag(module.Dtm));
                 Assert.True(frame.Host.Download(head));
                 Assert.EndsWith(" ok", frame.WaitForLog("Download finished"));
                 Assert.True(Frame.WaitFor(() => ticks > 2));
 
-                // Connected anew, the controller's checksum (block 32) is the one written by the download.
-                Run(head, o => o.Disconnect(), "Disconnect ok");
-                Run(head, o => o.Connect(), "Connect ok");
+                // Connected anew through the frame, the controller's checksum (block 32) is the one written by the download.
+                Run(head, o => Assert.True(frame.Host.Disconnect(head)), "Disconnect ok");
+                Assert.True(Frame.WaitFor(() => !head.Online) && status.OnlineState.IsOffline);
+                Run(head, o => Assert.True(frame.Host.Connect(head)), "Connect ok");
                 Assert.NotEqual(0L, status.DeviceChecksum);
                 Assert.Equal(status.ConfigChecksum, status.DeviceChecksum);
                 Assert.True(status.IsConfigCrcValid);
@@ -124,10 +135,13 @@ namespace FSStationOnline.Tests
                 SafetyStation station = Station(head);
 
                 station.Disconnect(); // offline: refused at once
-                station.Identify(); // the comm DTM is offline: its channel refuses the connect
-                station.Identify(); // one is running: refused at once
-                Assert.True(Frame.WaitFor(() => { lock (_events) return _events.Count == 5; }));
-                Assert.Equal(new[] { "Disconnect failed", "Identify Ended failed", "Identify Starting", "Identify failed", "Identify failed" }, _events.OrderBy(e => e, System.StringComparer.Ordinal));
+                station.Identify(); // the comm DTM is offline: the connect for it fails
+                station.Identify(); // refused at once while the first runs, else it fails the same way
+                Func<string, int> count = name => { lock (_events) return _events.Count(e => e == name); };
+                Assert.True(Frame.WaitFor(() => count("Disconnect failed") + count("Identify failed") == 3));
+                Assert.Equal(2, count("Identify failed"));
+                Assert.InRange(count("Identify Starting"), 1, 2);
+                Assert.Equal(count("Identify Starting"), count("Identify Ended failed"));
                 Assert.True(Status(head).CanEditConfiguration);
             }
         }

@@ -27,7 +27,7 @@ namespace CWBaseDefinitions
         // 010's names (FDT_STATE_INSCAN: a state of its own that 002 never enters)
         DISCONNECTED = COMMUNICATIONSET, FDT_STATE_FULLONLINE = ONLINE, FDT_STATE_INSCAN = 16,
         // 020's names
-        ReadyToAct = ONLINE, DataExchange = GOINGONLINE, FDT_STATE_Configured = CONFIGURED, FDT_STATE_Online = ONLINE, FDT_STATE_CommunicationSet = COMMUNICATIONSET
+        ReadyToAct = COMMUNICATIONSET, DataExchange = CONFIGURED, FDT_STATE_Configured = CONFIGURED, FDT_STATE_Online = ONLINE, FDT_STATE_CommunicationSet = COMMUNICATIONSET
     }
 
     /// <summary>Index of a business object's data set.</summary>

@@ -6,6 +6,8 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Jigfdt.Fdt100;
+using SolsaTra.V1.Dtm;
+using SolsaTra.V1.Station.Status;
 
 namespace FdtFrame
 {
@@ -164,11 +166,15 @@ namespace FdtFrame
                 string invokeId = configuration == null ? null : host.OpenControl(device, configuration.CallXml);
                 ok &= invokeId != null && host.CloseActiveXControlRequest(invokeId);
             }
-            // Online: the bus master on the simulated line; the head's Identify reads the station from the controller (its
-            // module DTMs follow), then the station is downloaded and uploaded.
+            // Online: the bus master on the simulated line; the head's Connect takes the station online, its Identify reads
+            // the station from the controller (its module DTMs follow), then the station is downloaded and uploaded.
             ok &= await SelectPort(host, comm, "SIM") && host.Connect(comm);
             for (int i = 0; i < 50 && !comm.Online; i++) await Task.Delay(100);
             ok &= host.Connect(head);
+            for (int i = 0; i < 50 && !head.Online; i++) await Task.Delay(100);
+            IStationStatus status = ((IHeadDtm)head.Dtm).Station.QueryFdtInterface<IStationStatus>();
+            host.WriteLog("Station read online: " + status.OnlineState + ", head firmware " + status.HeadFirmwareVersion);
+            ok &= head.Online && !status.OnlineState.IsOffline;
             ok &= await Finished(host, "Function finished", () => host.RunFunction(head, FrameHost.GetFunctions(head.Dtm).First(f => f.Id == IdentifyFunctionId)));
             ok &= await Finished(host, "Download finished", () => host.Download(head));
             ok &= await Finished(host, "Upload finished", () => host.Upload(head));
@@ -181,6 +187,9 @@ namespace FdtFrame
             ok &= await Finished(host, "Function finished", () => host.RunFunction(network, FrameHost.GetFunctions(network.Dtm).First(f => f.Label == "Scan")));
             ok &= network.Children.Count(c => c.DeviceType == HeadDeviceType) == 2;
             host.Disconnect(network);
+            host.Disconnect(head);
+            for (int i = 0; i < 50 && head.Online; i++) await Task.Delay(100);
+            ok &= !head.Online && status.OnlineState.IsOffline;
             host.Disconnect(comm);
             return ok;
         }
