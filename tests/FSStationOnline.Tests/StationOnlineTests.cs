@@ -1,20 +1,27 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
 using FdtFrame;
 using FdtFrame.Tests;
 using Norvatec.SyteVo.FSModule.Common.Routing.CpuToNetwork;
+using Norvatec.SyteVo.FSModule.G485Module.ConfigPages;
 using Norvatec.SyteVo.FSModule.G485Module.Module;
+using Norvatec.SyteVo.FSModule.Gateway.Common.Faceplate;
 using Norvatec.SyteVo.FSRouting.Interfaces.Common;
 using Norvatec.SyteVo.FSStation.Station.Fdt;
+using Norvatec.SyteVo.FSStation.Station.UI;
+using SolsaTra.V1.Module.Gateway;
 using SolsaTra.V1.PI;
 using Norvatec.CommDtm.RK512CommServer.FlexiLink;
 using SolsaTra.V1.Station.Fdt.Online;
 using SolsaTra.V1.Station.Online;
 using SolsaTra.V1.Station.Status;
+using SolsaTra.V1.Station.UI;
 using SolsaTra.V1.Station.FlexiLink;
+using SolsaTra.V1_6_1.Module.Online;
 using Xunit;
 
 namespace FSStationOnline.Tests
@@ -36,10 +43,10 @@ namespace FSStationOnline.Tests
 
         /// <summary>
         /// The comm DTM (online at the simulated controller, or offline), a head DTM added under its RK512 channel (with a
-        /// Gccl module DTM tagged "Gateway West" on its backplane, if asked) and given communication by the frame's Connect,
-        /// which takes the station online (or fails to, with the comm DTM offline).
+        /// Gccl module DTM tagged "Gateway West" on its backplane, if asked) and, unless not asked, given communication by
+        /// the frame's Connect, which takes the station online (or fails to, with the comm DTM offline).
         /// </summary>
-        private DtmNode Head(Frame frame, bool online = true, bool withGateway = false)
+        private DtmNode Head(Frame frame, bool online = true, bool withGateway = false, bool connect = true)
         {
             DtmNode comm = online ? frame.OnlineCommDtm() : frame.AddCommDtm();
             DtmNode head = frame.Host.AddDtm(frame.Entry("CPU0"), comm, "RK512");
@@ -51,6 +58,10 @@ namespace FSStationOnline.Tests
             SafetyStation station = Station(head);
             station.OnlineOperationFinished += (s, e) => { lock (_events) _events.Add(e.Type + (e.Successfull ? " ok" : " failed")); };
             station.OnlineOperationInterception += (s, e) => { lock (_events) _events.Add(e.OnlineOperation + " " + e.Kind + (e.Failed ? " failed" : "")); };
+            if (!connect)
+            {
+                return head;
+            }
             Run(head, o => Assert.True(frame.Host.Connect(head)), online ? "Connect ok" : "Connect failed");
             Assert.Equal(online, Frame.WaitFor(() => head.Online));
             lock (_events) _events.Clear();
@@ -62,6 +73,28 @@ namespace FSStationOnline.Tests
             string invokeId = frame.Host.OpenControl(comm, FrameHost.GetFunctions(comm.Dtm).First(f => f.HasUI).CallXml);
             Frame.Descendants(frame.Shown).OfType<ComboBox>().First().Text = port;
             frame.Host.CloseActiveXControlRequest(invokeId);
+        }
+
+        /// <summary>The station window that the head's configuration function opens in the frame (in a window), its Routing view on the gateway.</summary>
+        private static StationWindow Window(Frame frame, DtmNode head)
+        {
+            Assert.NotNull(frame.Host.OpenControl(head, FrameHost.GetFunctions(head.Dtm).First(f => f.HasUI && f.Enabled).CallXml));
+            new Form { Controls = { frame.Shown } }.Show();
+            var window = (StationWindow)Station(head).StationWindow;
+            window.ShowView(StationView.Routing);
+            window.Routing.ShowItem(window.Routing.Controls.OfType<ToolStrip>().Single().Items.OfType<ToolStripDropDownButton>().Single().DropDownItems[0]);
+            return window;
+        }
+
+        /// <summary>Gives the answer to each dialog or message box (modal) that the action shows.</summary>
+        private static void Answer(DialogResult answer, System.Action action)
+        {
+            using (var timer = new Timer { Interval = 50 })
+            {
+                timer.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray()) f.DialogResult = answer; };
+                timer.Start();
+                action();
+            }
         }
 
         private void Run(DtmNode head, System.Action<IOnlineOperations> operation, string finished)
@@ -123,6 +156,46 @@ namespace FSStationOnline.Tests
                 ((CpuToNetworkRouter)gateway.WI.Services.Get<CpuToNetworkContext>().Router).AddRouting((FBByteLocation)14, new ByteLocation(SourceType.Measurement, 12, false));
                 Assert.True(frame.Host.Download(head));
                 Assert.EndsWith(" failed", frame.WaitForLog("Download finished"));
+            }
+        }
+
+        [Fact]
+        public void GatewayPageOfTheRoutingView_StaysTheGatewaysAfterItsConfigurationDialog_OfflineAndOnline()
+        {
+            using (Frame frame = new Frame())
+            {
+                DtmNode head = Head(frame, withGateway: true, connect: false);
+                StationWindow window = Window(frame, head);
+                var page = Frame.Descendants(window.Routing.ShownUI).OfType<IGWConfigPage>().Single();
+                Answer(DialogResult.Cancel, () => window.Hardware.OpenConfiguration(window.Hardware.Faceplates[1], Point.Empty));
+
+                // Offline, three stations with "Yes" on the page and leaving it load the defaults of three stations.
+                var gateway = (IGatewayModule)Station(head).Cml[1];
+                Answer(DialogResult.Yes, () => ((RadioButton)((Control)page).Controls.Find("_rb3StationOccupied", true).Single()).Checked = true);
+                window.Routing.ShownUI.Controls.OfType<TabControl>().Single().SelectedIndex = 0;
+                Assert.Equal(24, Station(head).QueryFdtInterface<IGatewaySupportingHead>().ReadRoutings(gateway).Count());
+
+                Run(head, o => Assert.True(frame.Host.Connect(head)), "Connect ok");
+                Assert.True(page.ReadOnly);
+                Assert.True(Frame.WaitFor(() => Frame.Descendants((Control)page).Any(c => c.Text == "Station number: 5")));
+            }
+        }
+
+        [Fact]
+        public void Disconnect_MakesTheOpenWindowsGatewayPageEditableAndItsLedsDark()
+        {
+            using (Frame frame = new Frame())
+            {
+                DtmNode head = Head(frame, withGateway: true);
+                StationWindow window = Window(frame, head);
+                var page = Frame.Descendants(window.Routing.ShownUI).OfType<IGWConfigPage>().Single();
+                var leds = ((GWFaceplateDrawable)window.Hardware.Faceplates[1]).Leds;
+                Assert.True(page.ReadOnly);
+                Assert.True(Frame.WaitFor(() => leds.Any(l => l.LedStyle == LedStyle.On)));
+
+                Run(head, o => Assert.True(frame.Host.Disconnect(head)), "Disconnect ok");
+                Assert.False(page.ReadOnly);
+                Assert.All(leds, l => Assert.Equal(LedStyle.Off, l.LedStyle));
             }
         }
 

@@ -1,10 +1,12 @@
 using System;
 using Microsoft.Practices.CompositeUI;
+using Microsoft.Practices.CompositeUI.EventBroker;
 using Norvatec.SyteVo.FSModule.Gateway.Common.Online;
 using Norvatec.SyteVo.FSModule.Common.Routing.CpuToNetwork;
 using Norvatec.SyteVo.FSModule.Common.Routing.NetworkToCpu;
 using Norvatec.SyteVo.Misc.ConfigDialog;
 using SolsaTra.V1.Implementations.Station.Cab;
+using SolsaTra.V1.Station.Cab;
 
 namespace Norvatec.SyteVo.FSModule.G485Module.ConfigPages
 {
@@ -69,6 +71,16 @@ namespace Norvatec.SyteVo.FSModule.G485Module.ConfigPages
             SaveConfigCore();
         }
 
+        /// <summary>The station's LockUI topic: the page follows the station's lock, as the hardware view does.</summary>
+        [EventSubscription(GlobalCabEvents.LockUI)]
+        public void OnLockUI(object sender, LockUIEventArgs e)
+        {
+            if (IsShown)
+            {
+                _control.ReadOnly = e.IsLocked;
+            }
+        }
+
         protected abstract void OnControlInitialized();
 
         protected abstract void LoadConfigCore();
@@ -80,10 +92,18 @@ namespace Norvatec.SyteVo.FSModule.G485Module.ConfigPages
         {
         }
 
+        private bool IsShown
+        {
+            get
+            {
+                var page = _control as System.Windows.Forms.Control;
+                return page != null && !page.IsDisposed;
+            }
+        }
+
         private void OnlineMonitor_UITick(object sender, EventArgs e)
         {
-            var page = _control as System.Windows.Forms.Control;
-            if (page != null && !page.IsDisposed)
+            if (IsShown)
             {
                 _control.IsReadEnabled = StationStatus.OnlineState.IsSystemOnline;
                 OnOnlineMonitorTick();

@@ -11,6 +11,7 @@ using Norvatec.SyteVo.FSModule.Gateway.Common.Diagnostics;
 using Norvatec.SyteVo.FSModule.Gateway.Common.RI;
 using SolsaTra.V1.Module.Faceplate;
 using SolsaTra.V1.Module.Module;
+using SolsaTra.V1.Station.Online;
 using SolsaTra.V1_6_1.Module.Online;
 
 namespace Norvatec.SyteVo.FSModule.Gateway.Common.Faceplate
@@ -35,6 +36,9 @@ namespace Norvatec.SyteVo.FSModule.Gateway.Common.Faceplate
 
         [ServiceDependency]
         public IGatewayRIRevision1 RI { get; set; }
+
+        [ServiceDependency]
+        public IOnlineStation OnlineStation { get; set; }
 
         public IList<LedOverlayDrawable> Leds
         {
@@ -117,10 +121,12 @@ namespace Norvatec.SyteVo.FSModule.Gateway.Common.Faceplate
 
         public virtual void OnBuiltUp(string id)
         {
+            OnlineStation.OnlineMonitorStateChanged += OnlineStation_OnlineMonitorStateChanged;
         }
 
         public virtual void OnTearingDown()
         {
+            OnlineStation.OnlineMonitorStateChanged -= OnlineStation_OnlineMonitorStateChanged;
         }
 
         public void Dispose()
@@ -143,6 +149,19 @@ namespace Norvatec.SyteVo.FSModule.Gateway.Common.Faceplate
                     return RI.GetNetLedStyle(tick);
                 default:
                     return RI.GetPowerLedStyle(tick);
+            }
+        }
+
+        /// <summary>When the station's monitor stops (offline), the LEDs are dark again, as before the station was connected.</summary>
+        private void OnlineStation_OnlineMonitorStateChanged(object sender, OnlineMonitorStateChangedEventArgs e)
+        {
+            if (!e.Running)
+            {
+                foreach (LedOverlayDrawable led in _leds)
+                {
+                    led.LedStyle = LedStyle.Off;
+                }
+                OnNeedsRedraw();
             }
         }
 
