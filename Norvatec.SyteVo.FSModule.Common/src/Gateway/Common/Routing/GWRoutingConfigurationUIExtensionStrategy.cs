@@ -66,21 +66,22 @@ namespace Norvatec.SyteVo.FSModule.Gateway.Common.Routing
         /// <summary>
         /// Shows the routing control in a dialog; the gateway's configuration page is saved when it is left (so the
         /// routing pages follow it, as in the routing view) and on OK. The routing view's control, once made, is the
-        /// dialog's too and goes back to the view afterwards, so that one gateway page is served.
+        /// dialog's too, as it stands (its page is not loaded again, which would drop its pending choices), and goes back
+        /// to the view afterwards, so that one gateway page is served.
         /// </summary>
         public DialogResult ShowConfigDialog(IWin32Window owner)
         {
             Control view = _routingControl == null ? null : _routingControl.Parent;
             bool ownControl = _routingControl == null;
             EventHandler pageLeft = (sender, e) => SaveGatewayConfigPage(true, new SaveConfigurationContext());
-            if (ownControl)
-            {
-                _routingControl = OnCreateRoutingControl();
-                _routingControl.PageLeft += pageLeft;
-            }
             try
             {
-                LoadGatewayConfigPage();
+                if (ownControl)
+                {
+                    _routingControl = OnCreateRoutingControl();
+                    _routingControl.PageLeft += pageLeft;
+                    LoadGatewayConfigPage();
+                }
                 using (var dialog = new Form { Text = (string)Gateway.UIInfo.Title, ClientSize = new Size(900, 480), StartPosition = FormStartPosition.CenterParent })
                 {
                     var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 32, FlowDirection = FlowDirection.RightToLeft };
