@@ -38,6 +38,11 @@ namespace CWGenericSDKModule
 				_Components.Add(strComponentName, pNewComponent);
 				// initialize
 				bRet = pNewComponent.Initialize(this, _SDKManager, _SDKLabelModule, _strCurrentLangID);
+				if (bRet == false)
+				{
+					// initialization failed, do not keep it registered
+					_Components.Remove(strComponentName);
+				}
 			}
 			return bRet;
 		}
