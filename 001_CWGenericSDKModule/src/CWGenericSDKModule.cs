@@ -329,7 +329,8 @@ namespace CWGenericSDKModule
 		public SDKTYPELIBLib.enumSDKQueryDisconnectResult QueryDisconnect()
 		{
 			// release all components
-			_ComponentManager.Release();
+			if (_ComponentManager != null)
+				_ComponentManager.Release();
 
 			// inform derived class to release everything
 			OnRelease();
@@ -476,12 +477,24 @@ namespace CWGenericSDKModule
 				if (oMenu != null && oVariable != null && SDKProcessing != null)
 				{
 					// Start, enter, execute, exit object, exit menu: this order is kept for every
-					// write. An exception between them skips the exit calls and is only logged.
+					// write. An exception between them still runs the exit calls and is logged.
 					SDKProcessing.StartMenu(oMenu, null);
-					SDKProcessing.EnterMenuObject(oMenu, oVariable, null);
-					SDKProcessing.ExecuteMenuObject(oMenu, oVariable, oValue, null);
-					SDKProcessing.ExitMenuObject(oMenu, oVariable, null);
-					SDKProcessing.ExitMenu(oMenu, null);
+					try
+					{
+						SDKProcessing.EnterMenuObject(oMenu, oVariable, null);
+						try
+						{
+							SDKProcessing.ExecuteMenuObject(oMenu, oVariable, oValue, null);
+						}
+						finally
+						{
+							SDKProcessing.ExitMenuObject(oMenu, oVariable, null);
+						}
+					}
+					finally
+					{
+						SDKProcessing.ExitMenu(oMenu, null);
+					}
 					bRetVal = true;
 				}
 			}

@@ -131,7 +131,8 @@ namespace ZenbeFen.SDKModule.LabelModule
 			_ObservedObjects.Clear();
 			_ObservedObjects = null;
 
-			_DianavLoc.Release();
+			if (_DianavLoc != null)
+				_DianavLoc.Release();
 			_DianavLoc = null;
 		}
 		protected override void OnLangIDChange(string strNewLangID)
