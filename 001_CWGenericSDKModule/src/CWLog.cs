@@ -41,6 +41,9 @@ namespace CWGenericSDKModule
         //Log debug info or not
         private static bool _bLogDebugInfoAllowed = true;
 
+        //Shared by all calls so that only one call writes to the log file at a time
+        private static readonly object _logLock = new object();
+
         // Summary:
         //  constructor. here we don't need it
         public CWLog()
@@ -110,9 +113,6 @@ namespace CWGenericSDKModule
                     LogName = execAssembly.GetName().Name;
                 }
 
-                // Each call opens the file in append mode, creating it if needed, and closes it
-                // after one write.
-                System.IO.StreamWriter logWriter = System.IO.File.AppendText(LogName);
                 // Frame 1 is the method that called Log. When a message goes through LogDebugInfo,
                 // that frame is LogDebugInfo itself.
                 System.Diagnostics.StackFrame frame = new System.Diagnostics.StackFrame(1);
@@ -126,10 +126,13 @@ namespace CWGenericSDKModule
                     method.Name,
                     strLogMessage);
 
-                // The lock is on a writer created in this call, so each call locks a different
-                // object.
-                lock (logWriter)
+                // The lock is on one object shared by all calls, so only one call opens and
+                // writes the file at a time.
+                lock (_logLock)
                 {
+                    // Each call opens the file in append mode, creating it if needed, and closes it
+                    // after one write.
+                    System.IO.StreamWriter logWriter = System.IO.File.AppendText(LogName);
                     logWriter.Write(logBuffer);
                     logWriter.Flush();
                     logWriter.Close();
