@@ -207,9 +207,8 @@ namespace CWBaseDefinitions
 			string strRet = "", strPackedASCII = pckASCII_tab;
 			int iOffset = 0;
 			// Every 3 bytes hold four 6-bit characters. For example, 6 bytes give 8 characters. A
-			// length that is not a multiple of 3 produces more characters than there are bits and
-			// can read past the array.
-			for(int i=0, iLen=(bPackedASCII.Length*4)/3 + ((bPackedASCII.Length%3)*2); i<iLen; i++)
+			// length that is not a multiple of 3 gives only the whole characters its bits hold.
+			for(int i=0, iLen=(bPackedASCII.Length*4)/3; i<iLen; i++)
 			{
 				int iArrayPos = (i/4)*3;
 				int iBitPos = i%4;
@@ -251,9 +250,9 @@ namespace CWBaseDefinitions
 			}
 			else
 			{
-				// Padding adds spaces until the length exceeds length. For example, length 8
-				// produces a 9-character source.
-				for(;strSource.Length <= length;)
+				// Padding adds spaces until the length reaches length. For example, length 8
+				// produces an 8-character source.
+				for(;strSource.Length < length;)
 				{
 					strSource += " ";
 				}
