@@ -336,12 +336,12 @@ namespace CWBaseDefinitions
                     else
                         strFunction += "printable=\"0\" ";
 
-                    // The RESIZABLE flag writes resizable="0" and its absence writes
-                    // resizable="1", the opposite of how PRINTABLE maps.
+                    // The RESIZABLE flag writes resizable="1" and its absence writes
+                    // resizable="0", the same way PRINTABLE maps.
                     if ((iFeature & FEATURE.RESIZABLE) > 0)
-                        strFunction += "resizable=\"0\" ";
-                    else
                         strFunction += "resizable=\"1\" ";
+                    else
+                        strFunction += "resizable=\"0\" ";
                 }
 
                 strFunction += ">";
@@ -439,9 +439,9 @@ namespace CWBaseDefinitions
         {
             string returnString = "<Status ";
 
-            // Either ENABLED or VISIBLE alone gives enabled="1"; for example VISIBLE with HIDDEN
+            // Only ENABLED gives enabled="1"; for example ENABLED with HIDDEN
             // gives enabled="1" hidden="1".
-            if ((iStatus & (STATUS.ENABLED | STATUS.VISIBLE)) > 0)
+            if ((iStatus & STATUS.ENABLED) > 0)
             {
                 returnString += "enabled=\"1\" ";
             }
