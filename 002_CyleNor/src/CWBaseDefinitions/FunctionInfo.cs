@@ -67,13 +67,12 @@ namespace CWBaseDefinitions
 
             /// <summary>
             /// Returns an empty string when the label is empty, so a FunctionEntry with no label
-            /// contributes nothing to the XML. A separator therefore only renders if it is given a
-            /// label.
+            /// contributes nothing to the XML. A separator renders even without a label.
             /// </summary>
             internal string GetFunctionEntryFragment (CyleNor.CWBaseDTM DTMModule, bool bHasCommmunication )
             {
                 string strInfo = "";
-                if ( _strLabel != "" )
+                if ( _strLabel != "" || ( _iStatus & STATUS.SEPARATOR ) > 0 )
                 {
                     string strLabel;
                     //
@@ -142,21 +141,20 @@ namespace CWBaseDefinitions
                                 strInfo += ("printableStandardFunction=\"0\" ");
                         }
 
-                        // The sense is inverted here: a set RESIZABLE bit writes "0" and a clear
-                        // one writes "1".
+                        // A set RESIZABLE bit writes "1" and a clear one writes "0".
                         if ( (_iFeature & FEATURE.RESIZABLE) > 0 )
-                        {
-                            if ( _bStandardFunction == false )
-                                strInfo += ("resizable=\"0\" ");
-                            else
-                                strInfo += ("resizableStandardFunction=\"0\" ");
-                        }
-                        else
                         {
                             if ( _bStandardFunction == false )
                                 strInfo += ("resizable=\"1\" ");
                             else
                                 strInfo += ("resizableStandardFunction=\"1\" ");
+                        }
+                        else
+                        {
+                            if ( _bStandardFunction == false )
+                                strInfo += ("resizable=\"0\" ");
+                            else
+                                strInfo += ("resizableStandardFunction=\"0\" ");
                         }
                     }
 
