@@ -53,13 +53,13 @@ namespace CWBaseDefinitions
             // exists. Nothing is ever created.
             if (null != (parameterValueNode = SelectSingleNode("//x:FDT/x:DtmDevice/x:ExportedVariables/fdt:DtmVariables/fdt:DtmVariable[@name='" + strParamName + "']/fdt:Value/fdt:Variant/fdt:NumberData/@number")))
             {
-                // InnerXml is assigned to the attribute node, so the caller supplies the new text.
-                parameterValueNode.InnerXml = strValue;
+                // Value is assigned to the attribute node, so the caller supplies the new text.
+                parameterValueNode.Value = strValue;
                 bRet = true;
             }
             else if (null != (parameterValueNode = SelectSingleNode("//x:FDT/x:DtmDevice/x:ExportedVariables/fdt:DtmVariables/fdt:DtmVariable[@name='" + strParamName + "']/fdt:Value/fdt:Variant/fdt:StringData/@string")))
             {
-                parameterValueNode.InnerXml = strValue;
+                parameterValueNode.Value = strValue;
                 bRet = true;
             }
 	    return bRet;
