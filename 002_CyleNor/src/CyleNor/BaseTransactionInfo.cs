@@ -90,7 +90,7 @@ namespace CyleNor
 				// A missing block yields "" rather than null, so callers can log or compare the
 				// result without a null check.
 				if(_FdtDataBlock != null)
-					return _FdtDataBlock.OuterDoc.InnerXml;
+					return _FdtDataBlock.XmlDocument.InnerXml;
 				else
 					return "";
 			}
