@@ -46,6 +46,28 @@ namespace CyleNor.Tests
             Assert.Equal(new[] { "x1", "x2", "x3", "h", "x4", "n" }, order);
         }
 
+        [Fact]
+        public void ReleaseAfterValidationDisconnectsAndARefusedDisconnectReturnsOnline()
+        {
+            var frame = new FakeFrame();
+            var dtm = TestDtm.Configured(frame);
+            Assert.True(dtm.SetCommunication(frame));
+            var comm = (CWBaseCommFDTCommEvents)dtm.CommModule;
+            Assert.True(comm.TransactionRequest(new TransactionQueue(new HARTTransactionInfo(null, "n", 1, "")), new Recorder(new List<string>()),
+                                                TRANSACTION_PRIORITY.NORMAL, TRANSACTION_TYPE.STANDARD, Guid.NewGuid().ToString(), null));
+            dtm.OnConnectResponse(frame.ConnectInvokeId, "<FDT xmlns=\"x-schema:FDTHARTCommunicationSchema.xml\">" +
+                                  "<ConnectResponse communicationReference=\"6f1c9ad5-2b1e-4c38-9a55-0d3c4f1e2b7a\"/></FDT>");
+            Assert.Equal(FDT_STATE.ONLINE, dtm.CurrentState);    // validated, "n" sent
+
+            Assert.True(dtm.PrepareToReleaseCommunication());
+            dtm.OnTransactionResponse(frame.Sent[0], CWHARTXMLConverter.BuildHARTDataExchangeResponseFrame("1", "", "", "0", "0"));
+            Assert.Equal(FDT_STATE.GOINGOFFLINE, dtm.CurrentState);
+
+            dtm.OnDisconnectResponse("x", "<FDT xmlns=\"x-schema:FDTHARTCommunicationSchema.xml\" xmlns:fdt=\"x-schema:FDTDataTypesSchema.xml\">" +
+                                     "<fdt:FDTCommunicationError/></FDT>");
+            Assert.Equal(FDT_STATE.ONLINE, dtm.CurrentState);
+        }
+
         private class Recorder : ITransactionCallback
         {
             private readonly List<string> _order;

@@ -233,8 +233,10 @@ namespace CyleNor {
                 XMLConverter.ConvertIFdtCommunicationEvent_OnTransactionResponse(TInfo);
                 // Pending and finished counters are changed before the callback runs, so the
                 // callback already sees the updated counts.
-                TInfo.TBlock.SetPendingTransactions--;
-                TInfo.TBlock.SetFinishedTransactions++;
+                lock (_PendingTransactions.SyncRoot) {
+                    TInfo.TBlock.SetPendingTransactions--;
+                    TInfo.TBlock.SetFinishedTransactions++;
+                }
                 TInfo.TBlock.Callback.OnTransactionResponse(TInfo);
                 // The block is FINISHED only when every transaction, answered or rejected, has
                 // been counted.
@@ -279,7 +281,7 @@ namespace CyleNor {
 
         protected virtual bool HandleIFdtCommunicationEvent_OnAbort(string response) {return true;}
         protected virtual bool HandleIFdtCommunicationEvent_OnConnectResponse(BaseTransactionInfo TInfo) {return true;}
-        protected virtual bool HandleIFdtCommunicationEvent_OnDisconnectResponse(bool bSuccess, string response) {return true;}
+        protected virtual bool HandleIFdtCommunicationEvent_OnDisconnectResponse(bool bSuccess, string response) {return bSuccess;}
         #endregion
         #region CWBaseComm overrides  ******************************************************************
         public sealed override bool ConnectRequest() {
@@ -625,7 +627,8 @@ namespace CyleNor {
                         // We only interleave validation transactions with normal transactions
                         // These have highest priority, but for some reasons might occur later 
                         if (DTMModule.CurrentState == FDT_STATE.ONLINE_VALIDATING &&
-                            TBlock.Type == TRANSACTION_TYPE.VALIDATE) { 
+                            TBlock.Type == TRANSACTION_TYPE.VALIDATE && _CurrentTransactionBlock == null) { 
+                            _htWaitingTransactionBlocks.Remove(TBlock.InvokeId);
                             _CurrentTransactionBlock = TBlock;
                         }   
                         else { 
