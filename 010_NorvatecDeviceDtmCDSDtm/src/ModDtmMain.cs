@@ -204,7 +204,7 @@ namespace Norvatec.DeviceDtm.CDSDtm
 			{
 		        if (subKey != null)
 		        {
-                    subKey.CreateSubKey("{036D1490-387B-11D4-86E1-00E0987270B9}" ); 
+                    subKey.CreateSubKey("{036D1490-387B-11D4-86E1-00E0987270B9}" ).Close(); 
                 }
             }
             UpdateFdtCatalogUpdatesFlags();		    

@@ -205,8 +205,8 @@ namespace Norvatec.CommDtm.RK512CommDtm
                         return;
                     }
 
-                    registryKey.CreateSubKey("{036D1490-387B-11D4-86E1-00E0987270B9}");
-                    registryKey.CreateSubKey("{15E5ED7E-7D14-4E1C-9F83-C5C07730153F}");
+                    registryKey.CreateSubKey("{036D1490-387B-11D4-86E1-00E0987270B9}").Close();
+                    registryKey.CreateSubKey("{15E5ED7E-7D14-4E1C-9F83-C5C07730153F}").Close();
                 }
 
                 UpdateFdtCatalogUpdatesFlags();

@@ -89,6 +89,30 @@ namespace CDSDtm.Tests
         }
 
         [Fact]
+        public void RefusedDownload_DoesNotBlockALaterDownload()
+        {
+            using (Frame frame = new Frame())
+            {
+                DtmNode comm = frame.OnlineCommDtm();
+                frame.Host.RunFunction(comm, FrameHost.GetFunctions(comm.Dtm).Single(f => f.Label == "Scan"));
+                Assert.NotNull(frame.WaitForLog("Function finished"));
+                DtmNode host = comm.Children.Single();
+                Assert.True(frame.Host.Connect(host));
+                Assert.True(frame.Host.Upload(host)); // the host goes online: its channel serves the guest
+                Assert.EndsWith(" ok", frame.WaitForLog("Upload finished"));
+                DtmNode guest = frame.Host.AddDtm(frame.Entry("S300"), host, "Guest");
+                Assert.True(frame.Host.Connect(guest));
+
+                // A new guest has no configuration block yet: the business object refuses the download.
+                Assert.False(frame.Host.Download(guest));
+                Assert.True(frame.Host.Upload(guest));
+                Assert.EndsWith(" ok", frame.WaitForLog("Upload finished"));
+                Assert.True(frame.Host.Download(guest));
+                Assert.EndsWith(" ok", frame.WaitForLog("Download finished"));
+            }
+        }
+
+        [Fact]
         public void Guests_AreCheckedByTheHostsBusinessObject_AndReportedToTheParentUpTheChain()
         {
             using (Frame frame = new Frame())

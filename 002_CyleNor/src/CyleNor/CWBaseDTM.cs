@@ -464,6 +464,14 @@ namespace CyleNor
                 {
                     this.Events.OnOnlineStateChanged(false); // Send the OnlineStateChanged-Event
 
+                    // If there are children they must be informed of disconnection
+                    if (this.DTMHasChannels())
+                    {
+                        CWCommDTM commDTM = (CWCommDTM)this;
+                        foreach (CWChannel ch in commDTM.ChannelCollection)
+                            ch.ConnectionResult(false);
+                    }
+
                     if (this.ReleaseCommSignaled) // Disconnect-request was signaled 
                     {
                         this.OnPreparedToReleaseCommunication();
@@ -707,7 +715,7 @@ namespace CyleNor
         #region Registration Methods for COM Interop
         private static void CreateFDTKey(RegistryKey mainKey, string strSubKey, string strValue)
         {
-            mainKey.CreateSubKey(strSubKey);
+            mainKey.CreateSubKey(strSubKey).Close();
             RegistryKey rkKey = mainKey.OpenSubKey(strSubKey, true);
             rkKey.SetValue("409", strValue);
             rkKey.Close();
@@ -720,7 +728,7 @@ namespace CyleNor
             // Get CLSID-Key of component
             string strClassKey = "CLSID\\{" + ClassId + "}\\Implemented Categories";
             rkClass = Registry.ClassesRoot.OpenSubKey(strClassKey, true);
-            rkClass.CreateSubKey("{036D1490-387B-11D4-86E1-00E0987270B9}");
+            rkClass.CreateSubKey("{036D1490-387B-11D4-86E1-00E0987270B9}").Close();
             rkClass.Close();
 
             // Get Component_Categories-Key of registry
@@ -739,6 +747,7 @@ namespace CyleNor
             CreateFDTKey(rkComponentCategoriesKey, "{036D1498-387B-11D4-86E1-00E0987270B9}", "FDT FIELDBUS Hart");
             CreateFDTKey(rkComponentCategoriesKey, "{036D1497-387B-11D4-86E1-00E0987270B9}", "FDT FIELDBUS Profibus DPV0");
             CreateFDTKey(rkComponentCategoriesKey, "{036D1499-387B-11D4-86E1-00E0987270B9}", "FDT FIELDBUS Profibus DPV1");
+            rkComponentCategoriesKey.Close();
         }
 
         protected static void UnregisterAll(string key, string ClassId)
@@ -1334,6 +1343,7 @@ namespace CyleNor
                         case "OPERATOR":
                             eUserLevel = USERLEVEL.USER_LEVEL_OPERATOR;
                             break;
+                        case "MAINTENANCE":
                         case "MAINTENENCE":
                             eUserLevel = USERLEVEL.USER_LEVEL_MAINTENENCE;
                             break;
@@ -1543,6 +1553,7 @@ namespace CyleNor
                         RegistryKey sK = Registry.CurrentUser.CreateSubKey("Software\\ZenbeFen\\GuiContainer\\" + this.Configuration.ContainerProgId);
                         sK.SetValue("Width", this.Configuration.ContainerWidth);
                         sK.SetValue("Height", this.Configuration.ContainerHeight);
+                        sK.Close();
                     }
 
                     bRes = true;
@@ -1579,6 +1590,7 @@ namespace CyleNor
                         RegistryKey sK = Registry.CurrentUser.CreateSubKey("Software\\ZenbeFen\\GuiContainer\\" + this.Configuration.ContainerProgId);
                         sK.SetValue("Width", this.Configuration.ContainerWidth);
                         sK.SetValue("Height", this.Configuration.ContainerHeight);
+                        sK.Close();
                     }
                     bRes = true;
                 }
@@ -2864,6 +2876,7 @@ namespace CyleNor
                     catch (Exception e)
                     {
                         Tracer.Exception(TRACE_MODULE.GENERICBASE, e);
+                        throw;
                     }
                 }
 
@@ -2897,6 +2910,7 @@ namespace CyleNor
                 catch (Exception e)
                 {
                     Tracer.Exception(TRACE_MODULE.GENERICBASE, e);
+                    throw;
                 }
 
                 pcbSize = this._PersistBuffer.Length;
@@ -3037,8 +3051,8 @@ namespace CyleNor
                 {
                     this.Events.OnErrorMessage("Error while initializing dataset: \n" + e.Message);
                 }
+                this.BOModule.LoadPersistentData(dict);
             }
-            this.BOModule.LoadPersistentData(dict);
         }
 
         protected internal virtual void Handle_SavePersistentData(ResXResourceWriter xmlres)
@@ -3089,6 +3103,7 @@ namespace CyleNor
                 catch (Exception e)
                 {
                     this.Tracer.Exception(TRACE_MODULE.GENERICBASE, e);
+                    throw;
                 }
 
                 data = this._PersistBuffer;
