@@ -77,13 +77,12 @@ namespace CyleNor
 			bool bRet = false;
 			if(DataSet.Contains(NewId) == false)
 			{
-				// The ID is given to the object before it is added, so the object knows its ID
-				// even when adding the name throws.
+				// Names must be unique; a duplicate name throws before anything is stored,
+				// so the two tables stay in step.
+				NameIndex.Add(data.Name, NewId);
+				// The ID is given to the object before it is added, so the object knows its ID.
 				data.SetID(NewId);
 				DataSet.Add(NewId, data);
-				// Names must be unique; a duplicate name throws after the object has already been
-				// added to DataSet, which leaves the two tables out of step.
-				NameIndex.Add(data.Name, NewId);
 
 				if(ChangeCallBack != null)
 				{
@@ -108,16 +107,16 @@ namespace CyleNor
 		/// <returns>The ID of the new object</returns>
 		public int AddObject(CWGenericDataType data, ObjectChanged ChangeCallBack)		
 		{						
-			int NewId;
+			int NewId = Index;
 
-			while (DataSet.Contains(++Index));
-			NewId = Index;
+			while (DataSet.Contains(++NewId));
+
+			NameIndex.Add(data.Name, NewId);
+			Index = NewId;
 
 			data.SetID(NewId);
 
 			DataSet.Add(NewId, data);
-
-			NameIndex.Add(data.Name, NewId);
 
 			if(ChangeCallBack != null)
 			{
