@@ -91,7 +91,7 @@ namespace CyleNor
         /// </summary>
         internal void ConnectionResult(bool bResult)
         {
-            if (Tracer.IsEnabled)
+            if (Tracer != null && Tracer.IsEnabled)
             {
                 Tracer.Trace(TRACE_MODULE.COMMUNICATION, TRACE_LEVEL.ALWAYS, "Channel: Got connection result (" +  bResult.ToString() + ")");
             }
@@ -110,9 +110,15 @@ namespace CyleNor
                         Tracer.Trace(TRACE_MODULE.COMMUNICATION, TRACE_LEVEL.ALWAYS, "Channel: Handle " + CInfo.OriginInvokeId);
                     }
                     // On success each request becomes a comm link keyed by its CommRef. An
-                    // exception here leaves the loop early, so the later entries are not answered
-                    // and the table is not cleared.
-                    Handle_OnConnectResponse(bResult, CInfo);
+                    // exception here is traced, and the remaining entries are still answered.
+                    try
+                    {
+                        Handle_OnConnectResponse(bResult, CInfo);
+                    }
+                    catch (Exception e)
+                    {
+                        Tracer.Exception(TRACE_MODULE.COMMUNICATION, e);
+                    }
                 }
                 PendingConnectRequests.Clear();
             }
@@ -1075,7 +1081,7 @@ namespace CyleNor
                             " version=\"" + DTMModule.AssemblyVersion.ToString(3) + "\"" +
                             " date=\"" + DTMModule.Parameter.Date.ToString("yyyy-MM-dd") + "\"/>" +
                         "</FDTChannelType>" +
-                        "<FDTBasicChannel fdt:tag=\"" + m_ChannelTag +
+                        "<FDTBasicChannel fdt:tag=\"" + System.Security.SecurityElement.Escape(m_ChannelTag) +
                         "\" fdt:id=\"" + ChannelName + "\" />" +
                         "</FDT>";
             }
@@ -1603,9 +1609,16 @@ namespace CyleNor
                     Tracer.Exception(TRACE_MODULE.CHANNEL, e);
                 }
 
-                // An exception from a child's OnAbort leaves this loop. The remaining children are
-                // then not notified and _ChildDTMs is not cleared.
-                CInfo.Callback.OnAbort((string)childDTM.Key);
+                // An exception from a child's OnAbort is traced, and the remaining children are
+                // still notified.
+                try
+                {
+                    CInfo.Callback.OnAbort((string)childDTM.Key);
+                }
+                catch (Exception e)
+                {
+                    Tracer.Exception(TRACE_MODULE.CHANNEL, e);
+                }
             }
             cloned.Clear();
             _ChildDTMs.Clear();

@@ -377,7 +377,7 @@ namespace CyleNor
 			string	strXMLdoc = "";
 
 			if (strTag != null)
-				strXMLdoc = " fdt:tag=\"" + strTag + "\"";
+				strXMLdoc = " fdt:tag=\"" + System.Security.SecurityElement.Escape(strTag) + "\"";
 
 			return strXMLdoc;
 		}
