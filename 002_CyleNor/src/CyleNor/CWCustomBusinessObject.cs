@@ -483,7 +483,8 @@ namespace CyleNor
 			// add it to the Online Dataset
 			if(m_DataSet[(int)CWBaseDefinitions.DATASET.ONLINE] != null)
 			{
-				NewId = m_DataSet[(int)CWBaseDefinitions.DATASET.ONLINE].AddObject(data, ChangeCallBack);
+				NewId = m_DataSet[(int)CWBaseDefinitions.DATASET.ONLINE].AddObject(
+					m_DataSet[(int)CWBaseDefinitions.DATASET.OFFLINE] != null ? new CWGenericDataType(data) : data, ChangeCallBack);
 			}
 
 			// add it to the Offline Dataset
@@ -495,9 +496,12 @@ namespace CyleNor
 				}
 				else
 				{
-					// Here the same data instance goes into both sets, unlike AddObjectInternal,
-					// and no persistence delegates are attached.
-					m_DataSet[(int)CWBaseDefinitions.DATASET.OFFLINE].AddObject(NewId, data, ChangeCallBack);
+					// Here the online set holds a copy, as in AddObjectInternal, and the
+					// persistence delegates are attached to the offline entry.
+					if (m_DataSet[(int)CWBaseDefinitions.DATASET.OFFLINE].AddObject(NewId, data, ChangeCallBack))
+					{
+						AddPersistDelegates(DataSet(CWBaseDefinitions.DATASET.OFFLINE)[NewId]);
+					}
 				}
 			}
 
@@ -679,10 +683,10 @@ namespace CyleNor
 		{
 			bool res = false;
 
-			// Requires Start strictly below End, so a one-item range with equal bounds does
-			// nothing; End itself is included. The result is true if at least one id in the range
+			// Requires Start not above End, so a one-item range with equal bounds is handled;
+			// End itself is included. The result is true if at least one id in the range
 			// existed.
-			if( DataSet(dataSet) != null &&  VariableIdStart < VariableIdEnd  )
+			if( DataSet(dataSet) != null &&  VariableIdStart <= VariableIdEnd  )
 			{
 				for(int ItemId = VariableIdStart; ItemId <= VariableIdEnd; ItemId++ )
 				{
@@ -703,7 +707,7 @@ namespace CyleNor
 		{
 			bool res = false;
 
-			if( DataSet(dataSet) != null &&  VariableIdStart < VariableIdEnd  )
+			if( DataSet(dataSet) != null &&  VariableIdStart <= VariableIdEnd  )
 			{
 				for(int ItemId = VariableIdStart; ItemId <= VariableIdEnd; ItemId++ )
 				{
@@ -745,7 +749,7 @@ namespace CyleNor
 		{
 			bool res = false;
 
-			if( DataSet(dataSet) != null && VariableIdStart < VariableIdEnd )
+			if( DataSet(dataSet) != null && VariableIdStart <= VariableIdEnd )
 			{
 				for(int ItemId = VariableIdStart; ItemId <= VariableIdEnd; ItemId++ )
 				{
@@ -1322,6 +1326,25 @@ namespace CyleNor
 
                 // add it to the file
                 xmlElement.AppendChild(xmlVariable);
+			}
+		}
+
+		/// <summary>
+		/// Hooks the persistence delegates to a data object
+		/// </summary>
+		/// <param name="objAccess">the data object</param>
+		private void AddPersistDelegates(CWGenericDataType objAccess)
+		{
+			if (objAccess.MakePersistent == PERSISTENT.VALUE)
+			{
+				objAccess.AddValueDelegate(new ValueChanged(this.OnDatasetChanged));
+			}
+			else if (objAccess.MakePersistent == PERSISTENT.ALL)
+			{
+				objAccess.AddValueDelegate(new ValueChanged(this.OnDatasetChanged));
+				objAccess.AddUnitDelegate(new UnitChanged(this.OnDatasetUnitChanged));
+				objAccess.AddHandlingDelegate(new HandlingChanged(this.OnDatasetHandlingChanged));
+				objAccess.AddValidityDelegate(new ValidityChanged(this.OnDatasetValidityChanged));
 			}
 		}
 
