@@ -112,8 +112,7 @@ namespace CyleNor
         /// <include file='Doc/CWChannelDoc_DOC.xml' path='CWDoc/Classes/Cls[@ID="CWCustomChannel_cls:0007"]/Summary'/>
         public bool PreValidateGUIValue(CWBaseDefinitions.DATASET enDataSet, int ObjectId, ref  Object Value)
         {
-            // An id that is not in the local data set returns false without asking the business
-            // object.
+            // An id that is not in the local data set is pre-validated by the business object.
             bool bRet = false;
             if(DataSet.Contains(ObjectId))
             {
@@ -161,10 +160,14 @@ namespace CyleNor
                 }
                 else
                 {
-                    // Local objects without a scaling factor are handed to the business object,
-                    // which may change Value through the ref parameter.
-                    bRet = CustomBO.PreValidateGUIValue(enDataSet, ObjectId, ref Value);
+                    // Local objects without a scaling factor are validated unscaled.
+                    bRet = ValidateGUIValue(enDataSet, ObjectId, Value);
                 }
+            }
+            else
+            {
+                // The business object may change Value through the ref parameter.
+                bRet = CustomBO.PreValidateGUIValue(enDataSet, ObjectId, ref Value);
             }
            return bRet;
         }
