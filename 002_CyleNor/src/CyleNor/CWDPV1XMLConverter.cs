@@ -42,7 +42,7 @@ namespace CyleNor
             //Add failure clause (communication error)
 			if (!bResult)
 			{
-				strXMLdoc = "<?xml version=\"1.0\"?>\r\n<FDT xmlns=\"x-schema:FDTHARTCommunicationSchema.xml\" xmlns:fdt=\"x-schema:FDTDataTypesSchema.xml\">\r\n";
+				strXMLdoc = "<?xml version=\"1.0\"?>\r\n<FDT xmlns=\"x-schema:FDTProfibusDPV1CommunicationSchema.xml\" xmlns:fdt=\"x-schema:FDTDataTypesSchema.xml\">\r\n";
 				strXMLdoc += "<fdt:CommunicationError communicationError=\"noConnection\" tag=\"\"/>";
 				strXMLdoc += "</FDT>";
 			}
