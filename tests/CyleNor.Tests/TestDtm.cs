@@ -13,9 +13,11 @@ namespace CyleNor.Tests
     {
         public Action<FunctionInfo> Functions_;
 
-        public TestDtm()
+        public TestDtm() : this(new TestComm()) { }
+
+        public TestDtm(CWBaseComm comm)
         {
-            InitializeComponents(new TestComm(), new TestBO());
+            InitializeComponents(comm, new TestBO());
             Configuration.ExportMode = EXPORT.ALL;
         }
 
@@ -47,7 +49,12 @@ namespace CyleNor.Tests
         /// <summary>Frame side: create, enable, init and configure the DTM.</summary>
         public static TestDtm Configured(FakeFrame frame)
         {
-            var dtm = new TestDtm();
+            return Configured(frame, new TestComm());
+        }
+
+        public static TestDtm Configured(FakeFrame frame, CWBaseComm comm)
+        {
+            var dtm = new TestDtm(comm);
             dtm.InitNew();
             Assert(dtm.Environment("dtm1", frame));
             Assert(dtm.InitNew("<FDT xmlns=\"x-schema:DTMDeviceTypeSchema.xml\" xmlns:fdt=\"x-schema:FDTDataTypesSchema.xml\">" +
@@ -76,6 +83,11 @@ namespace CyleNor.Tests
         protected override bool GetValidationTransactions(ref TransactionQueue q, ref ITransactionCallback cb) { return true; }
         protected override void GetUploadTransactions(ref TransactionQueue q, ref ITransactionCallback cb) { }
         protected override void GetDownloadTransactions(ref TransactionQueue q, ref ITransactionCallback cb) { }
+    }
+
+    public class ThrowingComm : TestComm
+    {
+        protected override bool HandleIDtmOnlineParameter_UploadRequest(string invokeId, string parameterPath) { throw new InvalidOperationException("upload"); }
     }
 
     /// <summary>The frame (container, events) and the parent channel's communication, recording the calls.</summary>

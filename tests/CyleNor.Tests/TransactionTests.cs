@@ -47,6 +47,18 @@ namespace CyleNor.Tests
         }
 
         [Fact]
+        public void AnUploadRequestThatThrowsIsCancelledAndReleasesTheDatasetLock()
+        {
+            var frame = new FakeFrame();
+            var dtm = TestDtm.Configured(frame, new ThrowingComm());
+            Assert.True(dtm.SetCommunication(frame));
+
+            Assert.False(dtm.UploadRequest("u1", "FDT"));
+            Assert.False(dtm.HasDatasetLock);
+            Assert.False(dtm.Events.OnUploadFinished("u1", true));
+        }
+
+        [Fact]
         public void ReleaseAfterValidationDisconnectsAndARefusedDisconnectReturnsOnline()
         {
             var frame = new FakeFrame();

@@ -119,17 +119,23 @@ namespace CyleNor
                         // Raised before the module is asked, so listeners see Started first and
                         // then, on refusal, Cancelled for the same invokeId.
                         Events.OnUploadStarted(invokeId);
-                        bUploadStarted = CommModule.UploadRequest(invokeId, parameterPath);
-                        // If the module refuses, the lock taken above must be released here.
-                        // Otherwise the dataset would stay locked with no upload running to end
-                        // it.
-                        if (!bUploadStarted)
+                        try
                         {
-                            //Unlock dataset
-                            Events.OnUploadCancelled(invokeId);
-                            // Cancelled is raised before unlocking, so listeners still see the
-                            // locked dataset while handling it.
-                            UnlockDataset();
+                            bUploadStarted = CommModule.UploadRequest(invokeId, parameterPath);
+                        }
+                        finally
+                        {
+                            // If the module refuses, the lock taken above must be released here.
+                            // Otherwise the dataset would stay locked with no upload running to end
+                            // it.
+                            if (!bUploadStarted)
+                            {
+                                //Unlock dataset
+                                Events.OnUploadCancelled(invokeId);
+                                // Cancelled is raised before unlocking, so listeners still see the
+                                // locked dataset while handling it.
+                                UnlockDataset();
+                            }
                         }
                     }
                 }
@@ -170,14 +176,20 @@ namespace CyleNor
                     if (LockDataset())
                     { 
                         Events.OnDownloadStarted(invokeId);
-                        bDownloadStarted = CommModule.DownloadRequest(invokeId, parameterPath);
-                        // A refused download must release the lock. No other path in this method
-                        // unlocks it.
-                        if (!bDownloadStarted)
+                        try
                         {
-                            //Unlock dataset
-                            Events.OnDownloadCancelled(invokeId);
-                            UnlockDataset();
+                            bDownloadStarted = CommModule.DownloadRequest(invokeId, parameterPath);
+                        }
+                        finally
+                        {
+                            // A refused download must release the lock. No other path in this method
+                            // unlocks it.
+                            if (!bDownloadStarted)
+                            {
+                                //Unlock dataset
+                                Events.OnDownloadCancelled(invokeId);
+                                UnlockDataset();
+                            }
                         }
                     }
                 }
