@@ -109,14 +109,19 @@ namespace CyleNor
                         Events.OnUploadStarted( invokeId );
 
                         // Do The Upload with status processing and Completing
-                        request = CommModule.UploadRequest( invokeId, parameterPath );
-
-                        // When the request is refused, a cancel event is fired and the lock is
-                        // released. On success the lock stays held while the request runs.
-                        if(!request)
+                        try
                         {
-                            Events.OnUploadCancelled( invokeId );
-                            UnlockDataset();
+                            request = CommModule.UploadRequest( invokeId, parameterPath );
+                        }
+                        finally
+                        {
+                            // When the request is refused or throws, a cancel event is fired and the
+                            // lock is released. On success the lock stays held while the request runs.
+                            if(!request)
+                            {
+                                Events.OnUploadCancelled( invokeId );
+                                UnlockDataset();
+                            }
                         }
                     }
                 }
@@ -156,14 +161,19 @@ namespace CyleNor
                         Events.OnDownloadStarted( invokeId );
 
                         // Do The Download with status processing and Completing
-                        request = CommModule.DownloadRequest( invokeId, parameterPath );
-
-                        // Mirrors the upload path: on refusal the download is cancelled and the
-                        // lock is released.
-                        if(!request)
+                        try
                         {
-                            Events.OnDownloadCancelled( invokeId );
-                            UnlockDataset();
+                            request = CommModule.DownloadRequest( invokeId, parameterPath );
+                        }
+                        finally
+                        {
+                            // Mirrors the upload path: on refusal the download is cancelled and the
+                            // lock is released.
+                            if(!request)
+                            {
+                                Events.OnDownloadCancelled( invokeId );
+                                UnlockDataset();
+                            }
                         }
                     }
                 }
