@@ -1450,8 +1450,9 @@ namespace CyleNor
 				// Re-applying the stored limits converts them again for the current DataType, and
 				// any listeners get the range notification again. m_Ranges is never null straight
 				// after Initialize, but SetRange sets it to null when a conversion throws, and
-				// then indexing it here throws a NullReferenceException.
-				SetRange(m_Ranges[0],m_Ranges[1]); 
+				// then there are no limits to re-apply.
+				if (m_Ranges != null)
+					SetRange(m_Ranges[0],m_Ranges[1]); 
 			}
 		}
 
@@ -1547,10 +1548,13 @@ namespace CyleNor
 						throw new Exception("Expected 4 bytes for Float value");
 					break;
 				case CWBaseDefinitions.DATATYPES.TYPE_STRING:
-					// BitConverter.ToString gives hex pairs joined by dashes, so bytes 0x41 0x42
-					// become the text "41-42", not "AB". No length check is done for strings,
+					// Each byte becomes one character, mirroring ReadBinaryData, so bytes 0x41 0x42
+					// become the text "AB". No length check is done for strings,
 					// unlike the numeric cases.
-					String = PadString(BitConverter.ToString(ByteArray, 0));
+					StringBuilder sbBinary = new StringBuilder(ByteArray.Length);
+					foreach (byte bChar in ByteArray)
+						sbBinary.Append((char)bChar);
+					String = PadString(sbBinary.ToString());
 					break;
 				default:
 					break;
