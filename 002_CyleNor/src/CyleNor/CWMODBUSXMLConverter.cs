@@ -94,9 +94,8 @@ namespace CyleNor
         override public string DisconnectRequest()
         {
             string strXMLDocument = "<?xml version=\"1.0\"?>";
-            // This request names the HART communication schema, while every other message here
-            // names the Modbus one.
-            strXMLDocument += "<FDT xmlns=\"x-schema:FDTHARTCommunicationSchema.xml\" xmlns:fdt=\"x-schema:FDTDataTypesSchema.xml\">";
+            // This request names the Modbus communication schema, like every other message here.
+            strXMLDocument += "<FDT xmlns=\"x-schema:FDTModBusCommunicationSchema.xml\" xmlns:fdt=\"x-schema:FDTDataTypesSchema.xml\">";
             strXMLDocument += "<DisconnectRequest communicationReference=\"" + CommModule.CommunicationReference + "\"/>";
             strXMLDocument += "</FDT>";
             return strXMLDocument;
