@@ -331,7 +331,7 @@ namespace CyleNor
             {
                 try
                 {
-                    strInfo = "[NoParameters]";
+                    strInfo = ( objValues.Length == 0 ) ? "[NoParameters]" : "";
                     for ( int i = 0; i < objValues.Length; i++ )
                     {
                         strInfo += "[" + paramsInfo [i].Name + ":" + objValues [i].ToString() + "] ";
