@@ -307,7 +307,7 @@ namespace CyleNor
                 lock (this)
                 {
                     // Close all open controls
-                    foreach (DictionaryEntry de in _OpenActiveXControls)
+                    foreach (DictionaryEntry de in new Hashtable(_OpenActiveXControls))
                     {
                         clientData = (ActiveXData)de.Value;
                         // Each close request briefly takes this same lock again, which a monitor
@@ -331,7 +331,7 @@ namespace CyleNor
                 iReturnValue=_OpenActiveXControls.Count;
             }
             
-            System.Windows.Forms.MessageBox.Show( iReturnValue.ToString() );
+            System.Diagnostics.Debug.WriteLine( iReturnValue.ToString() );
             
             return iReturnValue;
         }
