@@ -867,7 +867,8 @@ namespace CyleNor
                                 {
                                     this.Tracer.Trace(TRACE_MODULE.GENERICBASE, TRACE_LEVEL.ALWAYS, "Sending SaveRequest");
                                 }
-                                this._FDTContainer.SaveRequest(this.SystemTag);
+                                try { this._FDTContainer.SaveRequest(this.SystemTag); }
+                                catch (Exception e) { this.Tracer.Exception(TRACE_MODULE.FDT, e); }
                                 this.Events.OnParameterChanged(this.Parameter.GetParameterInfo());
                             }
 

@@ -557,8 +557,7 @@ namespace CyleNor
     #region Private methods
     /// <summary>
     /// Runs on the worker thread under the same lock as the finished methods. The id is removed and
-    /// the data set is unlocked only if the container call does not throw, and nothing catches that
-    /// exception here.
+    /// the data set is unlocked even if the container call throws; that exception is only traced.
     /// </summary>
     private void SendUploadFinished(string strInvokeId, bool bSuccess)
     {
@@ -566,7 +565,14 @@ namespace CyleNor
       {
         lock (this)
         {
-          _DtmEvents.OnUploadFinished(strInvokeId, bSuccess);
+          try
+          {
+            _DtmEvents.OnUploadFinished(strInvokeId, bSuccess);
+          }
+          catch (Exception rException)
+          {
+            _DTMModule.Tracer.Exception(TRACE_MODULE.FDT, rException);
+          }
           _UpDownloads.Remove(strInvokeId);
 
           _DTMModule.UnlockDataset();
@@ -581,7 +587,14 @@ namespace CyleNor
       {
         lock (this)
         {
-          _DtmEvents.OnDownloadFinished(strInvokeId, bSuccess);
+          try
+          {
+            _DtmEvents.OnDownloadFinished(strInvokeId, bSuccess);
+          }
+          catch (Exception rException)
+          {
+            _DTMModule.Tracer.Exception(TRACE_MODULE.FDT, rException);
+          }
           _UpDownloads.Remove(strInvokeId);
 
           _DTMModule.UnlockDataset();
