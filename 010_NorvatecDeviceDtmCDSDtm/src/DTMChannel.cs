@@ -163,8 +163,8 @@ namespace Norvatec.DeviceDtm.CDSDtm
 			if (childdtm!=null)
 			{
 				childparams = childdtm.GetParameters("FDT");
-				DTMModule.Topology.ReleaseDtmForSystemTag(childsystemtag);				
 			}
+			DTMModule.Topology.ReleaseDtmForSystemTag(childsystemtag);
 
 			return childparams;
 		}

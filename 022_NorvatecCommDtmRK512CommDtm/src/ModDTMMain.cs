@@ -600,9 +600,9 @@ namespace Norvatec.CommDtm.RK512CommDtm
                 Tracer.Exception(TRACE_MODULE.TMO_USER, exception);
             }
 
+            Topology.ReleaseDtmForSystemTag(childsystemtag);
             if (parameterInterface != null)
             {
-                Topology.ReleaseDtmForSystemTag(childsystemtag);
                 return parameterInterface.GetParameters("FDT");
             }
 

@@ -57,6 +57,7 @@ namespace CyleNor
 					LinkedDTM linkedDTM = (LinkedDTM)de.Value;
 					try
 					{
+						linkedDTM.ReferenceCount = 1;
 						_DTMModule.Topology.ReleaseDtmForSystemTag((string)de.Key);
 					}
 					catch(Exception e)
@@ -215,6 +216,10 @@ namespace CyleNor
 						if(parentNode!=null)
 							PrimaryParent = parentNode.Value;
 					}
+					XmlNodeList parentNodes = xSeeker.SelectNodes("//x:FDT/x:DtmParentList/x:DtmSystemTagList/x:DtmSystemTag/@systemTag");
+					SystemTagList = new string[parentNodes.Count];
+					for(int i = 0; i < parentNodes.Count; i++)
+						SystemTagList[i] = parentNodes[i].Value;
 				}
 			}
 			return result;
@@ -312,8 +317,8 @@ namespace CyleNor
 								try
 								{
 									// The loser of that race hands back its own load and takes a
-									// reference on the stored entry, but it still returns its own
-									// instance, not the one in the table.
+									// reference on the stored entry, and returns the instance in
+									// the table.
 									_FdtTopology.ReleaseDtmForSystemTag(systemTag);
 								}
 								catch(Exception e)
@@ -322,6 +327,7 @@ namespace CyleNor
 								}
 								LinkedDTM dtm = (LinkedDTM)_LinkedDTMs[systemTag];
 								dtm.ReferenceCount++;
+								pDTM = dtm.DTM;
 							}
 							else
 							{
@@ -413,6 +419,10 @@ namespace CyleNor
 					{
 						pDtmParameter = (IDtmParameter)temp;
 					}
+					else if ( temp != null )
+					{
+						_FdtTopology.ReleaseDtmForSystemTag( strDtmSystemTag );
+					}
 				}
 				catch(Exception e)
 				{
@@ -420,7 +430,7 @@ namespace CyleNor
 				}
 				
 				// Returning here skips the release at the end; this happens only when no device
-				// object was obtained or it does not expose parameters.
+				// object is held, since one without parameters was already released above.
 				if ( pDtmParameter == null )
 				{
 					//The issue here is that way too often there is no dtm parent. 

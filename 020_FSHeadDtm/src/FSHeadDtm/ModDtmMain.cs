@@ -518,12 +518,11 @@ namespace FSHeadDtm
 		internal void SetChildParameter(string childsystemtag, string parname, string pardata)
 		{
 			IDtmParameter childParameter = Topology.GetDtmForSystemTag(childsystemtag) as IDtmParameter;
+			Topology.ReleaseDtmForSystemTag(childsystemtag);
 			if (childParameter == null)
 			{
 				return;
 			}
-
-			Topology.ReleaseDtmForSystemTag(childsystemtag);
 
 			string parameters = childParameter.GetParameters("FDT");
 			if (parameters != "")
