@@ -93,7 +93,7 @@ namespace Norvatec.SyteVo.FSModule.Gccl.ConfigPages
                 UIContext.Send(delegate 
                 {
                     _readOnly = value;
-                    _pnlNumberOfOccupiedStations.Enabled = value;
+                    _pnlNumberOfOccupiedStations.Enabled = !value;
                 });
             }
         }
@@ -110,6 +110,11 @@ namespace Norvatec.SyteVo.FSModule.Gccl.ConfigPages
             {
                 if (disposing)
                 {
+                    if (_config != null)
+                    {
+                        _config.Loaded -= Config_Loaded;
+                    }
+
                     MemberDisposer.Dispose(ref components);
                 }
             }
