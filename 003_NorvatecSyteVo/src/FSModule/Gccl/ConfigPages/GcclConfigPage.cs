@@ -139,7 +139,7 @@ namespace Norvatec.SyteVo.FSModule.Gccl.ConfigPages
                 UIContext.Send(delegate 
                 {
                     _readOnly = value;
-                    _ccLinkSettings.ReadOnly = !value;
+                    _ccLinkSettings.ReadOnly = value;
                 });
             }
         }
