@@ -33,6 +33,7 @@ namespace Norvatec.SyteVo.FSModule.Gccl.Properties
                     return;
                 }
             }
+            Debug.Fail("Unknown resource id: " + resourceId);
         }
 
         public static Bitmap GetImage(string resourceId)

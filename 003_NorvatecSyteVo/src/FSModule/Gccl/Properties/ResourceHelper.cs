@@ -37,6 +37,7 @@ namespace Norvatec.SyteVo.FSModule.Gccl.Properties
             {
                 if (resourceId == rId) { return; }
             }
+            Debug.Fail("Unknown resource id: " + resourceId);
         }
         #endregion
 
