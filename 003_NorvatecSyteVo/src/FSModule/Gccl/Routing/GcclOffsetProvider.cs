@@ -46,7 +46,8 @@ namespace Norvatec.SyteVo.FSModule.Gccl.Routing
 		/// <returns>The CpuToNetwork Offset.</returns>
 		public override string GetCpuToNetworkOffset(FBBitLocation fbBit)
 		{
-			return GetCpuToNetworkOffset(fbBit.Byte) + "." + fbBit.OffsetWithinByte;
+			string byteOffset = GetCpuToNetworkOffset(fbBit.Byte);
+			return byteOffset == null ? null : byteOffset + "." + fbBit.OffsetWithinByte;
 		}
 
 		/// <summary>
