@@ -460,6 +460,7 @@ namespace Norvatec.SyteVo.FSTagNameManager.Properties
                     return;
                 }
             }
+            Debug.Fail("Unknown resource id: " + resourceId);
         }
 
         public static Bitmap GetImage(string resourceId)

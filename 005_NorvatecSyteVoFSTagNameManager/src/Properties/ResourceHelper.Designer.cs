@@ -229,6 +229,7 @@ namespace Norvatec.SyteVo.FSTagNameManager.Properties {
                     return;
                 }
             }
+            global::System.Diagnostics.Debug.Fail("Unknown resource ID: " + resourceId);
             // ReSharper restore UnusedVariable
         }
         
