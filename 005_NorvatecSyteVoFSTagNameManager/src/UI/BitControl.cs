@@ -198,14 +198,16 @@ namespace Norvatec.SyteVo.FSTagNameManager.UI
             {
                 return;
             }
-            StringFormat format = new StringFormat(StringFormat.GenericDefault);
-            format.Trimming = StringTrimming.EllipsisCharacter;
-            format.LineAlignment = StringAlignment.Center;
-            // The font is created per paint and disposed right after.
-            using (Font clampFont = new Font(FontFamily.GenericSansSerif, 8.25f, FontStyle.Bold))
+            using (StringFormat format = new StringFormat(StringFormat.GenericDefault))
             {
-                Rectangle titleRectangle = GetClampRectangle();
-                graphics.DrawString(_item.Clamp, clampFont, Brushes.Black, titleRectangle, format);
+                format.Trimming = StringTrimming.EllipsisCharacter;
+                format.LineAlignment = StringAlignment.Center;
+                // The font is created per paint and disposed right after.
+                using (Font clampFont = new Font(FontFamily.GenericSansSerif, 8.25f, FontStyle.Bold))
+                {
+                    Rectangle titleRectangle = GetClampRectangle();
+                    graphics.DrawString(_item.Clamp, clampFont, Brushes.Black, titleRectangle, format);
+                }
             }
 
         }
@@ -242,14 +244,16 @@ namespace Norvatec.SyteVo.FSTagNameManager.UI
 
         private void DrawText(Graphics graphics)
         {
-            StringFormat format = new StringFormat(StringFormat.GenericDefault);
-            format.Trimming = StringTrimming.EllipsisCharacter;
-            format.LineAlignment = StringAlignment.Center;
-            format.FormatFlags|= StringFormatFlags.NoWrap;
-            using (Font titleFont = new Font(FontFamily.GenericSansSerif, 8.25f, FontStyle.Regular))
+            using (StringFormat format = new StringFormat(StringFormat.GenericDefault))
             {
-                Rectangle titleRectangle = GetTextRectangle();
-                graphics.DrawString(_item.Title, titleFont, Brushes.Black, titleRectangle, format);
+                format.Trimming = StringTrimming.EllipsisCharacter;
+                format.LineAlignment = StringAlignment.Center;
+                format.FormatFlags|= StringFormatFlags.NoWrap;
+                using (Font titleFont = new Font(FontFamily.GenericSansSerif, 8.25f, FontStyle.Regular))
+                {
+                    Rectangle titleRectangle = GetTextRectangle();
+                    graphics.DrawString(_item.Title, titleFont, Brushes.Black, titleRectangle, format);
+                }
             }
         }
 
