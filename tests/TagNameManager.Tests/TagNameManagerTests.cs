@@ -126,6 +126,17 @@ namespace TagNameManager.Tests
             Assert.Empty(All<GroupTreeNode>());
         }
 
+        [Fact]
+        public void ABitRowAddedWhileLockedIsReadOnly()
+        {
+            _gateway.Bytes[0].Bits[0].IsAvailable = false;
+            _pi.NotifyPIChange(new BitsAddedOrRemoved());
+            LockUI(true);
+            _gateway.Bytes[0].Bits[0].IsAvailable = true;
+            _pi.NotifyPIChange(new BitsAddedOrRemoved());
+            Assert.True(Box(All<BitControl>().Single(c => c.Item.Title == "RY0.0")).ReadOnly);
+        }
+
         private void LockUI(bool locked)
         {
             _wi.EventTopics[GlobalCabEvents.LockUI].Fire(this, new LockUIEventArgs(locked), _wi, PublicationScope.Global);

@@ -212,7 +212,7 @@ namespace Norvatec.SyteVo.FSTagNameManager.UI
             {
                 control = new BitControl(bitItem);                
                 control.BackColor = BackColor;
-                
+                control.ReadOnly = ReadOnly;
 
                 Controls.Add(control);
             }
