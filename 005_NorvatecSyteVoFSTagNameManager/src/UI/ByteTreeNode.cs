@@ -235,13 +235,15 @@ namespace Norvatec.SyteVo.FSTagNameManager.UI
 
         private void DrawTitle(Graphics graphics)
         {
-            StringFormat format = new StringFormat(StringFormat.GenericDefault);
-            format.Trimming = StringTrimming.EllipsisCharacter;
-            format.LineAlignment = StringAlignment.Center;
-            format.FormatFlags |= StringFormatFlags.NoWrap;
+            using (StringFormat format = new StringFormat(StringFormat.GenericDefault))
+            {
+                format.Trimming = StringTrimming.EllipsisCharacter;
+                format.LineAlignment = StringAlignment.Center;
+                format.FormatFlags |= StringFormatFlags.NoWrap;
 
-            Rectangle r = GetTitleRectangle();
-            graphics.DrawString(_item.Title, _titleFont, Brushes.Black, r, format);
+                Rectangle r = GetTitleRectangle();
+                graphics.DrawString(_item.Title, _titleFont, Brushes.Black, r, format);
+            }
         }
 
         // The rectangle of the title.
