@@ -57,8 +57,8 @@ namespace Norvatec.SyteVo.FSTagNameManager.UI
             InitializeComponent();
             _item = item;
             // This must run after InitializeComponent, because GetBitMaskRectangle reads
-            // _txtTagName.Left and the current Width. The rectangle is set only here, not on each
-            // paint.
+            // _txtTagName.Left and the current Width. The rectangle is set here and refreshed on
+            // each paint.
             _bitMaskDrawable = new BitMaskDrawable(item);
             _bitMaskDrawable.BoundingRectangle = GetBitMaskRectangle();
 
@@ -191,12 +191,14 @@ namespace Norvatec.SyteVo.FSTagNameManager.UI
 
         private void DrawTitle(Graphics graphics)
         {
-            StringFormat format = new StringFormat(StringFormat.GenericDefault);
-            format.Trimming = StringTrimming.EllipsisCharacter;
-            format.LineAlignment = StringAlignment.Center;
+            using (StringFormat format = new StringFormat(StringFormat.GenericDefault))
+            {
+                format.Trimming = StringTrimming.EllipsisCharacter;
+                format.LineAlignment = StringAlignment.Center;
 
-            Rectangle r = GetTitleRectangle();
-            graphics.DrawString(_item.Title, _titleFont, _textBrush, r, format);
+                Rectangle r = GetTitleRectangle();
+                graphics.DrawString(_item.Title, _titleFont, _textBrush, r, format);
+            }
         }
 
         // The rectangle of the title.
@@ -211,6 +213,7 @@ namespace Norvatec.SyteVo.FSTagNameManager.UI
 
         private void DrawBitMask(Graphics graphics)
         {
+            _bitMaskDrawable.BoundingRectangle = GetBitMaskRectangle();
             _bitMaskDrawable.Draw(graphics);
         }
 
@@ -228,12 +231,14 @@ namespace Norvatec.SyteVo.FSTagNameManager.UI
 
         private void DrawTagName(Graphics graphics)
         {
-            StringFormat format = new StringFormat(StringFormat.GenericDefault);
-            format.Trimming = StringTrimming.EllipsisCharacter;
-            format.LineAlignment = StringAlignment.Center;
-            // The tag name is painted into the text box bounds, so it still reads when the box is
-            // hidden; a visible box covers it.
-            graphics.DrawString(_item.TagName, _tagNameFont, _textBrush, _txtTagName.Bounds, format);
+            using (StringFormat format = new StringFormat(StringFormat.GenericDefault))
+            {
+                format.Trimming = StringTrimming.EllipsisCharacter;
+                format.LineAlignment = StringAlignment.Center;
+                // The tag name is painted into the text box bounds, so it still reads when the box is
+                // hidden; a visible box covers it.
+                graphics.DrawString(_item.TagName, _tagNameFont, _textBrush, _txtTagName.Bounds, format);
+            }
         }
 
         private void TxtTagName_Validated(object sender, EventArgs e)
