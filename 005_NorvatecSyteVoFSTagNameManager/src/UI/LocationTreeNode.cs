@@ -106,14 +106,16 @@ namespace Norvatec.SyteVo.FSTagNameManager.UI
 
         private void DrawTitle(Graphics graphics)
         {
-            StringFormat format = new StringFormat(StringFormat.GenericDefault);
-            format.Trimming = StringTrimming.EllipsisCharacter;
-            format.LineAlignment = StringAlignment.Center;
-            format.FormatFlags |= StringFormatFlags.NoWrap;
+            using (StringFormat format = new StringFormat(StringFormat.GenericDefault))
+            {
+                format.Trimming = StringTrimming.EllipsisCharacter;
+                format.LineAlignment = StringAlignment.Center;
+                format.FormatFlags |= StringFormatFlags.NoWrap;
 
-            Rectangle rectangle = GetTitleRectangle();
+                Rectangle rectangle = GetTitleRectangle();
 
-            graphics.DrawString(Item.Title, _font, Brushes.Black, rectangle, format);
+                graphics.DrawString(Item.Title, _font, Brushes.Black, rectangle, format);
+            }
         }
 
 
