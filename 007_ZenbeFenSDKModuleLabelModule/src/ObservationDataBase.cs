@@ -178,6 +178,7 @@ namespace ZenbeFen.SDKModule.LabelModule
                                 hObserverHandle = pStdAttributeObserver.Attach(hObserver, this);
 
                                 // store observation info
+                                bool bDuplicate;
                                 lock (this)
                                 {
                                     if (_ActiveObservers == null)
@@ -186,10 +187,19 @@ namespace ZenbeFen.SDKModule.LabelModule
                                     }
 
                                     // Another thread may have added the same type between the
-                                    // unlocked check and this point; in release builds Add would
-                                    // then throw, and the catch below swallows it.
+                                    // unlocked check and this point; the callback just attached
+                                    // is then detached again.
                                     Debug.Assert(!_ActiveObservers.Contains(enObserverType));
-                                    _ActiveObservers.Add(enObserverType, new SDKObserveData(pStdAttributeObserver, hObserverHandle));
+                                    bDuplicate = _ActiveObservers.Contains(enObserverType);
+                                    if (!bDuplicate)
+                                    {
+                                        _ActiveObservers.Add(enObserverType, new SDKObserveData(pStdAttributeObserver, hObserverHandle));
+                                    }
+                                }
+                                if (bDuplicate)
+                                {
+                                    pStdAttributeObserver.Detach(hObserverHandle);
+                                    return false;
                                 }
 
                               	//Enable the observer
