@@ -50,10 +50,10 @@ namespace ZenbeFen.SDKModule.LabelModule
                 else
                 {
                     StopObservation(enumSDKStdAttributeObserver.STD_ATTRIBUTE_OBSERVER_DD_STRING);
-                    // The empty string selects the unconditional label and stops later conditional
-                    // updates from restarting the observation.
-                    _strLastDDString = "";
-                    ModData.Callback.Update(HandleUpdate, ParameterData.GetLabel(_strLastDDString));
+                    // The empty string selects the unconditional label; clearing the cached string
+                    // lets a later conditional update restart the observation.
+                    _strLastDDString = null;
+                    ModData.Callback.Update(HandleUpdate, ParameterData.GetLabel(""));
                 }
             } 
         }

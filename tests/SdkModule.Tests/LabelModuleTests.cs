@@ -124,6 +124,26 @@ public class LabelModuleTests
 	}
 
 	[Fact]
+	public void LanguageSwitch_BackToAConditionalLabel_ObservesTheDDStringAgain()
+	{
+		// in German the sensor has its plain label only
+		string dir = CopyData(), file = Path.Combine(dir, "DianavLoc.xml");
+		File.WriteAllText(file, File.ReadAllText(file).Replace("<LABEL DDSTRING=\"TEMP\">Temperatursensor</LABEL>", "")
+			.Replace("<LABEL DDSTRING=\"PRES\">Drucksensor</LABEL>", ""));
+		LabelModuleBase lm = StartLabelModule(dir);
+		Directory.Delete(dir, true);
+		Recorder rec = new Recorder();
+		int hModule = lm.Attach(rec, "Test"), h;
+		lm.StartLabelObservation(hModule, Both, "SENSOR", null, "GLOBAL", 1, out h);
+		Assert.Equal("Pressure sensor", rec.Texts[1]);
+
+		lm.OnLanguageIDChange("de");
+		Assert.Equal("Sensor", rec.Texts[1]);
+		lm.OnLanguageIDChange("en");
+		Assert.Equal("Pressure sensor", rec.Texts[1]);
+	}
+
+	[Fact]
 	public void StopAndDetach_EndObservations_EvenWhenACallbackStartsAnother()
 	{
 		LabelModuleBase lm = StartLabelModule(DataDir);
