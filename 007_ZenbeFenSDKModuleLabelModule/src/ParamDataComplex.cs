@@ -139,11 +139,15 @@ namespace ZenbeFen.SDKModule.LabelModule
     {
       string strLabel = null;
 
-      // Returns null when neither the exact DDString nor a matching "" key exists; there is no
-      // fallback to "" here.
+      // Returns null when neither the exact DDString nor a matching "" key exists; a missing
+      // DDString falls back to "".
       if(_htLabels.Contains(strDDString))
       { //Returns unconditional or specific label.
         strLabel = _htLabels[strDDString] as string;
+      }
+      else if(_htLabels.Contains(_cstrEmptyString))
+      { //Unconditional label available.
+        strLabel = _htLabels[_cstrEmptyString] as string;
       }
       return strLabel;
     }
@@ -160,6 +164,10 @@ namespace ZenbeFen.SDKModule.LabelModule
       if(_htTooltips.Contains(strDDString))
       { //Returns unconditional or specific tooltip.
         strToolTip = _htTooltips[strDDString] as string;
+      }
+      else if(_htTooltips.Contains(_cstrEmptyString))
+      { //Unconditional tooltip available.
+        strToolTip = _htTooltips[_cstrEmptyString] as string;
       }
       return strToolTip;
     }
