@@ -102,7 +102,10 @@ namespace Norvatec.DeviceDtm.CDSDtm
 				case enumAsyncStatus.AsyncStatus_Progress:
 					// change status from PROGRESS to any other status
 					if (status != enumAsyncStatus.AsyncStatus_Progress)
+					{
 						m_Status = status;
+						m_Callback.OnAsyncEvent(this);
+					}
 					break;
 
 				// if any other status is set, don't change it anymore
