@@ -126,7 +126,7 @@ namespace Norvatec.DeviceDtm.CDSDtm
 
 					// evaluate FunctionCall and create function object
 					if (boCds != null)
-						boCds.GetFunctionProgID( "100", out strProgId );
+						boCds.GetFunctionProgID( strFunctionId, out strProgId );
 				}
 
 				if (strProgId != "")
