@@ -108,9 +108,10 @@ namespace Norvatec.DeviceDtm.CDSDtm
 
 			try
 			{
-				left = (int) data;
-				right = (int) ((data - left)*100);
-				val = right.ToString().Trim();
+				long hundredths = (long)Math.Round((double)data * 100);
+				left = (int)(hundredths / 100);
+				right = (int)(hundredths % 100);
+				val = right.ToString("00").Trim();
 
 				if (val.Length>1)
 					val = val.Substring(0,2);
@@ -137,9 +138,10 @@ namespace Norvatec.DeviceDtm.CDSDtm
 
 			try
 			{
-				left = (int) data;
-				right = (int) ((data - left)*100);
-				val = right.ToString().Trim();
+				long hundredths = (long)Math.Round((double)data * 100);
+				left = (int)(hundredths / 100);
+				right = (int)(hundredths % 100);
+				val = right.ToString("00").Trim();
 				val = val.Substring(0,1);
 				
 				val = "." + val;			
