@@ -340,7 +340,7 @@ namespace Norvatec.DeviceDtm.CDSDtm
 			string channelname = "";
 
 			this.Tracer.TraceIn();
-			if (DTMModule.CurrentState==FDT_STATE.FDT_STATE_ONLINE)
+			if (DTMModule.CurrentState==FDT_STATE.FDT_STATE_FULLONLINE || DTMModule.CurrentState==FDT_STATE.FDT_STATE_ONLINE || DTMModule.CurrentState==FDT_STATE.FDT_STATE_INSCAN)
 			{
 				channelname = ChannelName;
 				AsyncStatus cdsstatus = new AsyncStatus(this,invokeId,ASYNCSTATUSTYPE.DISCONNECTREQUEST);
@@ -360,7 +360,7 @@ namespace Norvatec.DeviceDtm.CDSDtm
 
 			this.Tracer.TraceIn();
 
-			if (DTMModule.CurrentState==FDT_STATE.FDT_STATE_ONLINE)
+			if (DTMModule.CurrentState==FDT_STATE.FDT_STATE_FULLONLINE || DTMModule.CurrentState==FDT_STATE.FDT_STATE_ONLINE || DTMModule.CurrentState==FDT_STATE.FDT_STATE_INSCAN)
 			{
 				channelname = ChannelName;
 				AsyncStatus cdsstatus = new AsyncStatus(this,invokeId,ASYNCSTATUSTYPE.TRANSACTIONREQUEST);
@@ -411,6 +411,7 @@ namespace Norvatec.DeviceDtm.CDSDtm
 									if (m_ConnectRequestCol.Contains(invokeid))
 									{
 										commcallback = m_ConnectRequestCol[invokeid] as IFdtCommunicationEvents;
+										m_ConnectRequestCol.Remove(invokeid);
 									}
 								}
 
