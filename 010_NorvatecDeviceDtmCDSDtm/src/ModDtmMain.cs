@@ -668,6 +668,11 @@ namespace Norvatec.DeviceDtm.CDSDtm
 				{
 					returnValue = true;
 				}
+				else
+				{
+					m_FunctionAsyncState.Dispose();
+					m_FunctionAsyncState = null;
+				}
 			}
 			Tracer.TraceOut();
 			return (returnValue);
@@ -1520,6 +1525,11 @@ namespace Norvatec.DeviceDtm.CDSDtm
 				{
 					ReturnValue = true;
 				}
+				else
+				{
+					m_UploadAsyncState.Dispose();
+					m_UploadAsyncState = null;
+				}
 			}
 			return ReturnValue;
 		}
@@ -1535,6 +1545,11 @@ namespace Norvatec.DeviceDtm.CDSDtm
 				if (m_CDSBo.DownloadRequest(m_DownloadAsyncState) == 0)
 				{
 					ReturnValue = true;
+				}
+				else
+				{
+					m_DownloadAsyncState.Dispose();
+					m_DownloadAsyncState = null;
 				}
 			}
 			return ReturnValue;
