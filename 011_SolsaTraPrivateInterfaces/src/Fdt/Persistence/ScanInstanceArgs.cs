@@ -23,7 +23,24 @@ namespace SolsaTra.PrivateInterfaces.Fdt.Persistence
         {
             if (ReferenceEquals(null, other)) return false;
             if (ReferenceEquals(this, other)) return true;
-            return Equals(other._blockContents, _blockContents) && Equals(other._fdtName, _fdtName);
+            return BlockContentsEqual(other._blockContents, _blockContents) && Equals(other._fdtName, _fdtName);
+        }
+
+        private static bool BlockContentsEqual(Dictionary<int, byte[]> a, Dictionary<int, byte[]> b)
+        {
+            if (a.Count != b.Count) return false;
+            foreach (KeyValuePair<int, byte[]> pair in a)
+            {
+                byte[] other;
+                if (!b.TryGetValue(pair.Key, out other)) return false;
+                if (ReferenceEquals(pair.Value, other)) continue;
+                if (pair.Value == null || other == null || pair.Value.Length != other.Length) return false;
+                for (int i = 0; i < other.Length; i++)
+                {
+                    if (pair.Value[i] != other[i]) return false;
+                }
+            }
+            return true;
         }
 
         public override bool Equals(object obj)
@@ -38,7 +55,7 @@ namespace SolsaTra.PrivateInterfaces.Fdt.Persistence
         {
             unchecked
             {
-                return (_blockContents.GetHashCode()*397) ^ (_fdtName != null ? _fdtName.GetHashCode() : 0);
+                return (_blockContents.Count*397) ^ (_fdtName != null ? _fdtName.GetHashCode() : 0);
             }
         }
 
