@@ -197,7 +197,7 @@ namespace SolsaTra.PrivateInterfaces.Station.Settings
                 }
 
                 IsForceLoginBeforeUploadAvailable = TryGetBoolValue(config, "IsForceLoginBeforeUploadAvailable", false);
-                ShowInternalVersionNumber = TryGetBoolValue(config, "ShowInternalVersionNumber", true);
+                ShowInternalVersionNumber = TryGetBoolValue(config, "ShowInternalVersionNumber", false);
                 LoadEfiElements = TryGetBoolValue(config, "LoadEfiElements", true);
                 IsAcrEnabled = TryGetBoolValue(config, "IsAcrEnabled", true);
                 IsFlexiLoopEnabled = TryGetBoolValue(config, "IsFlexiLoopEnabled", true);
