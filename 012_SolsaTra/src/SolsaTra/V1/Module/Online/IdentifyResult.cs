@@ -44,7 +44,7 @@ namespace SolsaTra.V1.Module.Online
 
         public override int GetHashCode()
         {
-            return Pml.GetHashCode() ^ SdlElements.GetHashCode();
+            return (_pml == null ? 0 : _pml.GetHashCode()) ^ (_sdlElements == null ? 0 : _sdlElements.GetHashCode());
         }
 
         public static bool operator ==(IdentifyResult obj1, IdentifyResult obj2)
@@ -61,7 +61,7 @@ namespace SolsaTra.V1.Module.Online
         {
             // Lists are compared with their own Equals, which for List is reference equality, so
             // equal contents in different list instances do not match.
-            return Pml.Equals(other.Pml) && SdlElements.Equals(other.SdlElements);
+            return object.Equals(_pml, other._pml) && object.Equals(_sdlElements, other._sdlElements);
         }
     }
 }
