@@ -190,9 +190,10 @@ namespace SolsaTra.V1.Module.Versions {
         /// A Version with the same values as this AssemblyFileVersion.
         /// </returns>
         public Version ToVersion() {
-            // Argument order is major, minor, build, revision, unlike the field order. This
-            // Version constructor rejects negative parts, so all four numbers must be zero or more
-            // here.
+            // Argument order is major, minor, build, revision, unlike the field order. The
+            // Version constructors reject negative parts, so parts left out (-1) are omitted.
+            if (_build < 0) return new Version(_major, _minor);
+            if (_revision < 0) return new Version(_major, _minor, _build);
             return new Version(_major, _minor, _build, _revision);
         }
 
