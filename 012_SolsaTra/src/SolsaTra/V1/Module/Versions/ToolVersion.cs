@@ -188,8 +188,10 @@ namespace SolsaTra.V1.Module.Versions {
         /// A Version with the same values as this ToolVersion.
         /// </returns>
         public Version ToVersion() {
-            // Version rejects negative parts here, so every part must be zero or more for this
-            // call and for ToString to succeed.
+            // A Build or Revision of -1 means the part was left out, as in Version itself, so
+            // the shorter Version constructors are used for those cases.
+            if (Build < 0) return new Version(Major, Minor);
+            if (Revision < 0) return new Version(Major, Minor, Build);
             return new Version(Major, Minor, Build, Revision);
         }
 
