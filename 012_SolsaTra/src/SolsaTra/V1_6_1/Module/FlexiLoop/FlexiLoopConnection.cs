@@ -54,7 +54,7 @@ namespace SolsaTra.V1_6_1.Module.FlexiLoop
 
         public override string ToString()
         {
-            return string.Format("Connected {0}", Element.UIInfo.Title);
+            return string.Format("Connected {0}", Element != null ? Element.UIInfo.Title : null);
         }
     }
 }
