@@ -114,7 +114,12 @@ namespace FSModuleManager
             // Search the module assemblies for module types.
             var moduleTypes = new List<IFdtModuleType>();
             foreach (Assembly assembly in moduleAssemblies) {
-                ScanAssemblyForModuleTypes(moduleTypes, assembly, filter);
+                try {
+                    ScanAssemblyForModuleTypes(moduleTypes, assembly, filter);
+                } catch (Exception err) {
+                    Trace(string.Format("Couldn't scan assembly '{0}' for module types.",
+                                        assembly), err);
+                }
             }
             
             return moduleTypes;
@@ -499,9 +504,11 @@ namespace FSModuleManager
             /* Other known exceptions: */
             } catch (System.IO.IOException) {
                 return null;
-            } catch (UnauthorizedAccessException) {
+            } catch (UnauthorizedAccessException err) {
+                Trace(string.Format("Couldn't create registry subkey {0} (Access denied).", subKey), err);
                 return null;
-            } catch (System.Security.SecurityException) {
+            } catch (System.Security.SecurityException err) {
+                Trace(string.Format("Couldn't create registry subkey {0} (Access denied).", subKey), err);
                 return null;
             /* Unexpected exceptions: */
             } catch (Exception err) {
