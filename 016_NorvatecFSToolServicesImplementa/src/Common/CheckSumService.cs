@@ -40,6 +40,7 @@ namespace Norvatec.FSTool.Services.Implementations.Common
                 catch (Exception ex)
                 {
                     _logger.Error("Calculation of checksum failed", ex);
+                    _hashValue = -1;
                 }                 
             }
             return _hashValue;
