@@ -44,7 +44,7 @@ namespace Norvatec.FSTool.Services.Implementations.Common
         #region Private methods
         private void GenerateFlashPlayerVersion()
         {
-            var key = Registry.LocalMachine.OpenSubKey(@"Software\Macromedia\FlashPlayer");
+            using (var key = Registry.LocalMachine.OpenSubKey(@"Software\Macromedia\FlashPlayer"))
             if (key != null)
             {
                 var data = key.GetValue("CurrentVersion") as string;
