@@ -38,7 +38,7 @@ namespace Norvatec.FSTool.Services.Implementations.Common
             bool isAdmin = false;
             try
             {
-                var user = WindowsIdentity.GetCurrent();
+                using (var user = WindowsIdentity.GetCurrent())
                 if (user != null)
                 {
                     var principal = new WindowsPrincipal(user);
@@ -129,7 +129,7 @@ namespace Norvatec.FSTool.Services.Implementations.Common
             {
                 if (Directory.Exists(path))
                 {
-                    string filePath = Path.Combine(path, "writetest.txt");
+                    string filePath = Path.Combine(path, "writetest_" + Guid.NewGuid().ToString("N") + ".txt");
                     StreamWriter sw = File.CreateText(filePath);
                     sw.WriteLine(path);
                     sw.Close();
@@ -238,7 +238,7 @@ namespace Norvatec.FSTool.Services.Implementations.Common
 
         private static string GetLockFileName(string path)
         {
-            return Path.Combine(path, LockFileBaseName) + "." + Process.GetCurrentProcess().Id;
+            return Path.GetFullPath(Path.Combine(path, LockFileBaseName) + "." + Process.GetCurrentProcess().Id);
         }
 
         private bool CreateLockFile(string path)
