@@ -153,6 +153,18 @@ namespace Services.Tests
         }
 
         [Fact]
+        public void Download_does_not_store_the_last_id_when_a_file_cannot_be_moved()
+        {
+            using (var server = new ContentServer(TestContent.ServerFolder))
+            {
+                var config = NewConfig(server.RootUrl);
+                Directory.CreateDirectory(Path.Combine(config.LocalUpdatesPath, "2.zip")); // the second download cannot be moved there
+                Start(config);
+                Assert.Equal(string.Empty, config.FileIdLastUpdate); // all updates are downloaded again at the next start
+            }
+        }
+
+        [Fact]
         public void Install_applies_updates_in_numeric_order_and_rolls_back_a_broken_zip()
         {
             var config = NewConfig(null);

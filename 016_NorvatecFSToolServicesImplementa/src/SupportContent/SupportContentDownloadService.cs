@@ -181,6 +181,7 @@ namespace Norvatec.FSTool.Services.Implementations.SupportContent
             }
             CreatePathIfNeeded(LocalUpdatesPath);
             var lastFileId = string.Empty;
+            var moveFailed = false;
             for (var index = 0; index < _downloadedFiles.Count; index++)
             {
                 var download = _downloadedFiles.ElementAt(index);
@@ -200,9 +201,10 @@ namespace Norvatec.FSTool.Services.Implementations.SupportContent
                 catch (Exception ex)
                 {
                     _logger.ErrorFormat("Exception occurred during moving of file {0}: {1}", source, ex);
+                    moveFailed = true;
                 }
             }
-            if (!string.IsNullOrEmpty(lastFileId))
+            if (!moveFailed && !string.IsNullOrEmpty(lastFileId))
             {
                 _configService.FileIdLastUpdate = lastFileId;
             }
