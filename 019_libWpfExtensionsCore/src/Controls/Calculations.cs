@@ -21,6 +21,8 @@ namespace lib.WpfExtensions.Core.Controls
 			newValue = Math.Max(minValue, newValue);
 
 			double rest = (newValue - baseValue.Value) % interval.Value;
+			if (rest < 0)
+				rest += interval.Value;
 			if (rest == 0)
 				return newValue;
 
