@@ -14,6 +14,8 @@ namespace lib.WpfExtensions.Core.Controls
 	{
 		protected override void OnChecked(RoutedEventArgs e)
 		{
+			// the base would uncheck the group's other buttons over their bindings; only its event is raised
+			RaiseEvent(e);
 			this.ForceUpdateOfBoundProperty(IsCheckedProperty);
 		}
 	}
