@@ -13,6 +13,8 @@ namespace lib.WpfExtensions.Core.Controls
 	/// </summary>
 	public partial class IPAddressControl : UserControl
 	{
+		private bool _updatingFromText;
+
 		public IPAddressControl()
 		{
 			InitializeComponent();
@@ -56,7 +58,15 @@ namespace lib.WpfExtensions.Core.Controls
 			byte part3 = TryParseDigit(_txtPart3.Text) ?? 0;
 			byte part4 = TryParseDigit(_txtPart4.Text) ?? 0;
 
-			IPAddress = new IPAddress(new byte[] { part1, part2, part3, part4 });
+			_updatingFromText = true;
+			try
+			{
+				IPAddress = new IPAddress(new byte[] { part1, part2, part3, part4 });
+			}
+			finally
+			{
+				_updatingFromText = false;
+			}
 		}
 
 
@@ -81,7 +91,7 @@ namespace lib.WpfExtensions.Core.Controls
 		{
 			IPAddressControl control = (IPAddressControl)element;
 			IPAddress ipAddress = (IPAddress)args.NewValue;
-			if (object.Equals(args.OldValue, args.NewValue))
+			if (object.Equals(args.OldValue, args.NewValue) || ipAddress == null || control._updatingFromText)
 				return;
 			control.UpdateTextboxes(ipAddress);
 		}
