@@ -52,7 +52,11 @@ namespace lib.WpfExtensions.Core.Controls
 			var max = (double?)Maximum ?? (double)decimal.MaxValue;
 			var increment = (double?)Increment;
 			var intervalBaseValue = (double?)IntervalBaseValue;
-			var coercedValueForMode = (decimal)Calculations.CalculateMultipleOf(currentValue, min, max, increment, intervalBaseValue);
+			var multipleOf = Calculations.CalculateMultipleOf(currentValue, min, max, increment, intervalBaseValue);
+			//the value already lies on the interval, keep its exact digits
+			if (multipleOf == currentValue)
+				return coercedValue;
+			var coercedValueForMode = (decimal)multipleOf;
 
 			return coercedValueForMode;
 		}

@@ -48,7 +48,11 @@ namespace lib.WpfExtensions.Core.Controls
 
             // After clamping, the value goes through Calculations.CalculateMultipleOf with
             // Increment and IntervalBaseValue. Unset bounds are passed as the full long range.
-            var val2 = (long)Calculations.CalculateMultipleOf(val, (double)(Minimum ?? long.MinValue), (double)(Maximum ?? long.MaxValue), ((double?) Increment), ((double?) IntervalBaseValue));
+            var multipleOf = Calculations.CalculateMultipleOf(val, (double)(Minimum ?? long.MinValue), (double)(Maximum ?? long.MaxValue), ((double?) Increment), ((double?) IntervalBaseValue));
+            // the value already lies on the interval: keep its exact digits
+            if (multipleOf == (double)val)
+                return val;
+            var val2 = (long)multipleOf;
             return (long?)val2;
         }
         protected override void OnIncrement()

@@ -52,7 +52,11 @@ namespace lib.WpfExtensions.Core.Controls
 			var max = (ulong)(Maximum ?? ulong.MaxValue);
 			var increment = (double?)Increment;
 			var intervalBaseValue = (double?)IntervalBaseValue;
-			ulong coercedValueForMode = (ulong)Calculations.CalculateMultipleOf(doubleValue, min, max, increment, intervalBaseValue);
+			var multipleOf = Calculations.CalculateMultipleOf(doubleValue, min, max, increment, intervalBaseValue);
+			//the value already lies on the interval, keep its exact digits
+			if ((double)multipleOf == doubleValue)
+				return coercedValue;
+			ulong coercedValueForMode = (ulong)multipleOf;
 
 			return coercedValueForMode;
 		}
