@@ -42,7 +42,7 @@ namespace WpfExtensions.Tests
             Assert.False(n.IsBetweenMinMax(0) || n.IsBetweenMinMax(11));
 
             var s = new StringUIData { MaxLength = 4, AllowOnlyAscii = true };
-            Assert.Equal("a\u00e9?b", s.CleanUpValue("a\u00e9\u20acbcd"));
+            Assert.Equal("a??b", s.CleanUpValue("a\u00e9\u20acbcd"));
             Assert.Null(s.CleanUpValue(null));
         }
 

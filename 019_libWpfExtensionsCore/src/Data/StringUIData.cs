@@ -87,7 +87,7 @@ namespace lib.WpfExtensions.Core.Data
         private string ReplaceNonAsciiCharacters(string value)
         {
             var cleanChars = from ch in value
-                             select ch > (char) 255 ? NonAsciiReplacementCharacter : ch;
+                             select ch > (char) 127 ? NonAsciiReplacementCharacter : ch;
 
             return new string(cleanChars.ToArray());
         }
