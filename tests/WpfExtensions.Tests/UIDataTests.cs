@@ -32,6 +32,7 @@ namespace WpfExtensions.Tests
             Assert.True(UIData.AreValuesEqual(2012, (short)2012));
             Assert.False(UIData.AreValuesEqual(null, 0));
             Assert.False(UIData.AreValuesEqual(new object(), 1));
+            Assert.False(UIData.AreValuesEqual(5, "abc"));
         }
 
         [Fact]

@@ -276,8 +276,12 @@ namespace lib.WpfExtensions.Core.Data
             }
             catch (InvalidCastException)
             {
-                // Only InvalidCastException means "not equal"; FormatException or
-                // OverflowException from Convert.ChangeType propagate to the caller.
+                // InvalidCastException and FormatException mean "not equal"; OverflowException
+                // from Convert.ChangeType propagates to the caller.
+                return false;
+            }
+            catch (FormatException)
+            {
                 return false;
             }
         }
