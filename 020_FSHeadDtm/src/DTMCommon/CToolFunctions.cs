@@ -93,9 +93,10 @@ namespace DTMCommon
             int postwindow = 0;
             try
             {
-                prewindow = (int)data;
-                postwindow = (int)((data - prewindow) * 100);
-                ret = postwindow.ToString().Trim();
+                long hundredths = (long)Math.Round((double)data * 100);
+                prewindow = (int)(hundredths / 100);
+                postwindow = (int)(hundredths % 100);
+                ret = postwindow.ToString("00").Trim();
                 if (ret.Length > 1)
                 {
                     ret = ret.Substring(0, 2);
@@ -125,9 +126,10 @@ namespace DTMCommon
             int postwindow = 0;
             try
             {
-                prewindow = (int)data;
-                postwindow = (int)((data - prewindow) * 100);
-                ret = postwindow.ToString().Trim();
+                long hundredths = (long)Math.Round((double)data * 100);
+                prewindow = (int)(hundredths / 100);
+                postwindow = (int)(hundredths % 100);
+                ret = postwindow.ToString("00").Trim();
                 ret = ret.Substring(0, 1);
                 ret = "." + ret;
                 ret = prewindow.ToString() + ret;
