@@ -353,6 +353,7 @@ namespace FSHeadDtm
                 if (m_ConnectRequestCol.Contains(invokeid))
                 {
                     cb = m_ConnectRequestCol[invokeid] as IFdtCommunicationEvents;
+                    m_ConnectRequestCol.Remove(invokeid);
                 }
             }
             if (cb != null)
