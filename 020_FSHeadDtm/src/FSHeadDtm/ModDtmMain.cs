@@ -324,8 +324,9 @@ namespace FSHeadDtm
 				}
 				return headCatalogInfos;
 			}
-			catch
+			catch (Exception exception)
 			{
+				Log.Error("Error loading the module types.", exception);
 				return null;
 			}
 		}
@@ -894,7 +895,10 @@ namespace FSHeadDtm
 					string[] childs = null;
 					Topology.GetChildNodes(SystemTag, SystemTag + "/" + channel.ChannelName, ref childs);
 
-					_topologyChildsList.AddRange(childs);
+					if (childs != null)
+					{
+						_topologyChildsList.AddRange(childs);
+					}
 				}
 			}
 		}
@@ -1504,6 +1508,10 @@ namespace FSHeadDtm
 
 		private void CheckChildrenLoaded()
 		{
+			if (Station == null)
+			{
+				return;
+			}
 			IStationStorage stationStorage = Station.QueryFdtInterface<IStationStorage>();
 			if (_topologyChildsList.Count == 0)
 			{
@@ -2209,8 +2217,9 @@ namespace FSHeadDtm
                             stationStorage.LoadInstance(stationData);
                         }
                     }
-					catch (SerializationException)
+					catch (SerializationException exception)
 					{
+						Events.OnErrorMessage(exception.Message);
 					}
                     CheckChildrenLoaded();
                 }
@@ -2256,6 +2265,10 @@ namespace FSHeadDtm
 			{
 				string[] childSystemTags = null;
 				Topology.GetChildNodes(SystemTag, channel.GetChannelPath(), ref childSystemTags);
+				if (childSystemTags == null)
+				{
+					continue;
+				}
 				foreach (string childSystemTag in childSystemTags)
 				{
 					if (childSystemTag != SystemTag)
