@@ -60,9 +60,10 @@ namespace DTMCommon {
       int floatPart = 0;
       int subFloatPart = 0;
       try {
-        floatPart = (int) data;
-        subFloatPart = (int)((data - floatPart) * 100);
-        result = subFloatPart.ToString().Trim();
+        long hundredths = (long)Math.Round((double)data * 100);
+        floatPart = (int)(hundredths / 100);
+        subFloatPart = (int)(hundredths % 100);
+        result = subFloatPart.ToString("00").Trim();
         if (result.Length > 1) result = result.Substring(0, 2);
         if (ToInt(result) == 0) result = ""; else result = "." + result;
         result = floatPart.ToString() + result;
@@ -77,9 +78,10 @@ namespace DTMCommon {
       int floatPart = 0;
       int subFloatPart = 0;
       try {
-        floatPart = (int)data;
-        subFloatPart = (int)((data - floatPart) * 100);
-        result = subFloatPart.ToString().Trim();
+        long hundredths = (long)Math.Round((double)data * 100);
+        floatPart = (int)(hundredths / 100);
+        subFloatPart = (int)(hundredths % 100);
+        result = subFloatPart.ToString("00").Trim();
         result = result.Substring(0, 1);
         result = "." + result;
         result = floatPart.ToString() + result;
