@@ -386,8 +386,9 @@ namespace FSModuleDtm
 
 				return list;
 			}
-			catch
+			catch (Exception genericError)
 			{
+				SolsaTra.V1.Implementations.Misc.Log.ModuleDtm.Error("Error loading the FDT catalog of the Module DTM.", genericError);
 				return null;
 			}
 		}

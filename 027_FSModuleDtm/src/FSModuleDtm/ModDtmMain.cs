@@ -278,8 +278,9 @@ namespace FSModuleDtm
                 }
                 return catalogInfo;
             }
-            catch
+            catch (Exception genericError)
             {
+                SolsaTra.V1.Implementations.Misc.Log.ModuleDtm.Error("Error loading the FDT catalog of the Module DTM.", genericError);
                 return null;
             }
         }
