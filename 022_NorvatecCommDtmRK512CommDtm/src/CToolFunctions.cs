@@ -95,9 +95,10 @@ namespace Norvatec.CommDtm.RK512CommDtm
 
             try
             {
-                intpart = (int)data;
-                decpart = (int)((data - intpart) * 100);
-                str = decpart.ToString().Trim();
+                long hundredths = (long)Math.Round((double)data * 100);
+                intpart = (int)(hundredths / 100);
+                decpart = (int)(hundredths % 100);
+                str = decpart.ToString("00").Trim();
                 if (str.Length > 1)
                 {
                     str = str.Substring(0, 2);
@@ -127,9 +128,10 @@ namespace Norvatec.CommDtm.RK512CommDtm
 
             try
             {
-                intpart = (int)data;
-                decpart = (int)((data - intpart) * 100);
-                str = decpart.ToString().Trim();
+                long hundredths = (long)Math.Round((double)data * 100);
+                intpart = (int)(hundredths / 100);
+                decpart = (int)(hundredths % 100);
+                str = decpart.ToString("00").Trim();
                 str = str.Substring(0, 1);
                 str = "." + str;
                 str = intpart + str;
