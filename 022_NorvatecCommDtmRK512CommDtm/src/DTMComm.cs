@@ -149,7 +149,7 @@ namespace Norvatec.CommDtm.RK512CommDtm
             if (bRetVal) bRetVal = ((ModDtmMain)DTMModule).RK512CommServer.CloseCommunication();
             if (!bRetVal)
             {
-                FDTStateChangeRequest(FDT_STATE.FDT_STATE_CONNECTING);
+                FDTStateChangeRequest(FDT_STATE.FDT_STATE_CONNECTED);
                 FDTStateChangeRequest(FDT_STATE.FDT_STATE_ONLINE);
             }
             Tracer.TraceOut();

@@ -429,7 +429,7 @@ namespace Norvatec.CommDtm.RK512CommDtm
       }
       if (!res)
       {
-        this.FDTStateChangeRequest(FDT_STATE.Connect);
+        this.FDTStateChangeRequest(FDT_STATE.Connected);
         this.FDTStateChangeRequest(FDT_STATE.Online);
       }
       Tracer.TraceOut();
