@@ -420,7 +420,7 @@ namespace Norvatec.CommDtm.RK512CommDtm
         private void DeleteChildNodes(string channelName)
         {
             string[] systemTags = GetChildNodes(channelName);
-            foreach (string systemTag in systemTags)
+            foreach (string systemTag in systemTags ?? new string[0])
             {
                 DeleteChild(systemTag, channelName);
             }
@@ -955,7 +955,7 @@ namespace Norvatec.CommDtm.RK512CommDtm
             foreach (CWChannel channel in ChannelCollection)
             {
                 string[] childNodes = GetChildNodes(channel.ChannelName);
-                foreach (string child in childNodes)
+                foreach (string child in childNodes ?? new string[0])
                 {
                     Topology.GetDtmForSystemTag(child);
                     Topology.ReleaseDtmForSystemTag(child);
