@@ -676,8 +676,9 @@ namespace Norvatec.CommDtm.RK512CommDtm
         {
           String systemTag = GetFlexiLinkStationSystemTag(_currentStationForScan);
           OnScanningStation(new FlexiLinkStationEventArgs(systemTag, _currentStationForScan));
-          CurrentStationScanFinished();
         }
+
+        CurrentStationScanFinished();
       }
 		finally
 		{

@@ -606,6 +606,14 @@ namespace Norvatec.CommDtm.RK512CommDtm
 				OwnerDtmModule.RK512CommServer.Unlock();
 				throw;
 			}
+
+			if (_channelState != FlexiLinkChannelState.ScanInProcess)
+			{
+				_stationsForScan.Clear();
+				OwnerDtmModule.RK512CommServer.OnFunctionCallFinished -= HandleNetworkScanFinished;
+				OwnerDtmModule.RK512CommServer.Unlock();
+				OwnerDtmModule.Events.OnInvokedFunctionFinished(invokeId, true);
+			}
 		}
 
 		private void OpenFlexiLinkOverview()
@@ -741,8 +749,9 @@ namespace Norvatec.CommDtm.RK512CommDtm
 				{
 					string systemTag = GetFlexiLinkStationSystemTag(_currentStationForScan);
 					OnScanningStation(new FlexiLinkStationEventArgs(systemTag, _currentStationForScan));
-					CurrentStationScanFinished();
 				}
+
+				CurrentStationScanFinished();
 			}
 			finally
 			{
@@ -759,6 +768,11 @@ namespace Norvatec.CommDtm.RK512CommDtm
 			if (station != FlexiLinkLetter.None)
 			{
 				StartIdentifySingleStation(station);
+				if (_channelState != FlexiLinkChannelState.ScanInProcess)
+				{
+					_currentStationForScan = station;
+					HandleNetworkScanFinished(functionid, invokeid, false);
+				}
 			}
 			else
 			{
@@ -1038,6 +1052,12 @@ namespace Norvatec.CommDtm.RK512CommDtm
 					OwnerDtmModule.RK512CommServer.OnFunctionCallFinished -= HandleSingleStationScanFinished;
 					OwnerDtmModule.RK512CommServer.Unlock();
 					throw;
+				}
+
+				if (_channelState != FlexiLinkChannelState.ScanInProcess)
+				{
+					OwnerDtmModule.RK512CommServer.OnFunctionCallFinished -= HandleSingleStationScanFinished;
+					OwnerDtmModule.RK512CommServer.Unlock();
 				}
 			}
 		}
