@@ -221,6 +221,10 @@ namespace Norvatec.RK512CommServer.ScannerDeviceHandler
         {
             get
             {
+                // Without known formats, the current active format is the only one seen working.
+                if (_supportedConfigFormats.Count == 0)
+                    return _configFormat;
+
                 // The last is the highest...
                 return _supportedConfigFormats[_supportedConfigFormats.Count - 1];
             }
