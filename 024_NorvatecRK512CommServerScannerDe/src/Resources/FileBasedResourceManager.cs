@@ -51,13 +51,16 @@ namespace Norvatec.RK512CommServer.ScannerDeviceHandler.Resources
 
         protected override ResourceSet InternalGetResourceSet(CultureInfo culture, bool createIfNotExists, bool tryParents)
         {
-            // Optimize ResourceSets in this manager. This avoids locks on each call to InternalGetResourceSet.
+            // Optimize ResourceSets in this manager. This avoids calling the base lookup on each call to InternalGetResourceSet.
 
             ResourceSet resourceSet;
 
-            if (_optimizedResourceSets.TryGetValue(culture, out resourceSet))
+            lock (_optimizedResourceSets)
             {
-                return resourceSet;
+                if (_optimizedResourceSets.TryGetValue(culture, out resourceSet))
+                {
+                    return resourceSet;
+                }
             }
 
             try
@@ -69,13 +72,19 @@ namespace Norvatec.RK512CommServer.ScannerDeviceHandler.Resources
                     if (c.Equals(CultureInfo.InvariantCulture)) break;
                 }
 
-                _optimizedResourceSets[culture] = resourceSet;
+                lock (_optimizedResourceSets)
+                {
+                    _optimizedResourceSets[culture] = resourceSet;
+                }
 
                 return resourceSet;
             }
             catch (MissingManifestResourceException)
             {
-                _optimizedResourceSets[culture] = null;
+                lock (_optimizedResourceSets)
+                {
+                    _optimizedResourceSets[culture] = null;
+                }
 
                 return null;
             }
