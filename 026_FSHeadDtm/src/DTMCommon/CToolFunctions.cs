@@ -186,14 +186,15 @@ namespace DTMCommon
 
 			try 
 			{
-				tmpint1 = (int)data;
-				// The cast truncates and does not round. Float error can lose a hundredth: 2.3F
-				// can give 29 instead of 30.
-				tmpint2 = (int)((data - tmpint1) * 100);
+				// The value is rounded to whole hundredths, so float error does not lose a
+				// hundredth: 2.3F gives 30.
+				long hundredths = (long)Math.Round((double)data * 100);
+				tmpint1 = (int)(hundredths / 100);
+				tmpint2 = (int)(hundredths % 100);
 
-				result = tmpint2.ToString().Trim();
-				// A single digit is not padded with a zero, so 1.05 gives "1.5". ToUltraFloat then
-				// reads that back as 1.50.
+				result = tmpint2.ToString("00").Trim();
+				// A single digit is padded with a zero, so 1.05 gives "1.05". ToUltraFloat then
+				// reads that back as 1.05.
 				if (result.Length > 1) 
 				{
 					result = result.Substring(0, 2);
@@ -224,13 +225,14 @@ namespace DTMCommon
 
 			try 
 			{
-				tmpint1 = (int)data;
-				tmpint2 = (int)((data - tmpint1) * 100);
+				long hundredths = (long)Math.Round((double)data * 100);
+				tmpint1 = (int)(hundredths / 100);
+				tmpint2 = (int)(hundredths % 100);
 
-				result = tmpint2.ToString().Trim();
+				result = tmpint2.ToString("00").Trim();
 				// Only the first digit of the hundredths is kept, and a dot is always added. 2.75
 				// gives "2.7" and 2.0 gives "2.0". A single-digit value such as 5 hundredths gives
-				// "2.5".
+				// "2.0".
 				result = result.Substring(0, 1);
 				result = "." + result;
 				result = tmpint1.ToString() + result;
