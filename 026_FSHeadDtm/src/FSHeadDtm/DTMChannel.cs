@@ -575,6 +575,7 @@ namespace FSHeadDtm
              if (m_ConnectRequestCol.Contains(invokeid))
              {
                 callback = m_ConnectRequestCol[invokeid] as IFdtCommunicationEvents;
+                m_ConnectRequestCol.Remove(invokeid);
              }
           }
 
@@ -584,7 +585,7 @@ namespace FSHeadDtm
              string commref = GetCommRefFromXml(response);
              // The comm link is added only once per communication reference; later events for that
              // reference are routed through GetCommCallback. The entry in m_ConnectRequestCol is
-             // kept after the response.
+             // removed once the response arrives.
              if (null == GetCommCallback(commref))
              {
                 AddCommLink(commref, new BaseConnectInfo(callback, invokeid, ""));
