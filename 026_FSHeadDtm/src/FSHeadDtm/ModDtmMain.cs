@@ -289,8 +289,9 @@ namespace FSHeadDtm
                 }
                 return fdtCatalog;
             }
-            catch
+            catch (Exception exception)
             {
+                Log.Error("Error loading the module types.", exception);
                 return null;
             }
         }
@@ -851,7 +852,10 @@ namespace FSHeadDtm
                 {
                     string[] childdtms = null;
                     Topology.GetChildNodes(SystemTag, SystemTag + "/" + channel.ChannelName, ref childdtms);
-                    _topologyChildsList.AddRange(childdtms);
+                    if (childdtms != null)
+                    {
+                        _topologyChildsList.AddRange(childdtms);
+                    }
                 }
             }
         }
@@ -1363,8 +1367,12 @@ namespace FSHeadDtm
 
         private void CheckChildrenLoaded()
         {
-            // The storage interface is queried before the count check, so a null _station throws
-            // here even when some children are still pending.
+            // The storage interface is queried before the count check. Without a station there is
+            // nothing to notify yet.
+            if (_station == null)
+            {
+                return;
+            }
             IStationStorage stationStorage = _station.QueryFdtInterface<IStationStorage>();
             if (_topologyChildsList.Count == 0)
             {
@@ -2071,9 +2079,10 @@ namespace FSHeadDtm
                         stationPersistence.LoadInstance(userName);
                     }
                 }
-                catch (SerializationException)
+                catch (SerializationException exception)
                 {
                     // serialized a old version. This should be ignored.
+                    Events.OnErrorMessage(exception.Message);
                 }
 
                 // is needed if station contains not children to persist
@@ -2115,8 +2124,8 @@ namespace FSHeadDtm
             {
                 string[] nodes = null;
                 Topology.GetChildNodes(SystemTag, channel.GetChannelPath(), ref nodes);
-                // The foreach throws if GetChildNodes leaves nodes null.
-                foreach (var childSystemTag in nodes)
+                // An empty list is used if GetChildNodes leaves nodes null.
+                foreach (var childSystemTag in nodes ?? new string[0])
                 {
                     if (childSystemTag != SystemTag)
                     {
