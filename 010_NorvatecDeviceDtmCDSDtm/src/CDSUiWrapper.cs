@@ -80,7 +80,7 @@ namespace Norvatec.DeviceDtm.CDSDtm
 		}
 
 		private const string CXPATH_FUNCTIONCALL = "//x:FDT//x:FDTFunctionCall";
-		private const string CATTR_FUNCTIONID = "func:functionId";
+		private const string CXPATH_FUNCTIONID = "@*[local-name()='functionId']";
 		private static void ODS(string message)
 		{
 		}
@@ -117,8 +117,8 @@ namespace Norvatec.DeviceDtm.CDSDtm
 				xmlFunctioCall = (XmlElement)xmlDocument.SelectSingleNode( CXPATH_FUNCTIONCALL, nsmgr );
 
 				if (xmlFunctioCall != null)
-					if (xmlFunctioCall.HasAttribute(CATTR_FUNCTIONID))
-						strFunctionId = xmlFunctioCall.Attributes[CATTR_FUNCTIONID].Value;
+					if (xmlFunctioCall.SelectSingleNode(CXPATH_FUNCTIONID) != null)
+						strFunctionId = xmlFunctioCall.SelectSingleNode(CXPATH_FUNCTIONID).Value;
 
 				if (strFunctionId != "")
 				{

@@ -154,9 +154,10 @@ namespace Norvatec.CommDtm.RK512CommDtm.UIWrapper
                 BaseFunctions.InitializeXMLNSManager(ref nsmgr, xmlDocument.DocumentElement, "x");
                 XmlElement elemFDTParameter = xmlDocument.SelectSingleNode("//x:FDT/x:FDTFunctionCall", nsmgr) as XmlElement;
                 // Without the attribute, function id 0 is still passed to CreateUI.
-                if (elemFDTParameter != null && elemFDTParameter.HasAttribute("func:functionId"))
+                XmlNode functionIdAttribute = elemFDTParameter == null ? null : elemFDTParameter.SelectSingleNode("@*[local-name()='functionId']");
+                if (functionIdAttribute != null)
                 {
-                    functionid = CToolFunctions.ToInt(elemFDTParameter.Attributes["func:functionId"].Value);
+                    functionid = CToolFunctions.ToInt(functionIdAttribute.Value);
                 }
             }
 

@@ -168,9 +168,10 @@ namespace Norvatec.CommDtm.RK512CommDtm.UIWrapper
 				// read out function call here:
         XmlElement xmlFunctionCallElement = xmlFunctionCall.SelectSingleNode("//x:FDT/x:FDTFunctionCall", xmlNsManager) as XmlElement ;
 
-        if ((xmlFunctionCallElement !=null)&&(xmlFunctionCallElement.HasAttribute("func:functionId")))
+        XmlNode functionIdAttribute = xmlFunctionCallElement == null ? null : xmlFunctionCallElement.SelectSingleNode("@*[local-name()='functionId']");
+        if (functionIdAttribute != null)
         {
-          function = CToolFunctions.ToInt(xmlFunctionCallElement.Attributes["func:functionId"].Value);
+          function = CToolFunctions.ToInt(functionIdAttribute.Value);
         }					
 
 			}

@@ -152,9 +152,10 @@ namespace FSHeadDtm.UIWrapper
                 XmlElement functionElement = doc.SelectSingleNode("//x:FDT/x:FDTFunctionCall", nsMgr) as XmlElement;
                 if (functionElement != null)
                 {
-                    if (functionElement.HasAttribute("func:functionId"))
+                    XmlNode functionIdAttribute = functionElement.SelectSingleNode("@*[local-name()='functionId']");
+                    if (functionIdAttribute != null)
                     {
-                        functionid = DTMCommon.CToolFunctions.ToInt(functionElement.Attributes["func:functionId"].Value);
+                        functionid = DTMCommon.CToolFunctions.ToInt(functionIdAttribute.Value);
                     }
                 }
             }

@@ -176,12 +176,18 @@ namespace FSHeadDtm.UIWrapper
 
                 xelFDTFunctionCall = xmlFunctionCall.SelectSingleNode("//x:FDT/x:FDTFunctionCall", namespaceManager) as System.Xml.XmlElement;
 
-                // The attribute is looked up by its prefixed name, so only a call that uses the
-                // prefix func supplies an id. Otherwise functionId stays 0 and the station is
-                // asked for function 0.
-                if (xelFDTFunctionCall != null && xelFDTFunctionCall.HasAttribute("func:functionId"))
+                // The attribute is looked up by its local name, whatever prefix binds it. Without
+                // it functionId stays 0 and the station is asked for function 0.
+                if (xelFDTFunctionCall != null)
                 {
-                    functionId = DTMCommon.CToolFunctions.ToInt(xelFDTFunctionCall.Attributes["func:functionId"].Value);
+                    foreach (System.Xml.XmlAttribute attr in xelFDTFunctionCall.Attributes)
+                    {
+                        if (attr.LocalName == "functionId")
+                        {
+                            functionId = DTMCommon.CToolFunctions.ToInt(attr.Value);
+                            break;
+                        }
+                    }
                 }
             }
 
