@@ -511,7 +511,7 @@ namespace Norvatec.CommDtm.RK512CommDtm
 		}
 		else
 		{
-			// Mend: a scan that cannot start (no station to identify, or refused) ends at once, so the
+			// A scan that cannot start (no station to identify, or refused) ends at once, so the
 			// invoke finishes and the lock is released instead of waiting for an answer that never comes.
 			_currentStationForScan = letter;
 			finished(FunctionCode.Undefined, String.Empty, false);

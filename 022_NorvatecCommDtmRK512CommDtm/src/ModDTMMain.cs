@@ -530,7 +530,7 @@ namespace Norvatec.CommDtm.RK512CommDtm
                 for (int i = 0; i < nodes.Count; i++)
                 {
                     var versionInformation = nodes[i] as XmlElement;
-                    // Mend: the children's DTMs report their own vendors (CDS DTM, head DTM), not this DTM's.
+                    // The children's DTMs report their own vendors (CDS DTM, head DTM), not this DTM's.
                     if ((versionInformation != null) && versionInformation.HasAttribute(("vendor")) && (Array.IndexOf(ChildVendors, versionInformation.Attributes["vendor"].Value) >= 0))
                     {
                         deviceInfo = "<FDT xmlns=\"x-schema:DTMInfoListSchema.xml\" xmlns:fdt=\"x-schema:FDTDataTypesSchema.xml\" xmlns:dtmInfo=\"x-schema:DTMInformationSchema.xml\">\n";

@@ -8,7 +8,7 @@ using Jigfdt.Fdt100;
 
 namespace FdtFrame.Tests
 {
-    /// <summary>The frame example's host on the test thread, made a WinForms UI thread (PLAN §7).</summary>
+    /// <summary>The frame example's host on the test thread, made a WinForms UI thread.</summary>
     internal sealed class Frame : IDisposable
     {
         public const string CommDtmType = "MELSEC Communication DTM";
