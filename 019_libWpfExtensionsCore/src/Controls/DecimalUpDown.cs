@@ -56,9 +56,7 @@ namespace lib.WpfExtensions.Core.Controls
 			//the value already lies on the interval, keep its exact digits
 			if (multipleOf == currentValue)
 				return coercedValue;
-			var coercedValueForMode = (decimal)multipleOf;
-
-			return coercedValueForMode;
+			return (decimal)multipleOf;
 		}
 
 		#endregion //CoerceValue

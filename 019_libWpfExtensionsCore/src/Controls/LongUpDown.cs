@@ -41,7 +41,7 @@ namespace lib.WpfExtensions.Core.Controls
             {
                 val = Minimum.Value;
             }
-            else if (value > Maximum.GetValueOrDefault() && Maximum != null && Maximum != null)
+            else if (value > Maximum.GetValueOrDefault() && Maximum != null)
             {
                 val = Maximum.Value;
             }
@@ -50,10 +50,9 @@ namespace lib.WpfExtensions.Core.Controls
             // Increment and IntervalBaseValue. Unset bounds are passed as the full long range.
             var multipleOf = Calculations.CalculateMultipleOf(val, (double)(Minimum ?? long.MinValue), (double)(Maximum ?? long.MaxValue), ((double?) Increment), ((double?) IntervalBaseValue));
             // the value already lies on the interval: keep its exact digits
-            if (multipleOf == (double)val)
+            if (multipleOf == val)
                 return val;
-            var val2 = (long)multipleOf;
-            return (long?)val2;
+            return (long)multipleOf;
         }
         protected override void OnIncrement()
         {

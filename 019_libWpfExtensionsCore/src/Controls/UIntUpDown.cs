@@ -38,14 +38,13 @@ namespace lib.WpfExtensions.Core.Controls
             {
                 val = Minimum.Value;
             }
-            else if (value > Maximum.GetValueOrDefault() && Maximum != null && Maximum != null)
+            else if (value > Maximum.GetValueOrDefault() && Maximum != null)
             {
                 val = Maximum.Value;
             }
 
             // Unset bounds are passed as 0 and uint.MaxValue to Calculations.CalculateMultipleOf.
-            var val2 = (uint)Calculations.CalculateMultipleOf(val, Minimum.GetValueOrDefault(0), Maximum.GetValueOrDefault(uint.MaxValue), Increment, IntervalBaseValue);
-            return (uint?)val2;
+            return (uint)Calculations.CalculateMultipleOf(val, Minimum.GetValueOrDefault(0), Maximum.GetValueOrDefault(uint.MaxValue), Increment, IntervalBaseValue);
         }
         protected override void OnIncrement()
         {

@@ -48,17 +48,15 @@ namespace lib.WpfExtensions.Core.Controls
 
 			//Ensure the value is a multiple of the increment, based on the IntervalBaseValue
 			var doubleValue = (double)coercedValue;
-			var min = (ulong)(Minimum ?? 0);
-			var max = (ulong)(Maximum ?? ulong.MaxValue);
+			var min = Minimum ?? 0;
+			var max = Maximum ?? ulong.MaxValue;
 			var increment = (double?)Increment;
 			var intervalBaseValue = (double?)IntervalBaseValue;
 			var multipleOf = Calculations.CalculateMultipleOf(doubleValue, min, max, increment, intervalBaseValue);
 			//the value already lies on the interval, keep its exact digits
-			if ((double)multipleOf == doubleValue)
+			if (multipleOf == doubleValue)
 				return coercedValue;
-			ulong coercedValueForMode = (ulong)multipleOf;
-
-			return coercedValueForMode;
+			return (ulong)multipleOf;
 		}
 
 		#endregion //CoerceValue
