@@ -98,7 +98,7 @@ namespace Norvatec.RK512CommServer.ScannerDeviceHandler
 
 		private SystemConfiguration ReadSystemConfiguration()
 		{
-			var busAddress = (ScannerBusAddress)(int)ScannedBusAddress;
+			var busAddress = (ScannerBusAddress)ScannedBusAddress;
 
 			if (!busAddress.IsValid)
 			{

@@ -2954,7 +2954,7 @@ namespace CyleNor
             reader.Close();
 
             this.Parameter.Tag = System.Convert.ToString(this.GetEntry(dict, CINTERNALPERSISTPREFIX + "Tag", ""));
-            switch (Convert.ToByte(this.GetEntry(dict, CINTERNALPERSISTPREFIX + "DataSetState", (byte)(int)DATASET_STATE.INVALID_MODIFIED)))
+            switch (Convert.ToByte(this.GetEntry(dict, CINTERNALPERSISTPREFIX + "DataSetState", (byte)DATASET_STATE.INVALID_MODIFIED)))
             {
                 case (byte)DATASET_STATE.DEFAULT:
                     this.Parameter.SetDataSetState = DATASET_STATE.DEFAULT;
@@ -3000,7 +3000,7 @@ namespace CyleNor
                 if (this._Parameter != null)
                 {
                     xmlres.AddResource(CINTERNALPERSISTPREFIX + "Tag", this.Parameter.Tag);
-                    xmlres.AddResource(CINTERNALPERSISTPREFIX + "DataSetState", (byte)(int)this.Parameter.DataSetState);
+                    xmlres.AddResource(CINTERNALPERSISTPREFIX + "DataSetState", (byte)this.Parameter.DataSetState);
                 }
 
                 if (this._uLicense == null || this._uLicense.SaveAllowed)

@@ -431,7 +431,7 @@ namespace CyleNor
             }
             else
             {
-                _FunctionCounter.Add(functionId, (int)1);
+                _FunctionCounter.Add(functionId, 1);
             }
 
             if (_ActiveXInformation != null)

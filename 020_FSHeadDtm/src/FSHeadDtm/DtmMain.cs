@@ -863,16 +863,16 @@ namespace FSHeadDtm
             switch (e.Type)
             {
                 case OnlineOperationType.Upload:
-                    base.DTMModule.Events.OnProgress("", (short)100, false);
+                    base.DTMModule.Events.OnProgress("", 100, false);
                     base.DTMModule.Events.OnUploadFinished(m_UploadInvokeId, e.Successfull);
                     break;
 
                 case OnlineOperationType.Download:
-                    base.DTMModule.Events.OnProgress("", (short)100, false);
+                    base.DTMModule.Events.OnProgress("", 100, false);
                     base.DTMModule.Events.OnDownloadFinished(m_DownloadInvokeId, e.Successfull);
                     break;
                 case OnlineOperationType.Identify:
-                    base.DTMModule.Events.OnProgress("", (short)100, false);
+                    base.DTMModule.Events.OnProgress("", 100, false);
                     if (m_CreateSubTopologyIvokeId != "")
                     {
                         base.DTMModule.Events.OnInvokedFunctionFinished(m_CreateSubTopologyIvokeId, e.Successfull);

@@ -32,7 +32,7 @@ namespace Norvatec.RK512CommServer.ScannerDeviceHandler.S3HDevice
 
 		public override ScanResult CreateScanResult(SystemConfiguration config, EvaluationResult evaluationResult)
 		{
-			var scanResult = new ScanResult { ClassId = "AD4476B8-7496-4002-9DE8-DD5B322F0726", DeviceInfo = new DeviceInfo((byte)(int)config.ScannedBusAddress, DeviceTypeInfo.DeviceType, 1, "S300Mini") };
+			var scanResult = new ScanResult { ClassId = "AD4476B8-7496-4002-9DE8-DD5B322F0726", DeviceInfo = new DeviceInfo((byte)config.ScannedBusAddress, DeviceTypeInfo.DeviceType, 1, "S300Mini") };
 
 			return scanResult;
 		}

@@ -19,7 +19,7 @@ namespace Norvatec.SyteVo.FSStation.Module.Cpu
         public CpuProcessImage(IProcessImageEvents events, IModule cpu)
             : base(events, cpu)
         {
-            Title = (string)cpu.UIInfo.Title;
+            Title = cpu.UIInfo.Title;
             CanEditTagName = true;
             AddBytes(events, SourceType.Alarms, 4);
             AddBytes(events, SourceType.Measurement, 12);

@@ -57,7 +57,7 @@ namespace Norvatec.SyteVo.FSModule.Gateway.Common.PI
             {
                 _group = new PIGroup(ProcessImageEvents, Gateway)
                 {
-                    Title = (string)Gateway.UIInfo.Title,
+                    Title = Gateway.UIInfo.Title,
                     Image = Gateway.UIInfo.PIImage,
                     SortIndex = Gateway.ModuleAddress,
                     CanEditTagName = true

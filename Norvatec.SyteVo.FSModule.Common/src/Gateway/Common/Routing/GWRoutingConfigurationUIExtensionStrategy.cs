@@ -82,7 +82,7 @@ namespace Norvatec.SyteVo.FSModule.Gateway.Common.Routing
                     _routingControl.PageLeft += pageLeft;
                     LoadGatewayConfigPage();
                 }
-                using (var dialog = new Form { Text = (string)Gateway.UIInfo.Title, ClientSize = new Size(900, 480), StartPosition = FormStartPosition.CenterParent })
+                using (var dialog = new Form { Text = Gateway.UIInfo.Title, ClientSize = new Size(900, 480), StartPosition = FormStartPosition.CenterParent })
                 {
                     var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 32, FlowDirection = FlowDirection.RightToLeft };
                     var cancel = new Button { Text = Resources.cl0Cancel, DialogResult = DialogResult.Cancel };
