@@ -364,7 +364,7 @@ namespace Norvatec.DeviceDtm.CDSDtm
 		
 			if (String.IsNullOrEmpty(functionXMLDocument))
 			{
-				FuncInfo.AddStandardFunction(APPLIDS.NoGUI, "", "", 100, STATUS.STATE_NONE 
+				FuncInfo.AddStandardFunction(APPLIDS.NoGUI, "", "", DTMConsts.CFUNCID_CDSWRAPPER, STATUS.STATE_NONE 
                     | STATUS.STATE_ENABLE
                     , "RenleNix363.CDSUiWrapper", "", DATASET.DS_PERSISTENCE_INTERN);
             }

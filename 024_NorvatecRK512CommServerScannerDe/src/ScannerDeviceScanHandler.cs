@@ -252,7 +252,7 @@ namespace Norvatec.RK512CommServer.ScannerDeviceHandler
 
 		protected ConfigKind? DetermineParentConfigFormat()
 		{
-			if (!ParentDevice.HasValue || (ParentDevice.Value.BusAddress != 7))
+			if (!ParentDevice.HasValue || (ParentDevice.Value.BusAddress != ScannerBusAddress.HostBusAddress))
 			{
 				// no parent, or not connected to bus address 7; therefore, no configuration format
 				return null;

@@ -967,7 +967,7 @@ namespace FSHeadDtm
 
 			switch (functionId)
 			{
-				case 200: bStatus = _communication.ScanRequest(invokeId); break;
+				case DTMConsts.CFUNCID_SCAN: bStatus = _communication.ScanRequest(invokeId); break;
 			}
 
 			Tracer.TraceOut();

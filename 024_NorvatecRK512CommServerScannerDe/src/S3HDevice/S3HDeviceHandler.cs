@@ -14,13 +14,13 @@ namespace Norvatec.RK512CommServer.ScannerDeviceHandler.S3HDevice
 
 		public override IEnumerable<DeviceInfo> GetAllowedChildren(DeviceInfo parentDevice)
 		{
-			if ((parentDevice.BusAddress == 7))
+			if ((parentDevice.BusAddress == ScannerBusAddress.HostBusAddress))
 			{
-				yield return new DeviceInfo(8, parentDevice.DeviceType, parentDevice.SubDeviceType, DeviceName);
+				yield return new DeviceInfo(ScannerBusAddress.GuestBusAddress, parentDevice.DeviceType, parentDevice.SubDeviceType, DeviceName);
 
 				if (parentDevice.SubDeviceType == 2)
 				{
-					yield return new DeviceInfo(8, "S300 Mini", 1, "S300Mini");
+					yield return new DeviceInfo(ScannerBusAddress.GuestBusAddress, "S300 Mini", 1, "S300Mini");
 				}
 			}
 		}

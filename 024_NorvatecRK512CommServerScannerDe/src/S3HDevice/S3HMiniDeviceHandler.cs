@@ -14,9 +14,9 @@ namespace Norvatec.RK512CommServer.ScannerDeviceHandler.S3HDevice
 
 		public override IEnumerable<DeviceInfo> GetAllowedChildren(DeviceInfo parentDevice)
 		{
-			if ((parentDevice.BusAddress == 7))
+			if ((parentDevice.BusAddress == ScannerBusAddress.HostBusAddress))
 			{
-				yield return new DeviceInfo(8, DeviceName, 1, "S300Mini");
+				yield return new DeviceInfo(ScannerBusAddress.GuestBusAddress, DeviceName, 1, "S300Mini");
 			}
 		}
 

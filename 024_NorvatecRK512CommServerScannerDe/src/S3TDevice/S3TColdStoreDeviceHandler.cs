@@ -14,15 +14,15 @@ namespace Norvatec.RK512CommServer.ScannerDeviceHandler.S3TDevice
         /// <returns></returns>
         public override IEnumerable<DeviceInfo> GetAllowedChildren(DeviceInfo parentDevice)
         {
-            if (parentDevice.BusAddress == 7)
+            if (parentDevice.BusAddress == ScannerBusAddress.HostBusAddress)
             {
                 if (parentDevice.SubDeviceType == (int) ConfigKind.Conf32)
                 {
-                    yield return new DeviceInfo(8, "S3000 ColdStore", (int) ConfigKind.Conf32, "S3000ColdStore");
+                    yield return new DeviceInfo(ScannerBusAddress.GuestBusAddress, "S3000 ColdStore", (int) ConfigKind.Conf32, "S3000ColdStore");
                 }
                 else
                 {
-                    yield return new DeviceInfo(8, "S3000 ColdStore", (int) ConfigKind.Conf16, "S3000ColdStore");
+                    yield return new DeviceInfo(ScannerBusAddress.GuestBusAddress, "S3000 ColdStore", (int) ConfigKind.Conf16, "S3000ColdStore");
                 }
             }
         }

@@ -11,18 +11,18 @@ namespace Norvatec.RK512CommServer.ScannerDeviceHandler.S3TDevice
         public override IEnumerable<DeviceInfo> GetAllowedChildren(DeviceInfo parentDevice)
         {
             // Map the allowed children according to the passed parent.
-            if (parentDevice.BusAddress == 7)
+            if (parentDevice.BusAddress == ScannerBusAddress.HostBusAddress)
             {
                 if (parentDevice.SubDeviceType == ScannerDeviceConstants.S3TConf32SubDeviceType)
                 {
-                    yield return new DeviceInfo(8, ScannerDeviceConstants.S3TDeviceType, ScannerDeviceConstants.S3TConf32SubDeviceType, ScannerDeviceConstants.S3TTopologyNodeType);
-                    yield return new DeviceInfo(8, ScannerDeviceConstants.S3HDeviceType, ScannerDeviceConstants.S3HConf32SubDeviceType, ScannerDeviceConstants.S3HTopologyNodeType);
-                    yield return new DeviceInfo(8, ScannerDeviceConstants.S3HMiniDeviceType, ScannerDeviceConstants.S3HMiniSubDeviceType, ScannerDeviceConstants.S3HMiniTopologyNodeType);
+                    yield return new DeviceInfo(ScannerBusAddress.GuestBusAddress, ScannerDeviceConstants.S3TDeviceType, ScannerDeviceConstants.S3TConf32SubDeviceType, ScannerDeviceConstants.S3TTopologyNodeType);
+                    yield return new DeviceInfo(ScannerBusAddress.GuestBusAddress, ScannerDeviceConstants.S3HDeviceType, ScannerDeviceConstants.S3HConf32SubDeviceType, ScannerDeviceConstants.S3HTopologyNodeType);
+                    yield return new DeviceInfo(ScannerBusAddress.GuestBusAddress, ScannerDeviceConstants.S3HMiniDeviceType, ScannerDeviceConstants.S3HMiniSubDeviceType, ScannerDeviceConstants.S3HMiniTopologyNodeType);
                     yield break;
                 }
 
-                yield return new DeviceInfo(8, ScannerDeviceConstants.S3TDeviceType, ScannerDeviceConstants.S3TConf16SubDeviceType, ScannerDeviceConstants.S3TTopologyNodeType);
-                yield return new DeviceInfo(8, ScannerDeviceConstants.S3HDeviceType, ScannerDeviceConstants.S3HConf16SubDeviceType, ScannerDeviceConstants.S3HTopologyNodeType);
+                yield return new DeviceInfo(ScannerBusAddress.GuestBusAddress, ScannerDeviceConstants.S3TDeviceType, ScannerDeviceConstants.S3TConf16SubDeviceType, ScannerDeviceConstants.S3TTopologyNodeType);
+                yield return new DeviceInfo(ScannerBusAddress.GuestBusAddress, ScannerDeviceConstants.S3HDeviceType, ScannerDeviceConstants.S3HConf16SubDeviceType, ScannerDeviceConstants.S3HTopologyNodeType);
                 yield break;
             }
         }

@@ -358,7 +358,7 @@ namespace Norvatec.SyteVo.FSStation.Station.Fdt
         /// <summary>The module types of a system module list by module address, gateways (13, 14) first; unknown types are left out.</summary>
         private IEnumerable<KeyValuePair<int, IModuleType>> ListedModules(TypeCode[] moduleList)
         {
-            foreach (int address in new[] { 13, 14 }.Concat(Enumerable.Range(1, 12)).Where(a => a < moduleList.Length && moduleList[a].IsDefined))
+            foreach (int address in new[] { 13, 14 }.Concat(Enumerable.Range(1, MaxXtModules)).Where(a => a < moduleList.Length && moduleList[a].IsDefined))
             {
                 IModuleType type = _moduleTypes.FindFirstModuleType(t => t.FdtCatalogInfo != null && !t.FdtCatalogInfo.IsHead && t.TypeCode.Equals(moduleList[address]));
                 if (type == null)
