@@ -116,9 +116,9 @@ namespace Norvatec.DeviceDtm.CDSDtm
 				BaseFunctions.InitializeXMLNSManager(ref nsmgr, xmlDocument.DocumentElement, "x");
 				xmlFunctioCall = (XmlElement)xmlDocument.SelectSingleNode( CXPATH_FUNCTIONCALL, nsmgr );
 
-				if (xmlFunctioCall != null)
-					if (xmlFunctioCall.SelectSingleNode(CXPATH_FUNCTIONID) != null)
-						strFunctionId = xmlFunctioCall.SelectSingleNode(CXPATH_FUNCTIONID).Value;
+				XmlNode xmlFunctionId = xmlFunctioCall == null ? null : xmlFunctioCall.SelectSingleNode(CXPATH_FUNCTIONID);
+				if (xmlFunctionId != null)
+					strFunctionId = xmlFunctionId.Value;
 
 				if (strFunctionId != "")
 				{
