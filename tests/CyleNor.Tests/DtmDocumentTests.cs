@@ -47,7 +47,7 @@ namespace CyleNor.Tests
                 var group = f.CreateFunctionGroup("Group", "", "grp", STATUS.ENABLED);
                 group.AddUserFunction("Hidden", "hid", "", 3, STATUS.ENABLED | STATUS.HIDDEN, FEATURE.NOTHING, "", "", DATASET.OFFLINE);
                 f.CreateFunctionGroup(APPLIDS.DIAGNOSIS, "", "diag", STATUS.ENABLED)
-                 .AddStandardFunction(APPLIDS.DIAGNOSIS, "d", "", 4, STATUS.ENABLED, "", "", DATASET.ONLINE);
+                 .AddStandardFunction(APPLIDS.ASSETMANAGEMENT, "a", "", 4, STATUS.ENABLED, "", "", DATASET.ONLINE);
             };
             var doc = Seek(dtm.GetFunctions(""));
 
@@ -58,6 +58,7 @@ namespace CyleNor.Tests
             Assert.Equal("1", always.GetAttribute("printable"));
             Assert.Equal("1", doc.SelectSingleNode("//x:Functions[@label='Group']/x:Function[@functionId='3']/x:Status/@hidden").Value);
             Assert.NotNull(doc.SelectSingleNode("//x:StandardFunctions/appId:ApplicationId[@applicationId='fdtDiagnosis']"));
+            Assert.NotNull(doc.SelectSingleNode("//appId:ApplicationId[@applicationId='fdtAssetManagement']"));
         }
 
         [Fact]
@@ -67,12 +68,15 @@ namespace CyleNor.Tests
             info.AddUserFunction("Scan", "scan", "", "7", STATUS.ENABLED, FEATURE.PRINTABLE);
             info.CreateFunctionGroup("Group", "", "grp", "n1", STATUS.NOTHING)
                 .AddUserFunction("Off", "off", "", "8", STATUS.HIDDEN, FEATURE.NOTHING);
+            info.CreateFunctionGroup(APPLIDS.DIAGNOSIS, "", "std", "n2", STATUS.ENABLED)
+                .AddStandardFunction(APPLIDS.ASSETMANAGEMENT, "asset", "", "9", STATUS.ENABLED);
             var doc = Seek(info.GetChannelFuncInfo());
 
             Assert.Equal("1", doc.SelectSingleNode("//x:Function[@functionId='7']/x:Status/@enabled").Value);
             var off = doc.SelectSingleNode("//x:Functions[@label='Group']/x:Function[@functionId='8']/x:Status");
             Assert.Equal("0", off.Attributes["enabled"].Value);
             Assert.Equal("1", off.Attributes["hidden"].Value);
+            Assert.NotNull(doc.SelectSingleNode("//appId:ApplicationId[@applicationId='fdtAssetManagement']"));
         }
 
         [Fact]

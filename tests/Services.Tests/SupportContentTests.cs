@@ -213,6 +213,14 @@ namespace Services.Tests
                 Assert.True(pendingCompleted.WaitOne(Timeout));
                 Assert.True(OnOtherThread(() => { var began = second.InBeginUpdate(); second.InEndUpdate(); return began; }));
                 Assert.False(first.IsUpdatePending);
+
+                // an update whose thread ends without InEndUpdate leaves the mutex abandoned
+                OnOtherThread(() => first.InBeginUpdate());
+                pendingCompleted.Reset();
+                second.InWaitForPendingUpdate();
+                Assert.True(pendingCompleted.WaitOne(Timeout));
+                OnOtherThread(() => first.InBeginUpdate());
+                Assert.True(OnOtherThread(() => { var began = second.InBeginUpdate(); second.InEndUpdate(); return began; }));
             }
         }
 

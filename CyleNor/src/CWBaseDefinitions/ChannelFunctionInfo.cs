@@ -380,9 +380,7 @@ namespace CWBaseDefinitions
                     break;
 
                 case APPLIDS.ASSETMANAGEMENT:
-                    // ASSETMANAGEMENT maps to fdtAuditTrail, not to a name matching the enum
-                    // member.
-                    returnString += "fdtAuditTrail";
+                    returnString += "fdtAssetManagement";
                     break;
 
                 case APPLIDS.CONFIGURATION:

@@ -600,7 +600,7 @@ namespace CWBaseDefinitions
                     strInfo += "fdtAdjustSetValue";
                     break;
                 case APPLIDS.ASSETMANAGEMENT:
-                    strInfo += "fdtAuditTrail";
+                    strInfo += "fdtAssetManagement";
                     break;
                 case APPLIDS.CONFIGURATION:
                     strInfo += "fdtConfiguration";

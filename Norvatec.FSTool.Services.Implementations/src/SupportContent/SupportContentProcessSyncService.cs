@@ -42,6 +42,10 @@ namespace Norvatec.FSTool.Services.Implementations.SupportContent
                     return false;
                 }
             }
+            catch (AbandonedMutexException)
+            {
+                // the last update ended without releasing the mutex, which is now owned here
+            }
             catch (Exception ex)
             {
                 _updateMutex = null;
@@ -94,7 +98,15 @@ namespace Norvatec.FSTool.Services.Implementations.SupportContent
             using (var mutex = new Mutex(false, _updateMutexName))
             {
                 //blocks the current thread until the current WaitHandle receives a signal.
-                index = WaitHandle.WaitAny(new WaitHandle[] { mutex, _cancelEvent });
+                try
+                {
+                    index = WaitHandle.WaitAny(new WaitHandle[] { mutex, _cancelEvent });
+                }
+                catch (AbandonedMutexException ex)
+                {
+                    // the updating process ended without releasing the mutex, which is now owned here
+                    index = ex.MutexIndex;
+                }
                 if (index == indexPendingExitedOrSignaled)
                 {
                     mutex.ReleaseMutex();
